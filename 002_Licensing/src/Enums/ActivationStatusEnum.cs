@@ -1,0 +1,14 @@
+namespace Licensing.Enums
+{
+    /// <summary>
+    /// Values start at 1, so a default or zero value matches no named status.
+    /// </summary>
+    public enum ActivationStatusEnum {
+        Activado = 1,
+        Vencido = 2,
+        ProblemasDeActivacion = 3,
+        DatosDeActivacionIncorrectos = 4,
+        ErrorDeVerificacionDeActivacion = 5,
+        Desactivado= 6
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace AlleTia.Forms
+{
+    public partial class F_SqlSeverDatabases : Form
+    {
+    }
+}

@@ -1,0 +1,35 @@
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+
+namespace ZalviRix.Core.Enumerations
+{
+    /// <summary>
+    /// Stored by position, so reordering would change saved values. ZalviRixDrive is 5.
+    /// </summary>
+    public enum CloudService
+    {
+        /// <summary>
+        /// Only this member uses Description. The others use Display.
+        /// </summary>
+        [Description("Google Drive")]
+        GoogleDrive,
+        
+        [Display(Name = "One Drive")]
+        OneDrive,
+        
+        [Display(Name = "Servidor FTP")] 
+        FtpServer,
+        
+        [Display(Name = "Amazon S3")] 
+        AmazonS3,
+        
+        [Display(Name = "Dropbox")]
+        Dropbox,
+        
+        /// <summary>
+        /// Numero 5
+        /// </summary>
+        [Display(Name = "ZalviRixDrive")] 
+        ZalviRixDrive
+    }
+}

@@ -1,0 +1,12 @@
+namespace ZalviRix.Notifications.Enums
+{
+    /// <summary>
+    /// WithOutResponse is the default when no reply is matched.
+    /// </summary>
+    public enum VerificationResult
+    {
+        WithOutResponse,
+        Verified,
+        Rejected
+    }
+}
