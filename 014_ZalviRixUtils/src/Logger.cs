@@ -5,7 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 
-namespace ZalviRix.Utils
+namespace AlleTia.Commons
 {
     /// <summary>
     /// All log writes swallow their own failures, so logging never interrupts a backup. Only

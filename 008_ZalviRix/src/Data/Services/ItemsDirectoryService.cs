@@ -1,7 +1,6 @@
 using ZalviRix.Core.Entities;
 using ZalviRix.Core.Enumerations;
 using ZalviRix.Data.Ds_SincronizationTaskTableAdapters;
-using Logger;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using ZalviRix.Core.NetFramework.EventArg;
 using ZalviRix.Core.NetFramework.Utils;
 using Ionic.Zip;
 using Ionic.Zlib;
-using Logger;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -243,7 +242,7 @@ namespace AlleTia.Commons
                     }
                     catch (Exception ex)
                     {
-                        Logger.Logger.WriteExceptionInLog(ex, StringTable.GetDecodedText11() + file);
+                        Logger.WriteExceptionInLog(ex, StringTable.GetDecodedText11() + file);
                     }
                 }
             }
@@ -383,7 +382,7 @@ namespace AlleTia.Commons
                         // Temporary output is written beside the target archive, so enough free
                         // space is needed on that volume, not on the system temp drive.
                         zip.TempFileFolder = backupFileInfo.DirectoryName;
-                        Logger.Logger.WriteInApplicactionLog(StringTable.GetDecodedText17() + folderName);
+                        Logger.WriteInApplicactionLog(StringTable.GetDecodedText17() + folderName);
 
                         zip.Save(zipFileNameResult);
 
@@ -393,7 +392,7 @@ namespace AlleTia.Commons
                 }
                 else
                 {
-                    Logger.Logger.WriteInApplicactionLog(StringTable.GetDecodedText19() + folderName);
+                    Logger.WriteInApplicactionLog(StringTable.GetDecodedText19() + folderName);
                     ZipFolderRecursive(folderName, zipFileNameResult, StringTable.GetDecodedText9(), cancellationToken, extensionsExcluded);
                 }
 
@@ -404,7 +403,7 @@ namespace AlleTia.Commons
             }
             catch (Exception ex)
             {
-                Logger.Logger.WriteExceptionInLog(ex, StringTable.GetDecodedText19() + folderName);
+                Logger.WriteExceptionInLog(ex, StringTable.GetDecodedText19() + folderName);
                 IsZipping = false;
                 // Using "throw ex" resets the stack trace to this line; the original trace is only
                 // kept in the log written above.

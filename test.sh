@@ -1,0 +1,20 @@
+#!/usr/bin/env bash
+# Builds every project and runs all tests. The Debian servers the tests need (MariaDB, the FTP
+# server) must be running: .ci/run installs and starts them.
+set -e
+cd "$(dirname "$0")"
+export MONO_EVENTLOG_TYPE="local:${TMPDIR:-/tmp}/backend-eventlog" MONO_IOMAP=all
+export PATH="$PWD/stubs/bin:$PATH"
+dotnet build BackEnd.sln -nologo -v q
+out=$(mktemp)
+set +e
+mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+  tests/AlleTia.Tests/bin/Debug/net48/AlleTia.Tests.dll -noshadow -xml "$out.xml" | tee "$out"
+rc=${PIPESTATUS[0]}
+set -e
+total=$(grep -o 'Total: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')
+failed=$(grep -o 'Failed: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')
+errors=$(grep -o 'Errors: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')
+skipped=$(grep -o 'Skipped: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')
+echo "$((total - failed - skipped)) passed, $((failed + errors)) failed, $skipped skipped"
+[ "$rc" -eq 0 ] && [ "$total" -gt 0 ]
