@@ -13,6 +13,14 @@ namespace Licensing.Enums
         NeedsUpdateProductVersion= 6,
         DeactivationOk = 7,
         WrongProduct = 8,
-        CantRevokeTrialLicense= 9
+        CantRevokeTrialLicense= 9,
+        ExpiredActivationCode = 10,
+        StartingTrialPeriod = 11,
+
+        // Names the dialogs use for the results above.
+        Activated = ActivationOk,
+        NotActivatedIncompatibleProductId = WrongProduct,
+        NotActivatedExpiredActivationCode = LicenseExpired,
+        LimitReached = CanotActivatedMoreTerminals
     }
 }

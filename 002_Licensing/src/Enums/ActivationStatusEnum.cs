@@ -9,6 +9,15 @@ namespace Licensing.Enums
         ProblemasDeActivacion = 3,
         DatosDeActivacionIncorrectos = 4,
         ErrorDeVerificacionDeActivacion = 5,
-        Desactivado= 6
+        Desactivado= 6,
+        DeviceMaxActivationsWaitTime = 7,
+
+        // Names the dialogs use for the statuses above; the two hardware mismatches share a
+        // message there.
+        ProductNotActivated = Desactivado,
+        LicenseEndDateChecked = Vencido,
+        DeviceMaxActivations = ErrorDeVerificacionDeActivacion,
+        LicenseQuarantine = ProblemasDeActivacion,
+        InvalidActivation = DatosDeActivacionIncorrectos
     }
 }

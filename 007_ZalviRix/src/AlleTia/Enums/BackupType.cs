@@ -11,6 +11,11 @@ namespace AlleTia.Enums
         /// Aun no se usa
         /// </summary>
         DataBase,
-        Company
+        Company,
+
+        /// <summary>
+        /// The scheduler compares a task's stored type with this: the full copy (1).
+        /// </summary>
+        PROFESIONAL = 1
     }
 }

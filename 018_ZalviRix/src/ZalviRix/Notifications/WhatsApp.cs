@@ -2,7 +2,6 @@ using ZalviRix.Core.DTOs.Notifications;
 using ZalviRix.Core.Entities.Notifications;
 using ZalviRix.Core.Enumerations;
 using ZalviRix.Core.Interfaces;
-using ZalviRix.Core.Utilities;
 using ZalviRix.Notifications.Enums;
 using Localization;
 using Newtonsoft.Json;

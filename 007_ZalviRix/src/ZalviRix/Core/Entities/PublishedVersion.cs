@@ -35,6 +35,17 @@ namespace ZalviRix.Core.Entities
 
         public string TechnicalDataSheetURL { get; set; }
 
+        /// <summary>
+        /// As the update server sends them (Updates.GetLastVersion).
+        /// </summary>
+        public string Id { get; set; }
+
+        public string EntryDate { get; set; }
+
+        public string Name { get; set; }
+
+        public string ProductId { get; set; }
+
 
 
         #endregion Propiedades

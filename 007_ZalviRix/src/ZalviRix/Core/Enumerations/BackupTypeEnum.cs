@@ -9,6 +9,19 @@ namespace ZalviRix.Core.Enumerations
         DirectoryDiferential = 2,
         WindowsBackup = 3,
         SoftRestaurant = 4,
-        Terminal = 5
+        Terminal = 5,
+
+        // Names the other parts use for the same stored values. The process classes test
+        // Automated, Programming and Call against the type the factory hands them, so those are
+        // the scheduled runs of each task type.
+        FullDataBackup = FullCopy,
+        DuplicateFileSystem = FullCopy,
+        Automated = FullCopy,
+        DirectorySincronization = DirectoryDiferential,
+        DifferentialFilesBackup = DirectoryDiferential,
+        Call = DirectoryDiferential,
+        WindowsImageBackup = WindowsBackup,
+        RestauranWizardSQLBackup = SoftRestaurant,
+        Programming = SoftRestaurant
     }
 }

@@ -30,6 +30,18 @@ namespace ZalviRix.Core.Enumerations
         /// Numero 5
         /// </summary>
         [Display(Name = "ZalviRixDrive")] 
-        ZalviRixDrive
+        ZalviRixDrive,
+
+        /// <summary>
+        /// No cloud chosen yet (a new task).
+        /// </summary>
+        Unknown,
+
+        // Names the other parts use for the same stored values; Backup is the product's own drive.
+        Ftp = FtpServer,
+        DropBox = Dropbox,
+        Onedrive = OneDrive,
+        Amazon = AmazonS3,
+        Backup = ZalviRixDrive
     }
 }

@@ -6,6 +6,8 @@ namespace ZalviRix.Core.Enumerations
     public enum FileType
     {
         Directory,
-        File
+        File,
+        Folder = Directory,
+        Archive = File
     }
 }

@@ -6,6 +6,11 @@ namespace ZalviRix.Core.Enumerations
     public enum NotificationType
     {
         Email,
-        WhatsApp
+        WhatsApp,
+
+        /// <summary>
+        /// Information message sent over WhatsApp.
+        /// </summary>
+        B1SInfo = WhatsApp
     }
 }

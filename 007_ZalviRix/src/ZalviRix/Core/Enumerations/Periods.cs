@@ -12,6 +12,8 @@ namespace ZalviRix.Core.Enumerations
         Hora = 1,
         Día = 24,
         Semana = 168,
-        Mes = 720
+        Mes = 720,
+        Monthly = Mes,
+        MONTHLY = Mes
     }
 }

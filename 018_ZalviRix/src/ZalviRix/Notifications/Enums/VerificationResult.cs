@@ -7,6 +7,9 @@ namespace ZalviRix.Notifications.Enums
     {
         WithOutResponse,
         Verified,
-        Rejected
+        Rejected,
+        NotYet = WithOutResponse,
+        Approve = Verified,
+        NotApprove = Rejected
     }
 }

@@ -20,7 +20,14 @@ namespace ZalviRix.Core.NetFramework.Activation.Enums
 
         SoftRestaurant = 51,
 
-        Terminal = 53
+        Terminal = 53,
+
+        // Names the other parts use. 12 and 68 are the two further types the licence information
+        // dialog names; 68 ('D') shares its name with 51, the restaurant licence.
+        BACKUP = Estándar,
+        BACKUPPROFESSIONAL = DespachoIlimitado,
+        AlleTia_BackUp = 12,
+        ZalviRixDe = 68
 
     }
 }
