@@ -6,11 +6,16 @@ cd "$(dirname "$0")"
 export MONO_EVENTLOG_TYPE="local:${TMPDIR:-/tmp}/backend-eventlog" MONO_IOMAP=all
 export PATH="$PWD/stubs/bin:$PATH"
 dotnet build BackEnd.sln -nologo -v q
+# licence and update server stand-ins (stubs/), stopped after the run
+python3 stubs/LicenseServer/license_server.py >/dev/null 2>&1 & stub_licence=$!
+python3 stubs/UpdateServer/update_server.py >/dev/null 2>&1 & stub_update=$!
+sleep 1
 out=$(mktemp)
 set +e
 mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
   tests/AlleTia.Tests/bin/Debug/net48/AlleTia.Tests.dll -noshadow -xml "$out.xml" | tee "$out"
 rc=${PIPESTATUS[0]}
+kill $stub_licence $stub_update 2>/dev/null
 set -e
 total=$(grep -o 'Total: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')
 failed=$(grep -o 'Failed: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')

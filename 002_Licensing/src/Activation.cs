@@ -15,6 +15,7 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Security.Principal;
 using System.IO;
+using System.Configuration;
 
 using Microsoft.Win32;
 using System.Security.Cryptography;
@@ -30,6 +31,8 @@ namespace Licensing
         new byte[16];
         private static string password = "<SERVICE_PASSWORD>";
         private static string user = "<SERVICE_USER>";
+        // The licence server's address is not in the code: the setting LicenseServerUrl gives it.
+        private static string licenseServerUrl = ConfigurationManager.AppSettings["LicenseServerUrl"];
         private static string _newactivationPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\TelnoNix\activekey.txt"; 
 
         public static Licensing.Schemas.ProductActivationInfo GetActivationData()
@@ -83,7 +86,7 @@ namespace Licensing
                     ValidationCode = validationCode,
                 }
             };
-            var client = new RestClient();
+            var client = new RestClient(licenseServerUrl);
             var request = new RestRequest(basicCredentRequests, Method.POST);
             request.AddHeader("authorization", "Basic " + Convert.ToBase64String(ASCIIEncoding.ASCII.GetBytes(Activation.user + ":" + Activation.password)));
             request.AddHeader("content-type", "application/json");
@@ -507,7 +510,7 @@ namespace Licensing
                 string typeLicenseRequest = string.Format("{0}", "EnterpriseLicense");
                 var licenseString = JsonConvert.SerializeObject(actualLicense);
 
-                var client = new RestSharp.RestClient();
+                var client = new RestSharp.RestClient(licenseServerUrl);
                 var request = new RestSharp.RestRequest(typeLicenseRequest, Method.PATCH);
                 request.AddHeader("authorization", "Basic " + Convert.ToBase64String(ASCIIEncoding.ASCII.GetBytes(user + ":" + password)));
                 request.AddHeader("content-type", "application/json");
@@ -910,7 +913,7 @@ namespace Licensing
 
             MigrateLicense migrateLicense = new MigrateLicense();
             migrateLicense.LicenseId = serialNumber;
-            var client = new RestSharp.RestClient();
+            var client = new RestSharp.RestClient(licenseServerUrl);
             var request = new RestSharp.RestRequest(basicCredentRequests, Method.PUT);
             var auth = Convert.ToBase64String(ASCIIEncoding.ASCII.GetBytes(Activation.user + ":" + Activation.password));
             request.AddHeader("authorization", "Basic " + auth);
