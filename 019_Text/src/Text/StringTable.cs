@@ -4,7 +4,7 @@ using System.Text;
 namespace Text
 {
     [global::System.Runtime.InteropServices.StructLayout(global::System.Runtime.InteropServices.LayoutKind.Auto, CharSet = global::System.Runtime.InteropServices.CharSet.Auto)]
-    internal class StringTable
+    internal partial class StringTable
     {
         internal static global::System.Byte[] encodedData;
 

@@ -1,0 +1,13 @@
+// Stand-in for AlphaFS (Alphaleonis.Win32.Filesystem.DirectoryInfo): the members the product calls,
+// handing on to System.IO.
+namespace Alphaleonis.Win32.Filesystem
+{
+    public class DirectoryInfo
+    {
+        private readonly System.IO.DirectoryInfo info;
+
+        public DirectoryInfo(string path) { info = new System.IO.DirectoryInfo(path); }
+
+        public string Name => info.Name;
+    }
+}
