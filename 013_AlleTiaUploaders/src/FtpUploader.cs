@@ -92,9 +92,11 @@ namespace AlleTia.Uploaders
             {
                 if (FtpClient.DirectoryExists(fileId))
                 {
-                    // Only directories are deleted. When fileId is an existing file or does not
-                    // exist, this call does nothing.
                     FtpClient.DeleteDirectory(fileId, (FtpListOption)128);
+                }
+                else if (FtpClient.FileExists(fileId))
+                {
+                    FtpClient.DeleteFile(fileId);
                 }
             }
             catch (Exception)
@@ -249,7 +251,7 @@ namespace AlleTia.Uploaders
                     FileInfo fileinfo = new FileInfo(file);
                     // Each file is uploaded one after another on the calling thread.
                     // cancellationToken is not checked between files.
-                    InternalUploadFile(fileinfo, idFolderParent + "\\" + fileinfo.Name);
+                    InternalUploadFile(fileinfo, idFolderParent);
                 }
             }
             catch (Exception)
@@ -600,7 +602,11 @@ namespace AlleTia.Uploaders
         {
             try
             {
-                // Mover/renombrar el directorio
+                // Mover/renombrar el archivo o el directorio
+                if (FtpClient.FileExists(Path.Combine(oldParent, fileId)))
+                {
+                    return FtpClient.MoveFile(Path.Combine(oldParent, fileId), Path.Combine(newParent, fileId), FtpRemoteExists.Overwrite);
+                }
                 return FtpClient.MoveDirectory(Path.Combine(oldParent, fileId), Path.Combine(newParent, fileId), FtpRemoteExists.Overwrite);
             }
             catch (Exception)
@@ -651,7 +657,7 @@ namespace AlleTia.Uploaders
 
         public Task<string> UpLoadSmallFileAsync(FileInfo file, string IdFolderParent, CancellationToken cancellationToken)
         {
-            throw new NotImplementedException();
+            return Task.Run(() => InternalUploadFile(file, IdFolderParent));
         }
     }
 }

@@ -149,6 +149,7 @@ namespace AlleTia.Commons
         /// <param name="extensionsExcluded">List of string with the extensions with format .txt|.xml|.png|.jpg</param>
         public void ZipFolderRecursive(string folderName, string zipFileResult, string internalZipPath, CancellationToken cancellationToken, List<string> extensionsExcluded = null)
         {
+            _cancellationToken = cancellationToken;
             using (ZipFile zipFileArchive = !Alphaleonis.Win32.Filesystem.File.Exists(zipFileResult) ? new ZipFile()
                                                                                                      : ZipFile.Read(zipFileResult))
             {
@@ -206,13 +207,7 @@ namespace AlleTia.Commons
                 extensionsExcluded = new List<string>();
             }
 
-            // The lambda assigns only to its own parameter, so the list entries stay as they were;
-            // the EndsWith test below compares against the values exactly as the caller passed
-            // them.
-            extensionsExcluded.ForEach(delegate(string x)
-            {
-                x = x.Replace(StringTable.GetDecodedText28(), StringTable.GetDecodedText9());
-            });
+            extensionsExcluded = extensionsExcluded.ConvertAll(x => x.Replace(StringTable.GetDecodedText28(), StringTable.GetDecodedText9()));
 
             foreach (string @file in files)
             {
@@ -267,15 +262,11 @@ namespace AlleTia.Commons
                 extensionsExcluded = new List<string>();
             }
 
-            // As in Process, this lambda assigns to a local copy only, so the exclusion list is
-            // not altered.
-            extensionsExcluded.ForEach(delegate(string x)
-            {
-                x = x.Replace(StringTable.GetDecodedText28(), StringTable.GetDecodedText9());
-            });
+            extensionsExcluded = extensionsExcluded.ConvertAll(x => x.Replace(StringTable.GetDecodedText28(), StringTable.GetDecodedText9()));
 
             foreach (string @file in files)
             {
+                if (cancellationToken.IsCancellationRequested) return;
                 bool valueToSkip = false;
                 foreach (string extension in extensionsExcluded)
                 {
