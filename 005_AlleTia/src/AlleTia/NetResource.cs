@@ -1,5 +1,23 @@
+using System.Runtime.InteropServices;
+
 namespace AlleTia
 {
+    /// <summary>
+    /// The NETRESOURCE structure that WNetAddConnection2 reads, field for field.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public class NetResource
+    {
+        public ResourceScope Scope;
+        public ResourceType ResourceType;
+        public ResourceDisplaytype DisplayType;
+        public int Usage;
+        public string LocalName;
+        public string RemoteName;
+        public string Comment;
+        public string Provider;
+    }
+
     public enum ResourceDisplaytype
     {
         Generic = 0,

@@ -100,7 +100,7 @@ namespace AlleTia.Commons
             var backupfilePath = string.Empty;
             try
             {
-                var bkpDBFull = new Backup();
+                var bkpDBFull = new Microsoft.SqlServer.Management.Smo.Backup();
                 bkpDBFull.Action = BackupActionType.Database;
                 bkpDBFull.Database = dataBaseName;
 
@@ -181,8 +181,8 @@ namespace AlleTia.Commons
 
                 Logger.WriteInApplicactionLog("finalizó respaldo: " + dataBaseName);
                 //Backup file the was just created
-                backupfilePath = ((BackupDevice)bkpDBFull.Devices[0]).Name;
-                bkpDBFull.Devices.Remove((BackupDevice)bkpDBFull.Devices[0]);
+                backupfilePath = bkpDBFull.Devices[0].Name;
+                bkpDBFull.Devices.Remove(bkpDBFull.Devices[0]);
                 //toco hacer esto porque la variable db es diferente a la que invoca a la calse SqlBackup, 
                 //por tanto si se hace db.alter, ese cambio no llega a la base de datos real
                 db.DatabaseOptions.RecoveryModel = currentBackupModel;
@@ -220,7 +220,7 @@ namespace AlleTia.Commons
             var backupfilePath = string.Empty;
             try
             {
-                var bkpDBFull = new Backup();
+                var bkpDBFull = new Microsoft.SqlServer.Management.Smo.Backup();
                 bkpDBFull.Action = BackupActionType.Database;
                 bkpDBFull.Database = dataBaseName;
 
@@ -296,8 +296,8 @@ namespace AlleTia.Commons
 
                 Logger.WriteInApplicactionLog("finalizó respaldo: " + dataBaseName);
                 //Backup file the was just created
-                backupfilePath = ((BackupDevice)bkpDBFull.Devices[0]).Name;
-                bkpDBFull.Devices.Remove((BackupDevice)bkpDBFull.Devices[0]);
+                backupfilePath = bkpDBFull.Devices[0].Name;
+                bkpDBFull.Devices.Remove(bkpDBFull.Devices[0]);
                 //toco hacer esto porque la variable db es diferente a la que invoca a la calse SqlBackup, 
                 //por tanto si se hace db.alter, ese cambio no llega a la base de datos real
                 db.DatabaseOptions.RecoveryModel = currentBackupModel;
@@ -633,7 +633,7 @@ namespace AlleTia.Commons
                         dbOld.Refresh();
                         svr.KillAllProcesses(dbOld.Name);
                         dbOld.DatabaseOptions.UserAccess = DatabaseUserAccess.Single;
-                        dbOld.Alter(TerminationClause.FailOnAnyTransactionsInProgress);
+                        dbOld.Alter(TerminationClause.FailOnOpenTransactions);
                     }
                     
                     // The withReplace argument is always overridden, so an existing database is
