@@ -128,7 +128,9 @@ namespace ZalviRix.Databases.MySQL
                                     Type = "MySQL",
                                     ServiceOrProcessName = subkeyName,
                                     ExecutablePath = exePath,
-                                    Port = GetPortFromConfig(1, exePath),
+                                    // A registered installation has no process to read a
+                                    // command line from: only its config files are read.
+                                    Port = GetPortFromConfig(null, exePath),
                                     Version = GetFileVersion(exePath),
                                     Status = "Unknown",
                                     Source = "Registry"
@@ -180,7 +182,7 @@ namespace ZalviRix.Databases.MySQL
             return "Unknown";
         }
 
-        private static string GetPortFromConfig(int processId, string mysqldPath)
+        private static string GetPortFromConfig(int? processId, string mysqldPath)
         {
             try
             {
@@ -188,16 +190,19 @@ namespace ZalviRix.Databases.MySQL
                 string? configPath = null;
                 // Only the first process carrying a --defaults-file argument is used; when none
                 // does, the search falls back to config files found beside the executable.
-                var searcher = new ManagementObjectSearcher($"SELECT CommandLine FROM Win32_Process WHERE ProcessId = {processId}");
-                foreach (ManagementObject mo in searcher.Get())
+                if (processId != null)
                 {
-                    var commandLine = mo["CommandLine"]?.ToString() ?? "";
-                    // Buscar la ruta del archivo de configuración
-                    var match = Regex.Match(commandLine, @"--defaults-file=(?:""([^""]+)""|(\S+))");
-                    if (match.Success)
+                    var searcher = new ManagementObjectSearcher($"SELECT CommandLine FROM Win32_Process WHERE ProcessId = {processId}");
+                    foreach (ManagementObject mo in searcher.Get())
                     {
-                        configPath = match.Groups[1].Success ? match.Groups[1].Value : match.Groups[2].Value;
-                        break;
+                        var commandLine = mo["CommandLine"]?.ToString() ?? "";
+                        // Buscar la ruta del archivo de configuración
+                        var match = Regex.Match(commandLine, @"--defaults-file=(?:""([^""]+)""|(\S+))");
+                        if (match.Success)
+                        {
+                            configPath = match.Groups[1].Success ? match.Groups[1].Value : match.Groups[2].Value;
+                            break;
+                        }
                     }
                 }
 
@@ -301,7 +306,7 @@ namespace ZalviRix.Databases.MySQL
                     }
                 }
             }
-            return "3306 XXX";
+            return "3306";
         }
 
         public static List<string> ObtenerBasesDeDatos(string servidor, string port , string usuario, string contraseña)

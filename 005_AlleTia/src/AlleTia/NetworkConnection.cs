@@ -11,6 +11,7 @@ namespace AlleTia
     public class NetworkConnection : IDisposable
     {
         string _networkName;
+        bool _connected;
         [DllImport("mpr.dll")]
         private static extern int WNetAddConnection2(NetResource netResource, string password, string username, int flags);
         [DllImport("mpr.dll")]
@@ -42,6 +43,7 @@ namespace AlleTia
             {
                 throw new Win32Exception(result);
             }
+            _connected = true;
         }
 
         ~NetworkConnection()
@@ -57,8 +59,12 @@ namespace AlleTia
 
         protected virtual void Dispose(bool disposing)
         {
-            // Force is true, so the mapping is dropped even with open files.
-            WNetCancelConnection2(_networkName, 0, true);
+            // Force is true, so the mapping is dropped even with open files. A connection that
+            // failed is not cancelled: the server's name may be held by another connection.
+            if (_connected)
+            {
+                WNetCancelConnection2(_networkName, 0, true);
+            }
         }
     }
 }
