@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using Xunit;
+
+// The product's logs and settings are files shared by every test: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace AlleTia.Tests
 {
