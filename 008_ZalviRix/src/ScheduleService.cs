@@ -24,6 +24,14 @@ public class ScheduleService : IScheduleService
         _client = client;
     }
 
+    /// <summary>
+    /// Uses the given client, so the service talks to that client's base URL.
+    /// </summary>
+    public ScheduleService(Client client)
+    {
+        _client = client;
+    }
+
     public IEnumerable<Schedule> Get()
     {
         try

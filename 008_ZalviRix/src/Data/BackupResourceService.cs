@@ -32,6 +32,19 @@ namespace ZalviRix.Data
         /// Lists the resources for a schedule id. ApiException is written to the console and
         /// rethrown, and other exceptions pass through untouched.
         /// </summary>
+        public IEnumerable<BackupResource> GetListById(int id)
+        {
+            try
+            {
+                return Task.Run(() => GetListByIdAsync(id)).GetAwaiter().GetResult();
+            }
+            catch (ApiException e)
+            {
+                Console.WriteLine(string.Format(ConstantSentences.ErrorGettingResourceList, id, e.Message));
+                throw;
+            }
+        }
+
         public async Task<IEnumerable<BackupResource>> GetListByIdAsync(int id)
         {
             try

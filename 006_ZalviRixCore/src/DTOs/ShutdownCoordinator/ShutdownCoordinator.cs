@@ -84,3 +84,23 @@ namespace ZalviRix.Core.DTOs.ShutdownCoordinator
         public ScheduleShutdownScheduleDto Schedule { get; set; }
     }
 }
+
+namespace ZalviRix.Core.DTOs.ShutdownCoordinator
+{
+    /// <summary>
+    /// Asks the coordinator to cancel the shutdown pending in its grace period.
+    /// </summary>
+    public class CancelShutdownRequest
+    {
+        public string? Reason { get; set; }
+    }
+
+    /// <summary>
+    /// Cancelled is false when no shutdown was pending; Message says what happened.
+    /// </summary>
+    public class CancelShutdownResult
+    {
+        public bool Cancelled { get; set; }
+        public string? Message { get; set; }
+    }
+}

@@ -16,7 +16,7 @@ namespace ZalviRix.Data.Factories
             var httpClient = new HttpClient();
             var api = new Client(baseUrl, httpClient);
 
-            return new ScheduleService();
+            return new ScheduleService(api);
         }
     }
 }

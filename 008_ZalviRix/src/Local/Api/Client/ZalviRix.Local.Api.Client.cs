@@ -1,7 +1,7 @@
-using System = global::System;
-
 namespace ZalviRix.Local.Api.Client
 {
+    using System = global::System;
+
     public partial class Client
     {
         /// <returns>Schedule deleted successfully.</returns>
