@@ -6,11 +6,15 @@ cd "$(dirname "$0")"
 export MONO_EVENTLOG_TYPE="local:${TMPDIR:-/tmp}/backend-eventlog" MONO_IOMAP=all
 export PATH="$PWD/stubs/bin:$PATH"
 dotnet build BackEnd.sln -nologo -v q
+# DataManager stand-in (local API) for the 008 services, stopped after the run
+dotnet stubs/DataManager/bin/Debug/net10.0/DataManager.dll --urls http://127.0.0.1:51605 >"${TMPDIR:-/tmp}/datamanager.log" 2>&1 & dm_pid=$!
+for _ in $(seq 100); do (echo >/dev/tcp/127.0.0.1/51605) 2>/dev/null && break; sleep 0.2; done
 out=$(mktemp)
 set +e
 mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
   tests/AlleTia.Tests/bin/Debug/net48/AlleTia.Tests.dll -noshadow -xml "$out.xml" | tee "$out"
 rc=${PIPESTATUS[0]}
+kill "$dm_pid" 2>/dev/null
 set -e
 total=$(grep -o 'Total: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')
 failed=$(grep -o 'Failed: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')
