@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -114,17 +113,9 @@ namespace AlleTia.Tests
             Assert.Equal(new[] { "/srv/b" }, directories.Get(id).Select(d => d.DirectoryPath));
         }
 
-        private static void MySql(string sql)
-        {
-            using (var p = Process.Start(new ProcessStartInfo("mysql", "-e \"" + sql + "\"") { UseShellExecute = false }))
-                p.WaitForExit();
-        }
-
         [Fact]
-        public void BackupResourcesAreKeptAndAMariaDbDumpIsGenerated()
+        public void BackupResourcesAreKeptAndAMariaDbDumpIsGenerated() // database and user made by .ci/run
         {
-            MySql("CREATE DATABASE IF NOT EXISTS localapi_dump; CREATE TABLE IF NOT EXISTS localapi_dump.items (id INT PRIMARY KEY);"
-                + " CREATE USER IF NOT EXISTS 'localapi'@'127.0.0.1' IDENTIFIED BY 'localapi-pw'; GRANT ALL ON localapi_dump.* TO 'localapi'@'127.0.0.1'");
             var id = (int)NewSchedule().ScheduleId;
             var resources = new BackupResourceService();
             var created = resources.Create(new BackupResourceCreateDto { TaskId = id, ResourceName = "shop", ResourceTypeId = (int)ResurceKindEnum.MariaDb, HostAddress = "127.0.0.1", HostPort = 3306, AccessUsername = "localapi", AccessPassword = "localapi-pw", DatabaseName = "nothing" });
