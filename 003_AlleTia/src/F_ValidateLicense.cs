@@ -13,8 +13,8 @@ namespace AlleTia
 {
     /// <summary>
     /// Activation dialog. Callers read IsProductActivated after it closes. Only an "Activated"
-    /// result sets it true. Declining the first prompt, or a limit or trial-start result, closes it
-    /// with false.
+    /// result (ActivationOk, the only success 002 returns) sets it true. Declining the first
+    /// prompt, or a limit or trial-start result, closes it with false.
     /// </summary>
     public class F_ValidateLicense : MetroForm
     {
@@ -281,13 +281,6 @@ namespace AlleTia
 
                     this.IsProductActivated = true;
                     this.Close();
-                    break;
-                case Licensing.Enums.ActivationResults.ActivationOk:
-                    MessageBox.Show(
-                        LanguageLocalization.messageBox_27,
-                        LanguageLocalization.messageBox_28,
-                        MessageBoxButtons.OK,
-                        MessageBoxIcon.Error);
                     break;
                 case Licensing.Enums.ActivationResults.NotActivatedIncompatibleProductId:
                     MessageBox.Show(

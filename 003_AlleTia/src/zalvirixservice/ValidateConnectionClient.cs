@@ -3,7 +3,7 @@
 namespace AlleTia.zalvirixservice {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    public class ValidateConnectionClient : System.ServiceModel.ClientBase<AlleTia.zalvirixservice.IValidateConnection>, AlleTia.zalvirixservice.IValidateConnection {
+    public class ValidateConnectionClient : System.ServiceModel.ClientBase<ZalviRix.Commons.ZalviRixLocalHostedService.IValidateConnection>, ZalviRix.Commons.ZalviRixLocalHostedService.IValidateConnection {
         public ValidateConnectionClient() {
         }
 

@@ -1,0 +1,72 @@
+// Stand-in for the MetroFramework UI library (not served by any registry): only the forms,
+// controls, members and enums the 003 dialogs and their designer files use, as plain WinForms
+// subclasses. The style members are kept as values; the controls draw as plain WinForms.
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace MetroFramework
+{
+    public enum MetroColorStyle { Default, Black, White, Silver, Blue }
+    public enum MetroThemeStyle { Default, Light, Dark }
+    public enum MetroTextBoxSize { Small, Medium, Tall }
+    public enum MetroButtonSize { Small, Medium, Tall }
+    public enum MetroButtonWeight { Light, Regular, Bold }
+    public enum MetroLabelWeight { Light, Regular, Bold }
+    public enum MetroCheckBoxSize { Small, Medium, Tall }
+}
+
+namespace MetroFramework.Forms
+{
+    public class MetroForm : Form { }
+}
+
+namespace MetroFramework.Controls
+{
+    public class MetroButton : Button
+    {
+        public MetroButtonSize FontSize { get; set; }
+        public MetroButtonWeight FontWeight { get; set; }
+        public MetroColorStyle Style { get; set; }
+        public MetroThemeStyle Theme { get; set; }
+        public bool UseSelectable { get; set; }
+    }
+
+    public class MetroTextBox : TextBox
+    {
+        public MetroButton CustomButton { get; } = new MetroButton();
+        public MetroTextBoxSize FontSize { get; set; }
+        public string PromptText { get; set; }
+        public bool UseSelectable { get; set; }
+        public string WaterMark { get; set; }
+        public Color WaterMarkColor { get; set; }
+        public Font WaterMarkFont { get; set; }
+    }
+
+    public class MetroLabel : Label
+    {
+        public MetroLabelWeight FontWeight { get; set; }
+    }
+
+    public class MetroCheckBox : CheckBox
+    {
+        public MetroCheckBoxSize FontSize { get; set; }
+        public bool UseSelectable { get; set; }
+    }
+
+    public class MetroRadioButton : RadioButton
+    {
+        public bool DisplayFocus { get; set; }
+        public MetroCheckBoxSize FontSize { get; set; }
+        public MetroThemeStyle Theme { get; set; }
+        public bool UseCustomBackColor { get; set; }
+        public bool UseCustomForeColor { get; set; }
+        public bool UseSelectable { get; set; }
+        public bool UseStyleColors { get; set; }
+    }
+
+    public class MetroProgressBar : ProgressBar
+    {
+        public ProgressBarStyle ProgressBarStyle { get => base.Style; set => base.Style = value; }
+        public new MetroColorStyle Style { get; set; }
+    }
+}
