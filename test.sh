@@ -15,7 +15,8 @@ python3 stubs/UpdateServer/update_server.py >/dev/null 2>&1 & stub_update=$!
 sleep 1
 out=$(mktemp)
 set +e
-mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+# under Xvfb: the dialog tests open windows
+xvfb-run -a mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
   tests/AlleTia.Tests/bin/Debug/net48/AlleTia.Tests.dll -noshadow -xml "$out.xml" | tee "$out"
 rc=${PIPESTATUS[0]}
 kill "$dm_pid" 2>/dev/null

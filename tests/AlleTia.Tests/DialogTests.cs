@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using AlleTia.Classes;
+using AlleTia.Forms;
+using Licensing;
+using Licensing.Enums;
+using MetroFramework.Controls;
+using Microsoft.Web.WebView2.WinForms;
+using Xunit;
+using ZalviRix.Core.Enumerations;
+using ZalviRix.Core.NetFramework.Activation.Enums;
+using ZalviRix.Local.Api.Client;
+using L = AlleTia.LanguageLocalization;
+
+namespace AlleTia.Tests
+{
+    /// <summary>
+    /// D1–D7: the desktop dialogs opened under Xvfb and driven through their controls, against the
+    /// licence and DataManager stand-ins that ./test.sh starts.
+    /// </summary>
+    public class DialogTests
+    {
+        [Fact]
+        public void LicenceDialogShowsTheReasonOfEachStatus()
+        {
+            Ui.Run(async () =>
+            {
+                foreach (var (status, reason) in new[] { (ActivationStatusEnum.DeviceMaxActivations, L.messageBox_22),
+                    (ActivationStatusEnum.DeviceMaxActivationsWaitTime, L.messageBox_23), (ActivationStatusEnum.LicenseQuarantine, L.messageBox_22),
+                    (ActivationStatusEnum.InvalidActivation, L.messageBox_24) })
+                {
+                    Ui.Messages.Clear();
+                    new F_ValidateLicense(status).Show();
+                    Assert.Equal(new[] { reason }, Ui.Messages);
+                }
+                Ui.Answer = DialogResult.No;
+                var declined = new F_ValidateLicense(ActivationStatusEnum.ProductNotActivated);
+                declined.Show();
+                Assert.Equal(L.messageBox_18, Ui.Messages.Last());
+                Assert.False(declined.Visible || declined.IsProductActivated);
+            });
+        }
+
+        [Fact]
+        public void LicenceValidationNeedsItsFieldsAndIsRefusedByTheLicenceServer()
+        {
+            Ui.Run(async () =>
+            {
+                Ui.Answer = DialogResult.Yes;
+                var form = new F_ValidateLicense(ActivationStatusEnum.ProductNotActivated);
+                form.Show();
+                var validate = form.Find<Button>("button_ValidarLicencia");
+                validate.PerformClick();
+                Assert.Equal(new[] { L.messageBox_18, L._F_Acerca_De__2_ }, Ui.Messages);
+                Assert.True(validate.Enabled); // nothing sent
+                form.Find<TextBox>("textBox_Licencia").Text = "aaaaa-bbbbbcccccdddddeeeeefff";
+                Assert.Equal("aaaaa-bbbbb-ccccc-ddddd-eeeee", form.Find<TextBox>("textBox_Licencia").Text);
+                validate.PerformClick();
+                Assert.Equal((false, L._F_Acerca_De__7_), (validate.Enabled, validate.Text));
+                await Ui.Until(() => validate.Enabled);
+                // The stand-in refuses (LicenseNotExist), a result the dialog shows nothing for.
+                Assert.Equal(2, Ui.Messages.Count);
+                Assert.True(form.Visible && !form.IsProductActivated);
+
+                var trial = new F_ValidateLicense(ActivationStatusEnum.LicenseEndDateChecked);
+                trial.Show();
+                trial.Find<RadioButton>("radioButton_ActivacionDePrueba").Checked = true;
+                Assert.False(trial.Find<TextBox>("textBox_Licencia").Enabled);
+                validate = trial.Find<Button>("button_ValidarLicencia");
+                foreach (var (field, missing) in new[] { ("textBox_Name", L._F_Acerca_De__3_), ("textBox_Email", L._F_Acerca_De__4_), ("textBox_Phone", L._F_Acerca_De__5_) })
+                {
+                    validate.PerformClick();
+                    Assert.Equal(missing, Ui.Messages.Last());
+                    trial.Find<TextBox>(field).Text = "x";
+                }
+                var count = Ui.Messages.Count;
+                validate.PerformClick();
+                Assert.False(validate.Enabled);
+                await Ui.Until(() => validate.Enabled);
+                Assert.Equal(count, Ui.Messages.Count);
+                Assert.False(trial.IsProductActivated);
+            });
+        }
+
+        [Fact]
+        public void LicenceInformationWithoutStoredLicenceStopsAtTheMissingData()
+        {
+            Ui.Run(async () =>
+            {
+                var form = new F_ProductInfoActivation();
+                form.Show();
+                // 002 reports no activation data (null): Load ends there and the grid stays empty.
+                Assert.IsType<NullReferenceException>(Ui.Errors.Single());
+                Assert.True(form.Visible);
+                Assert.DoesNotContain(form.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>(), r => !r.IsNewRow);
+            });
+        }
+
+        [Fact]
+        public void NewTaskNameIsFilteredAndGivesBackTheChosenType()
+        {
+            Ui.Run(async () =>
+            {
+                var form = new F_NewBackupTaskName(LicenseType.BACKUP, 7) { ShowNameExistesLabel = true };
+                form.Show();
+                var name = form.Find<MetroTextBox>("metroTextBox1");
+                Assert.Equal("Tarea de respaldo 7", name.Text);
+                Assert.True(form.Find<MetroLabel>("metroLabel_TaskExist").Visible);
+                foreach (var (radio, type) in new[] { (form.radioButton_DirectoryDiferential, BackupTypeEnum.DifferentialFilesBackup),
+                    (form.radioButton_SoftRestaurant, BackupTypeEnum.SoftRestaurant), (form.radioButton_FullCopy, BackupTypeEnum.DuplicateFileSystem) })
+                {
+                    radio.Checked = true;
+                    Assert.Equal(type, form.BackupType);
+                }
+                name.Text = "  Mi  copia! #2 ";
+                form.Find<MetroButton>("metroButton1").PerformClick();
+                Assert.Equal(("Mi copia 2", true, false), (form.NewName, form.CreateOk, form.Visible));
+
+                var edit = new F_NewBackupTaskName(LicenseType.BACKUP, "Editar tarea", "Copia $1");
+                edit.Show();
+                Assert.Equal(("Editar tarea", "Copia 1", Str.View_BackupTasks.CreateTask.ButtonEditTask),
+                    (edit.Text, edit.Find<MetroTextBox>("metroTextBox1").Text, edit.Find<MetroButton>("metroButton1").Text));
+                Assert.False(edit.radioButton_FullCopy.Enabled || edit.radioButton_DirectoryDiferential.Enabled);
+
+                var restaurant = new F_NewBackupTaskName(LicenseType.ZalviRixDe, 1);
+                restaurant.Show();
+                Assert.Equal((BackupTypeEnum.SoftRestaurant, false, false), (restaurant.BackupType, restaurant.radioButton_FullCopy.Visible, restaurant.radioButton_DirectoryDiferential.Visible));
+                var backup = new F_NewBackupTaskName(LicenseType.AlleTia_BackUp, 1);
+                backup.Show();
+                Assert.Equal((L._F_Nueva_Tarea_De_Respaldo_RADIO_CUSTOMFULLCOPYBAK, false, BackupTypeEnum.DuplicateFileSystem),
+                    (backup.radioButton_FullCopy.Text, backup.radioButton_SoftRestaurant.Visible, backup.BackupType));
+            });
+        }
+
+        [Fact]
+        public void NotificationSettingsAreSavedInTheLocalApi()
+        {
+            var service = new GeneralConfigurationsService();
+            var start = service.Get();
+            start.EmailNotificationList = new List<string> { "ana@local" };
+            start.EnableSendNotifications = false;
+            start.ComputerAlias = "pc-1";
+            service.Update(start);
+            Ui.Run(async () =>
+            {
+                var form = new F_NotificationSettings();
+                form.Show();
+                var emails = form.Find<ListBox>("listBox_EmailList");
+                Assert.Equal(("ana@local", "pc-1"), (string.Join(",", emails.Items.Cast<string>()), form.Find<TextBox>("textBox_ComputerAlias").Text));
+                foreach (var email in new[] { "luis@local", "eva@local" })
+                {
+                    form.Find<TextBox>("textBox_Email").Text = email;
+                    form.Find<Button>("button_AddEmail").PerformClick();
+                }
+                emails.SelectedIndex = 0;
+                emails.SelectedIndex = -1;
+                form.Find<Button>("button_RemoveEmail").PerformClick();
+                Assert.Equal("Unexpected error removing mail from list", Ui.Messages.Single());
+                Assert.Equal(new[] { "ana@local", "luis@local", "eva@local" }, service.Get().EmailNotificationList);
+                emails.SelectedItem = "luis@local";
+                form.Find<Button>("button_RemoveEmail").PerformClick();
+                form.Find<CheckBox>("checkBox_EnableSendNotifications").Checked = true;
+                form.Find<TextBox>("textBox_ComputerAlias").Text = "oficina";
+                var saved = service.Get();
+                Assert.Equal(("ana@local,eva@local", true, "oficina"), (string.Join(",", saved.EmailNotificationList), saved.EnableSendNotifications, saved.ComputerAlias));
+                form.Find<CheckBox>("checkBox_EnableSendNotifications").Checked = false;
+                Assert.False(service.Get().EnableSendNotifications);
+
+                // Phone validation: WhatsApp reads the missing activation data, so no answer comes
+                // and the dialog counts down.
+                form.Find<TabControl>("tabControl1").SelectedIndex = 1;
+                form.Find<MaskedTextBox>("maskedTextBox_NewPhoneNumber").Text = "5550000000";
+                var add = form.Find<Button>("button_AddNewPhoneNumber");
+                add.PerformClick();
+                await Ui.Until(() => form.Find<Label>("label_Validating").Visible);
+                Assert.False(add.Enabled);
+                Assert.EndsWith("seconds left: 119", form.Find<Label>("label_Validating").Text);
+                form.Close();
+            });
+        }
+
+        [Fact]
+        public void NetworkCredentialsKeepALocalPathAndStopAtAShareThatCannotBeReached()
+        {
+            Ui.Run(async () =>
+            {
+                var local = new F_NetworkCredentials();
+                local.Show();
+                local.Find<TextBox>("textbox_NetworkPath").Text = "/tmp/respaldos";
+                local.Find<Button>("btn_SaveCredentials").PerformClick();
+                Assert.Equal(("/tmp/respaldos", false), (local.SelectedPath, local.Visible));
+
+                var share = new F_NetworkCredentials();
+                share.Show();
+                share.Find<TextBox>("textbox_NetworkPath").Text = @"\\servidor\respaldos";
+                share.Find<TextBox>("txtbox_User").Text = "usuario";
+                share.Find<TextBox>("textBox_Password").Text = "clave";
+                share.Find<Button>("btn_SaveCredentials").PerformClick();
+                Assert.StartsWith("No fue posible conectarse a la unidad de red, verifique", Ui.Messages.Single());
+                Assert.Equal(("", false, true), (share.SelectedPath, share._connected, share.Visible));
+            });
+        }
+
+        [Fact]
+        public void WebPageDialogsOpenOnThePageOfTheirTask()
+        {
+            const string api = "http://127.0.0.1:51605/";
+            // No Edge runtime here: the page is set but the control cannot paint it (BeginPaint).
+            Ui.Run(async () =>
+            {
+                foreach (var (form, page) in new (Form, string)[] {
+                    (new F_AspelCompanies(5), "aspel/companies/new?taskId=5"), (new F_MySqlDatabases(5), "mysql/databases?taskId=5"),
+                    (new F_SqlSeverDatabases(5), "sqlserver/databases?taskId=5"), (new F_ContpaqSuiteConnection("5"), "contpaq/connect?taskId=5"),
+                    (new F_AddContpaqInstanceToTask("5"), "contpaq/instances/add?taskId=5"), (new F_ManageShoutDownConfiguration(5), "shutdown"),
+                    (new F_ShowBrowser("tareas/5"), "tareas/5") })
+                {
+                    form.Show();
+                    var view = form.Controls.OfType<WebView2>().Single();
+                    await Ui.Until(() => view.Source != null);
+                    Assert.Equal(api + page, view.Source.ToString());
+                    Assert.True(form.Visible);
+                    form.Close();
+                }
+            });
+        }
+
+        [Fact]
+        public void EditionsHideTheMainWindowControlsTheyDoNotOffer()
+        {
+            Ui.Run(async () =>
+            {
+                var main = new F_MainService();
+                main.Show();
+                VersionsBuilder.PrepareToVersion(main, LicenseType.ZalviRixDe);
+                Assert.Equal((true, false, false, false, false), (main.basesDeDatosDeRestauranteToolStripMenuItem.Available,
+                    main.archivoToolStripMenuItem.Available, main.carpetaDeRedToolStripMenuItem.Available,
+                    main.toolStripButton_deleteBackupsList.Available, main.checkBox_KeepLocalBackUpCopy.Visible));
+                VersionsBuilder.PrepareToVersion(main, LicenseType.AlleTia_BackUp);
+                Assert.Equal((false, true, true, true, false, false), (main.basesDeDatosDeRestauranteToolStripMenuItem.Available,
+                    main.archivoToolStripMenuItem.Available, main.carpetaDeRedToolStripMenuItem.Available,
+                    main.toolStripButton_deleteBackupsList.Available, main.restaurarRespaldosDeSQLServerToolStripMenuItem.Available,
+                    main.numericUpDown_MaxBackups.Visible));
+            });
+        }
+    }
+}
