@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Builds every project and runs all tests. The Debian servers the tests need (MariaDB, the FTP
-# server) must be running: .ci/run installs and starts them.
+# server, Firebird) must be running: .ci/run installs and starts them.
 set -e
 cd "$(dirname "$0")"
 export MONO_EVENTLOG_TYPE="local:${TMPDIR:-/tmp}/backend-eventlog" MONO_IOMAP=all
@@ -20,6 +20,10 @@ mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console
 rc=${PIPESTATUS[0]}
 kill "$dm_pid" 2>/dev/null
 kill $stub_licence $stub_update 2>/dev/null
+# net10.0 tests (Backups.Tests: the Firebird provider, against the server .ci/run starts); their
+# counts join the closing line
+dotnet test tests/Backups.Tests --no-build -nologo | sed -E 's/(Total|Failed|Skipped): +/\1: /g' | tee -a "$out"
+rc_net=${PIPESTATUS[0]}; [ "$rc" -eq 0 ] && rc=$rc_net
 set -e
 total=$(grep -o 'Total: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')
 failed=$(grep -o 'Failed: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')
