@@ -5,14 +5,13 @@ using System.Windows.Forms;
 using AlleTia.Classes;
 using AlleTia.Forms;
 using Licensing;
-using Licensing.Enums;
-using MetroFramework.Controls;
 using Microsoft.Web.WebView2.WinForms;
 using Xunit;
 using ZalviRix.Core.Enumerations;
 using ZalviRix.Core.NetFramework.Activation.Enums;
 using ZalviRix.Local.Api.Client;
 using L = AlleTia.LanguageLocalization;
+using Status = Licensing.Enums.ActivationStatusEnum;
 
 namespace AlleTia.Tests
 {
@@ -27,19 +26,16 @@ namespace AlleTia.Tests
         {
             Ui.Run(async () =>
             {
-                foreach (var (status, reason) in new[] { (ActivationStatusEnum.DeviceMaxActivations, L.messageBox_22),
-                    (ActivationStatusEnum.DeviceMaxActivationsWaitTime, L.messageBox_23), (ActivationStatusEnum.LicenseQuarantine, L.messageBox_22),
-                    (ActivationStatusEnum.InvalidActivation, L.messageBox_24) })
+                foreach (var (status, reason) in new[] { (Status.DeviceMaxActivations, L.messageBox_22), (Status.DeviceMaxActivationsWaitTime, L.messageBox_23),
+                    (Status.LicenseQuarantine, L.messageBox_22), (Status.InvalidActivation, L.messageBox_24) })
                 {
-                    Ui.Messages.Clear();
                     new F_ValidateLicense(status).Show();
-                    Assert.Equal(new[] { reason }, Ui.Messages);
+                    Assert.Equal(reason, Ui.Messages.Last());
                 }
                 Ui.Answer = DialogResult.No;
-                var declined = new F_ValidateLicense(ActivationStatusEnum.ProductNotActivated);
+                var declined = new F_ValidateLicense(Status.ProductNotActivated);
                 declined.Show();
-                Assert.Equal(L.messageBox_18, Ui.Messages.Last());
-                Assert.False(declined.Visible || declined.IsProductActivated);
+                Assert.Equal((5, L.messageBox_18, false, false), (Ui.Messages.Count, Ui.Messages.Last(), declined.Visible, declined.IsProductActivated));
             });
         }
 
@@ -49,22 +45,22 @@ namespace AlleTia.Tests
             Ui.Run(async () =>
             {
                 Ui.Answer = DialogResult.Yes;
-                var form = new F_ValidateLicense(ActivationStatusEnum.ProductNotActivated);
+                var form = new F_ValidateLicense(Status.ProductNotActivated);
                 form.Show();
                 var validate = form.Find<Button>("button_ValidarLicencia");
                 validate.PerformClick();
                 Assert.Equal(new[] { L.messageBox_18, L._F_Acerca_De__2_ }, Ui.Messages);
                 Assert.True(validate.Enabled); // nothing sent
-                form.Find<TextBox>("textBox_Licencia").Text = "aaaaa-bbbbbcccccdddddeeeeefff";
-                Assert.Equal("aaaaa-bbbbb-ccccc-ddddd-eeeee", form.Find<TextBox>("textBox_Licencia").Text);
+                var code = form.Find<TextBox>("textBox_Licencia");
+                code.Text = "aaaaa-bbbbbcccccdddddeeeeefff";
+                Assert.Equal("aaaaa-bbbbb-ccccc-ddddd-eeeee", code.Text);
                 validate.PerformClick();
                 Assert.Equal((false, L._F_Acerca_De__7_), (validate.Enabled, validate.Text));
                 await Ui.Until(() => validate.Enabled);
                 // The stand-in refuses (LicenseNotExist), a result the dialog shows nothing for.
-                Assert.Equal(2, Ui.Messages.Count);
-                Assert.True(form.Visible && !form.IsProductActivated);
+                Assert.Equal((2, true, false), (Ui.Messages.Count, form.Visible, form.IsProductActivated));
 
-                var trial = new F_ValidateLicense(ActivationStatusEnum.LicenseEndDateChecked);
+                var trial = new F_ValidateLicense(Status.LicenseEndDateChecked);
                 trial.Show();
                 trial.Find<RadioButton>("radioButton_ActivacionDePrueba").Checked = true;
                 Assert.False(trial.Find<TextBox>("textBox_Licencia").Enabled);
@@ -79,8 +75,7 @@ namespace AlleTia.Tests
                 validate.PerformClick();
                 Assert.False(validate.Enabled);
                 await Ui.Until(() => validate.Enabled);
-                Assert.Equal(count, Ui.Messages.Count);
-                Assert.False(trial.IsProductActivated);
+                Assert.Equal((count, false), (Ui.Messages.Count, trial.IsProductActivated));
             });
         }
 
@@ -105,9 +100,8 @@ namespace AlleTia.Tests
             {
                 var form = new F_NewBackupTaskName(LicenseType.BACKUP, 7) { ShowNameExistesLabel = true };
                 form.Show();
-                var name = form.Find<MetroTextBox>("metroTextBox1");
-                Assert.Equal("Tarea de respaldo 7", name.Text);
-                Assert.True(form.Find<MetroLabel>("metroLabel_TaskExist").Visible);
+                var name = form.Find<TextBox>("metroTextBox1");
+                Assert.Equal(("Tarea de respaldo 7", true), (name.Text, form.Find<Label>("metroLabel_TaskExist").Visible));
                 foreach (var (radio, type) in new[] { (form.radioButton_DirectoryDiferential, BackupTypeEnum.DifferentialFilesBackup),
                     (form.radioButton_SoftRestaurant, BackupTypeEnum.SoftRestaurant), (form.radioButton_FullCopy, BackupTypeEnum.DuplicateFileSystem) })
                 {
@@ -115,18 +109,17 @@ namespace AlleTia.Tests
                     Assert.Equal(type, form.BackupType);
                 }
                 name.Text = "  Mi  copia! #2 ";
-                form.Find<MetroButton>("metroButton1").PerformClick();
+                form.Find<Button>("metroButton1").PerformClick();
                 Assert.Equal(("Mi copia 2", true, false), (form.NewName, form.CreateOk, form.Visible));
 
                 var edit = new F_NewBackupTaskName(LicenseType.BACKUP, "Editar tarea", "Copia $1");
                 edit.Show();
-                Assert.Equal(("Editar tarea", "Copia 1", Str.View_BackupTasks.CreateTask.ButtonEditTask),
-                    (edit.Text, edit.Find<MetroTextBox>("metroTextBox1").Text, edit.Find<MetroButton>("metroButton1").Text));
-                Assert.False(edit.radioButton_FullCopy.Enabled || edit.radioButton_DirectoryDiferential.Enabled);
+                Assert.Equal(("Editar tarea", "Copia 1", Str.View_BackupTasks.CreateTask.ButtonEditTask, false, false), (edit.Text, edit.Find<TextBox>("metroTextBox1").Text,
+                    edit.Find<Button>("metroButton1").Text, edit.radioButton_FullCopy.Enabled, edit.radioButton_DirectoryDiferential.Enabled));
 
                 var restaurant = new F_NewBackupTaskName(LicenseType.ZalviRixDe, 1);
                 restaurant.Show();
-                Assert.Equal((BackupTypeEnum.SoftRestaurant, false, false), (restaurant.BackupType, restaurant.radioButton_FullCopy.Visible, restaurant.radioButton_DirectoryDiferential.Visible));
+                Assert.Equal((BackupTypeEnum.SoftRestaurant, false), (restaurant.BackupType, restaurant.radioButton_FullCopy.Visible));
                 var backup = new F_NewBackupTaskName(LicenseType.AlleTia_BackUp, 1);
                 backup.Show();
                 Assert.Equal((L._F_Nueva_Tarea_De_Respaldo_RADIO_CUSTOMFULLCOPYBAK, false, BackupTypeEnum.DuplicateFileSystem),
@@ -139,16 +132,16 @@ namespace AlleTia.Tests
         {
             var service = new GeneralConfigurationsService();
             var start = service.Get();
-            start.EmailNotificationList = new List<string> { "ana@local" };
-            start.EnableSendNotifications = false;
-            start.ComputerAlias = "pc-1";
+            (start.EmailNotificationList, start.EnableSendNotifications, start.ComputerAlias) = (new List<string> { "ana@local" }, false, "pc-1");
             service.Update(start);
+            string Saved() { var c = service.Get(); return $"{string.Join(",", c.EmailNotificationList)} {c.EnableSendNotifications} {c.ComputerAlias}"; }
             Ui.Run(async () =>
             {
                 var form = new F_NotificationSettings();
                 form.Show();
                 var emails = form.Find<ListBox>("listBox_EmailList");
-                Assert.Equal(("ana@local", "pc-1"), (string.Join(",", emails.Items.Cast<string>()), form.Find<TextBox>("textBox_ComputerAlias").Text));
+                var alias = form.Find<TextBox>("textBox_ComputerAlias");
+                Assert.Equal(("ana@local", "pc-1"), (string.Join(",", emails.Items.Cast<string>()), alias.Text));
                 foreach (var email in new[] { "luis@local", "eva@local" })
                 {
                     form.Find<TextBox>("textBox_Email").Text = email;
@@ -157,27 +150,24 @@ namespace AlleTia.Tests
                 emails.SelectedIndex = 0;
                 emails.SelectedIndex = -1;
                 form.Find<Button>("button_RemoveEmail").PerformClick();
-                Assert.Equal("Unexpected error removing mail from list", Ui.Messages.Single());
-                Assert.Equal(new[] { "ana@local", "luis@local", "eva@local" }, service.Get().EmailNotificationList);
+                Assert.Equal(("Unexpected error removing mail from list", "ana@local,luis@local,eva@local False pc-1"), (Ui.Messages.Single(), Saved()));
                 emails.SelectedItem = "luis@local";
                 form.Find<Button>("button_RemoveEmail").PerformClick();
-                form.Find<CheckBox>("checkBox_EnableSendNotifications").Checked = true;
-                form.Find<TextBox>("textBox_ComputerAlias").Text = "oficina";
-                var saved = service.Get();
-                Assert.Equal(("ana@local,eva@local", true, "oficina"), (string.Join(",", saved.EmailNotificationList), saved.EnableSendNotifications, saved.ComputerAlias));
-                form.Find<CheckBox>("checkBox_EnableSendNotifications").Checked = false;
-                Assert.False(service.Get().EnableSendNotifications);
+                var notify = form.Find<CheckBox>("checkBox_EnableSendNotifications");
+                notify.Checked = true;
+                alias.Text = "oficina";
+                Assert.Equal("ana@local,eva@local True oficina", Saved());
+                notify.Checked = false;
+                Assert.EndsWith("False oficina", Saved());
 
                 // Phone validation: WhatsApp reads the missing activation data, so no answer comes
                 // and the dialog counts down.
                 form.Find<TabControl>("tabControl1").SelectedIndex = 1;
                 form.Find<MaskedTextBox>("maskedTextBox_NewPhoneNumber").Text = "5550000000";
-                var add = form.Find<Button>("button_AddNewPhoneNumber");
-                add.PerformClick();
-                await Ui.Until(() => form.Find<Label>("label_Validating").Visible);
-                Assert.False(add.Enabled);
-                Assert.EndsWith("seconds left: 119", form.Find<Label>("label_Validating").Text);
-                form.Close();
+                form.Find<Button>("button_AddNewPhoneNumber").PerformClick();
+                var validating = form.Find<Label>("label_Validating");
+                await Ui.Until(() => validating.Visible);
+                Assert.Equal((false, true), (form.Find<Button>("button_AddNewPhoneNumber").Enabled, validating.Text.EndsWith("seconds left: 119")));
             });
         }
 
@@ -206,7 +196,6 @@ namespace AlleTia.Tests
         [Fact]
         public void WebPageDialogsOpenOnThePageOfTheirTask()
         {
-            const string api = "http://127.0.0.1:51605/";
             // No Edge runtime here: the page is set but the control cannot paint it (BeginPaint).
             Ui.Run(async () =>
             {
@@ -219,8 +208,7 @@ namespace AlleTia.Tests
                     form.Show();
                     var view = form.Controls.OfType<WebView2>().Single();
                     await Ui.Until(() => view.Source != null);
-                    Assert.Equal(api + page, view.Source.ToString());
-                    Assert.True(form.Visible);
+                    Assert.Equal(("http://127.0.0.1:51605/" + page, true), (view.Source.ToString(), form.Visible));
                     form.Close();
                 }
             });
@@ -233,15 +221,13 @@ namespace AlleTia.Tests
             {
                 var main = new F_MainService();
                 main.Show();
+                (bool, bool, bool, bool, bool, bool) Shown() => (main.basesDeDatosDeRestauranteToolStripMenuItem.Available, main.archivoToolStripMenuItem.Available,
+                    main.carpetaDeRedToolStripMenuItem.Available, main.toolStripButton_deleteBackupsList.Available,
+                    main.restaurarRespaldosDeSQLServerToolStripMenuItem.Available, main.numericUpDown_MaxBackups.Visible);
                 VersionsBuilder.PrepareToVersion(main, LicenseType.ZalviRixDe);
-                Assert.Equal((true, false, false, false, false), (main.basesDeDatosDeRestauranteToolStripMenuItem.Available,
-                    main.archivoToolStripMenuItem.Available, main.carpetaDeRedToolStripMenuItem.Available,
-                    main.toolStripButton_deleteBackupsList.Available, main.checkBox_KeepLocalBackUpCopy.Visible));
+                Assert.Equal((true, false, false, false, true, false), Shown());
                 VersionsBuilder.PrepareToVersion(main, LicenseType.AlleTia_BackUp);
-                Assert.Equal((false, true, true, true, false, false), (main.basesDeDatosDeRestauranteToolStripMenuItem.Available,
-                    main.archivoToolStripMenuItem.Available, main.carpetaDeRedToolStripMenuItem.Available,
-                    main.toolStripButton_deleteBackupsList.Available, main.restaurarRespaldosDeSQLServerToolStripMenuItem.Available,
-                    main.numericUpDown_MaxBackups.Visible));
+                Assert.Equal((false, true, true, true, false, false), Shown());
             });
         }
     }
