@@ -6,13 +6,13 @@ using System.Windows.Forms;
 
 namespace MetroFramework
 {
-    public enum MetroColorStyle { Default, Black, White, Silver, Blue }
-    public enum MetroThemeStyle { Default, Light, Dark }
-    public enum MetroTextBoxSize { Small, Medium, Tall }
-    public enum MetroButtonSize { Small, Medium, Tall }
-    public enum MetroButtonWeight { Light, Regular, Bold }
-    public enum MetroLabelWeight { Light, Regular, Bold }
-    public enum MetroCheckBoxSize { Small, Medium, Tall }
+    public enum MetroColorStyle { Blue }
+    public enum MetroThemeStyle { Light }
+    public enum MetroTextBoxSize { Tall }
+    public enum MetroButtonSize { Medium }
+    public enum MetroButtonWeight { Regular }
+    public enum MetroLabelWeight { Regular }
+    public enum MetroCheckBoxSize { Medium }
 }
 
 namespace MetroFramework.Forms
