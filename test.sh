@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Builds every project and runs all tests. The Debian servers the tests need (MariaDB, the FTP
-# server) must be running: .ci/run installs and starts them.
+# server) must be running, and moto_server installed: .ci/run installs and starts them.
 set -e
 cd "$(dirname "$0")"
 export MONO_EVENTLOG_TYPE="local:${TMPDIR:-/tmp}/backend-eventlog" MONO_IOMAP=all
@@ -12,6 +12,10 @@ for _ in $(seq 100); do (echo >/dev/tcp/127.0.0.1/51605) 2>/dev/null && break; s
 # licence and update server stand-ins (stubs/), stopped after the run
 python3 stubs/LicenseServer/license_server.py >/dev/null 2>&1 & stub_licence=$!
 python3 stubs/UpdateServer/update_server.py >/dev/null 2>&1 & stub_update=$!
+# cloud stand-in (Drive, OneDrive, Dropbox, ZalviRixDrive) and moto_server (S3) for the uploaders, stopped after the run
+python3 stubs/CloudServer/cloud_server.py >/dev/null 2>&1 & stub_cloud=$!
+moto_server -H 127.0.0.1 -p 51621 >/dev/null 2>&1 & stub_s3=$!
+for _ in $(seq 100); do (echo >/dev/tcp/127.0.0.1/51621) 2>/dev/null && break; sleep 0.2; done
 sleep 1
 out=$(mktemp)
 set +e
@@ -20,6 +24,7 @@ mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console
 rc=${PIPESTATUS[0]}
 kill "$dm_pid" 2>/dev/null
 kill $stub_licence $stub_update 2>/dev/null
+kill $stub_cloud $stub_s3 2>/dev/null
 set -e
 total=$(grep -o 'Total: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')
 failed=$(grep -o 'Failed: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')

@@ -5,7 +5,6 @@ using ZalviRix.Core.Interfaces;
 using ZalviRix.Uploaders;
 using ZalviRix.Uploaders.AmazonS3;
 using ZalviRix.Uploaders.ZalviRixDrive;
-using ZalviRix.Uploaders.FTP;
 using ZalviRix.Uploaders.GoogleDrive;
 using ZalviRix.Uploaders.OneDrive;
 using AlleTia.Uploaders;
