@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Builds every project and runs all tests. The Debian servers the tests need (MariaDB, the FTP
-# server, Firebird) must be running: .ci/run installs and starts them.
+# server, Firebird) must be running, and moto_server installed: .ci/run installs and starts them.
 set -e
 cd "$(dirname "$0")"
 export MONO_EVENTLOG_TYPE="local:${TMPDIR:-/tmp}/backend-eventlog" MONO_IOMAP=all
@@ -12,6 +12,10 @@ for _ in $(seq 100); do (echo >/dev/tcp/127.0.0.1/51605) 2>/dev/null && break; s
 # licence and update server stand-ins (stubs/), stopped after the run
 python3 stubs/LicenseServer/license_server.py >/dev/null 2>&1 & stub_licence=$!
 python3 stubs/UpdateServer/update_server.py >/dev/null 2>&1 & stub_update=$!
+# cloud stand-in (Drive, OneDrive, Dropbox, ZalviRixDrive) and moto_server (S3) for the uploaders, stopped after the run
+python3 stubs/CloudServer/cloud_server.py >/dev/null 2>&1 & stub_cloud=$!
+moto_server -H 127.0.0.1 -p 51621 >/dev/null 2>&1 & stub_s3=$!
+for _ in $(seq 100); do (echo >/dev/tcp/127.0.0.1/51621) 2>/dev/null && break; sleep 0.2; done
 sleep 1
 out=$(mktemp)
 set +e
@@ -21,6 +25,7 @@ xvfb-run -a mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/x
 rc=${PIPESTATUS[0]}
 kill "$dm_pid" 2>/dev/null
 kill $stub_licence $stub_update 2>/dev/null
+kill $stub_cloud $stub_s3 2>/dev/null
 # net10.0 tests (Backups.Tests: the Firebird provider, against the server .ci/run starts); their
 # counts join the closing line
 dotnet test tests/Backups.Tests --no-build -nologo | sed -E 's/(Total|Failed|Skipped): +/\1: /g' | tee -a "$out"
