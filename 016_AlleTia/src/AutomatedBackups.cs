@@ -10,13 +10,12 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using ZalviRix.BackupProcess.Interfaces;
 using ZalviRix.Commons;
-using ZalviRix.Commons.Helpers;
-using ZalviRix.Commons.Resources;
 using ZalviRix.Core.Entities;
 using ZalviRix.Core.Entities.Uploaders;
 using ZalviRix.Core.Enumerations;
 using ZalviRix.Core.Interfaces;
 using ZalviRix.Core.NetFramework.EventArg;
+using ZalviRix.Data;
 using ZalviRix.Data.Interfaces;
 using ZalviRix.Local.Api.Client;
 using Alphaleonis.Win32;
@@ -113,7 +112,7 @@ namespace AlleTia
             var baseTemporalBackupPath = Path.Combine(generalConfigs.LogicalDriveForOperations, "ZalviRix_Temporales", backupName, Guid.NewGuid().ToString().Substring(0, 5));
             var cloudService = CloudService.GoogleDrive;
             cloudService = _configs.CloudDrive;
-            List<IResult> BackUpResult = new List<IResult>();
+            List<ZalviRix.Core.Interfaces.IResult> BackUpResult = new List<ZalviRix.Core.Interfaces.IResult>();
 
             // The history entry is registered before the session check, so a run that fails
             // immediately still has a record.
@@ -802,7 +801,7 @@ namespace AlleTia
         /// then local run folders when local copies are enabled. Each part records its own error
         /// and does not stop the others.
         /// </summary>
-        private void DeleteObsolteBackups(CloudService cloudService, bool keepLocalBackupCopy, string localBackUpPath, int backupsToKeep, bool onlyLocalBackup, ref List<IResult> BackUpResult, string FolderMachineCloudId, int currentIdBackupHistory, CancellationToken cancellationToken)
+        private void DeleteObsolteBackups(CloudService cloudService, bool keepLocalBackupCopy, string localBackUpPath, int backupsToKeep, bool onlyLocalBackup, ref List<ZalviRix.Core.Interfaces.IResult> BackUpResult, string FolderMachineCloudId, int currentIdBackupHistory, CancellationToken cancellationToken)
         {
             /// Check if can Delete Obsoletes Backups
             if (!cancellationToken.IsCancellationRequested && !onlyLocalBackup)
@@ -888,7 +887,7 @@ namespace AlleTia
         /// or error template to each configured recipient. Send failures are swallowed so the run
         /// still completes.
         /// </summary>
-        private async Task SendEmail(bool onlyLocalBackup, List<IResult> BackUpResult, DateTime startExecutionTime, string TaskName, CancellationToken cancellationToken)
+        private async Task SendEmail(bool onlyLocalBackup, List<ZalviRix.Core.Interfaces.IResult> BackUpResult, DateTime startExecutionTime, string TaskName, CancellationToken cancellationToken)
         {
             string basePath = new FileInfo(System.Reflection.Assembly.GetExecutingAssembly().Location).DirectoryName;
             var emailSender = new EmailSender();
@@ -1228,7 +1227,7 @@ namespace AlleTia
         /// </summary>
         private async Task<SqlServerBackupResult> MakeSqlServerBackupsZipAndSend(string temporalFolder
             , bool copyToLocalBackUp, string localBackPath
-            , ICollection<SqlDatabase> sqlDatabasesList, bool onlyLocalBackup, CancellationToken cancellationToken)
+            , ICollection<ZalviRix.Core.DTOs.SqlDatabase> sqlDatabasesList, bool onlyLocalBackup, CancellationToken cancellationToken)
         {
             var sqlServerBackupsResult = new SqlServerBackupResult();
             try
@@ -1620,7 +1619,7 @@ namespace AlleTia
                                 // new batch starts.
                                 if (uploandingFile.Length < smallFileMaxLength)
                                 {
-                                    uploadTasks.Add(CloudDrive.UpLoadSmallFileAsync(uploandingFile: uploandingFile, folderId: folderId, cancellationToken: cancellationToken));
+                                    uploadTasks.Add(CloudDrive.UpLoadSmallFileAsync(file: uploandingFile, IdFolderParent: folderId, cancellationToken: cancellationToken));
                                     if (uploadTasks.Count >= CloudDrive.MaximunParallelUploads)
                                     {
                                         OnProgressUploadFile(0, 0, uploandingFile.Name, string.Format("{0}/{1}", sendedFiles, totalFilesInDirectory) + "  Cargando: " + uploandingFile.Name);
@@ -2760,9 +2759,9 @@ namespace AlleTia
         /// Uploads a folder's files, or a single file. A missing file returns an empty result that
         /// is not marked completed.
         /// </summary>
-        private async Task<IResult> SendBackupToCloudDestiny(string sourcePath, string DestinyCloudfolderId, CancellationToken cancellationToken)
+        private async Task<ZalviRix.Core.Interfaces.IResult> SendBackupToCloudDestiny(string sourcePath, string DestinyCloudfolderId, CancellationToken cancellationToken)
         {
-            IResult operationResult = new OperationResult();
+            ZalviRix.Core.Interfaces.IResult operationResult = new OperationResult();
             if (File.GetAttributes(sourcePath) == FileAttributes.Directory)
             {
                 operationResult = await LoadFilesOfSingleDirectoryToCloud(cancellationToken, sourcePath, DestinyCloudfolderId);
@@ -2929,7 +2928,7 @@ namespace AlleTia
         /// <summary>
         /// Records the failure on the result and marks it not completed; it always returns null.
         /// </summary>
-        private string ProcesarExcepcion(IResult companyBackupResult, Exception ex, string errorMessage)
+        private string ProcesarExcepcion(ZalviRix.Core.Interfaces.IResult companyBackupResult, Exception ex, string errorMessage)
         {
             OnProgressUploadFile(0, 0, "", "Error: " + errorMessage);
             Commons.Logger.WriteInApplicactionLog("Error: " + errorMessage);
@@ -3618,7 +3617,7 @@ namespace AlleTia
             }
         }
 
-        protected virtual void BackupDone(int scheduleId, String taskName, List<IResult> backupResult, bool Canceled)
+        protected virtual void BackupDone(int scheduleId, String taskName, List<ZalviRix.Core.Interfaces.IResult> backupResult, bool Canceled)
         {
             if (BackupDoneEvent == null)
             {

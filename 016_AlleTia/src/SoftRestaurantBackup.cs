@@ -20,8 +20,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using static AlleTia.Commons.SqlServerFunctions;
-using static AlleTia.Commons.Utils;
+using static AlleTia.Utils;
 using Environment = System.Environment;
+using Directory = Alphaleonis.Win32.Filesystem.Directory;
 using FileInfo = Alphaleonis.Win32.Filesystem.FileInfo;
 using Path = Alphaleonis.Win32.Filesystem.Path;
 
@@ -86,7 +87,7 @@ namespace AlleTia
             /// <summary>
             /// Informacion del error producido al ejecutar esta tarea de respaldos
             /// </summary>
-            List<IResult> BackUpResult = new List<IResult>();
+            List<ZalviRix.Core.Interfaces.IResult> BackUpResult = new List<ZalviRix.Core.Interfaces.IResult>();
             bool keepLocalBackupCopy = _configs.EnableLocalBackup;
             string localBackUpPath = Path.Combine(_configs.LocalBackupPath, backupName);
             string MySqlBackupFile = String.Empty;
@@ -378,7 +379,7 @@ namespace AlleTia
         /// <summary>
         /// Borra las copias de respaldo obsoletas en la nube y de forma local
         /// </summary>
-        private void DeleteObsolteBackups(CloudService cloudService, bool keepLocalBackupCopy, string localBackUpPath, int backupsToKeep, bool onlyLocalBackup, ref List<IResult> BackUpResult, string FolderMachineCloudId, int currentIdBackupHistory, CancellationToken cancellationToken)
+        private void DeleteObsolteBackups(CloudService cloudService, bool keepLocalBackupCopy, string localBackUpPath, int backupsToKeep, bool onlyLocalBackup, ref List<ZalviRix.Core.Interfaces.IResult> BackUpResult, string FolderMachineCloudId, int currentIdBackupHistory, CancellationToken cancellationToken)
         {
             #region Eliminar respaldos de bases de datos en la nube
             if (!cancellationToken.IsCancellationRequested)
@@ -475,7 +476,7 @@ namespace AlleTia
         /// <summary>
         /// Método que realiza el envío del correo de notificación.
         /// </summary>
-        private async Task SendEmail(bool onlyLocalBackup, List<IResult> BackUpResult, DateTime startExecutionTime, string TaskName, CancellationToken cancellationToken)
+        private async Task SendEmail(bool onlyLocalBackup, List<ZalviRix.Core.Interfaces.IResult> BackUpResult, DateTime startExecutionTime, string TaskName, CancellationToken cancellationToken)
         {
             #region Envio de correo de notificación
 
@@ -756,7 +757,7 @@ namespace AlleTia
                                     if (!onlyLocalBackup)
                                     {
                                         OnProgressUploadFile(0, 0, "", $"Enviando {file.Name} a la nube.", 0);
-                                        await CloudDrive.UploadFileAsync(zipResultFilePath, idFolderParent, cancellationToken: cancellationToken);
+                                        await CloudDrive.UploadFileAsync(zipResultFilePath, idFolderParent, null, cancellationToken);
                                         OnProgressUploadFile(0, 0, "", $"Base de datos {file.Name} enviada a la nube.", 0);
                                     }
                                 }
@@ -913,7 +914,7 @@ namespace AlleTia
             }
 
         }
-        protected virtual void BackupDone(int scheduleId, string taskName, List<IResult> backupResult, bool Canceled)
+        protected virtual void BackupDone(int scheduleId, string taskName, List<ZalviRix.Core.Interfaces.IResult> backupResult, bool Canceled)
         {
             if (BackupDoneEvent != null)
             {

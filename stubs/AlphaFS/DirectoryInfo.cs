@@ -9,5 +9,7 @@ namespace Alphaleonis.Win32.Filesystem
         public DirectoryInfo(string path) { info = new System.IO.DirectoryInfo(path); }
 
         public string Name => info.Name;
+        public string Extension => info.Extension;
+        public System.Collections.Generic.IEnumerable<System.IO.DirectoryInfo> EnumerateDirectories() => info.EnumerateDirectories();
     }
 }

@@ -17,5 +17,6 @@ namespace Alphaleonis.Win32.Filesystem
         public long Length => info.Length;
         public bool Exists => info.Exists;
         public DateTime LastWriteTime => info.LastWriteTime;
+        public System.IO.DirectoryInfo Directory => info.Directory;
     }
 }

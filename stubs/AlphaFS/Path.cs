@@ -4,6 +4,12 @@ namespace Alphaleonis.Win32.Filesystem
 {
     public static class Path
     {
-        public static string Combine(string path1, string path2) => System.IO.Path.Combine(path1, path2);
+        public static string Combine(params string[] paths) => System.IO.Path.Combine(paths);
+        public static string GetDirectoryName(string path) => System.IO.Path.GetDirectoryName(path);
+        public static string GetFileName(string path) => System.IO.Path.GetFileName(path);
+        public static string GetPathRoot(string path) => System.IO.Path.GetPathRoot(path);
+        public static string GetTempPath() => System.IO.Path.GetTempPath();
+        public static char[] GetInvalidFileNameChars() => System.IO.Path.GetInvalidFileNameChars();
+        public static char[] GetInvalidPathChars() => System.IO.Path.GetInvalidPathChars();
     }
 }

@@ -1,6 +1,7 @@
 using Alphaleonis.Win32.Filesystem;
 using ZalviRix.Core.Entities;
 using AlleTia.Commons;
+using AlleTia.Enums;
 using AlleTia.Schemas.Result;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -156,11 +157,22 @@ namespace AlleTia.Contpaq
 
             return companyBackupResult;
         }
+
+        /// <summary>
+        /// Several companies can share a name: moves this backup to the database of the one at
+        /// the given occurrence (1 is the first, the one the constructor takes).
+        /// </summary>
+        public Task GetNextCompanyWithSameName(int occurrence)
+        {
+            DataBaseName = GetCompanyDbName(InstanceName, CompanyName, SqlServerUser, SqlServerPassword, occurrence - 1);
+            GetCompanyInfo(InstanceName, DataBaseName, SqlServerUser, SqlServerPassword);
+            return Task.CompletedTask;
+        }
         #endregion
 
 
         #region private methods
-        private static string GetCompanyDbName(string instanceName, string companyName, string userInstance, string passwordInstance)
+        private static string GetCompanyDbName(string instanceName, string companyName, string userInstance, string passwordInstance, int position = 0)
         {
             string nombreBaseDatos = "";
             try
@@ -169,9 +181,9 @@ namespace AlleTia.Contpaq
                 // inside the SQL literal.
                 var tableResult = SqlServerFunctions.ReaderCommand($"select * from Empresas Where CNombreEmpresa = '{companyName?.Replace("'", "''")}'", instanceName, userInstance, passwordInstance, "CompacWAdmin");
 
-                if (tableResult.Rows.Count > 0)
+                if (tableResult.Rows.Count > position)
                 {
-                    nombreBaseDatos = tableResult.Rows[0]["cRutaDatos"].ToString();
+                    nombreBaseDatos = tableResult.Rows[position]["cRutaDatos"].ToString();
                     // Keeps the text after the last backslash, for example
                     // C:\Compac\Empresas\adEmp1 becomes adEmp1. With no backslash, LastIndexOf
                     // returns -1 and Substring throws.
@@ -275,7 +287,7 @@ namespace AlleTia.Contpaq
                     // Files with a .bak extension are excluded. The method always returns an empty
                     // string.
                     zipFIle.ZipFolder(CompanyFolderPath, destinationFolder + "\\" + new DirectoryInfo(CompanyFolderPath).Name + ".zip", new System.Threading.CancellationToken(),
-                            excludeFilesFilter: new List<string>() { ".bak" });
+                            extensionsExcluded: new List<string>() { ".bak" });
                 }
             }
             catch

@@ -1,5 +1,6 @@
 using ZalviRix.Core.Entities;
 using AlleTia.Commons;
+using AlleTia.Enums;
 using AlleTia.Schemas;
 using AlleTia.Schemas.Result;
 using Newtonsoft.Json;

@@ -100,7 +100,7 @@ namespace AlleTia.Contpaq
             List<AdminPAQCompany> response = new List<AdminPAQCompany>();
             try
             {
-                string adminPAQPath = new GeneralConfigurationsService().Get().AdminPAQPath;
+                string adminPAQPath = new ZalviRix.Local.Api.Client.GeneralConfigurationsService().Get().AdminPAQPath;
                 if (!Directory.Exists(adminPAQPath))
                 {
                     return response;

@@ -1,8 +1,5 @@
 using ZalviRix.Commons;
 using ZalviRix.Core.Entities;
-using ZalviRix.Data.Entities;
-using ZalviRix.Data.Enums;
-using ZalviRix.Data.Schemas;
 using AlleTia.Commons;
 using AlleTia.Schemas.Result;
 using Newtonsoft.Json;

@@ -262,7 +262,7 @@ namespace AlleTia.Contpaq
                 {
                     var zip = new Zip();
                     var zipBackupFolderPath = pathBackupComplementos + @".zip";
-                    zipBackupFolderPath = zip.ZipFolder(pathBackupComplementos, zipBackupFolderPath);
+                    zipBackupFolderPath = zip.ZipFolder(pathBackupComplementos, zipBackupFolderPath, CancellationToken.None);
                     Directory.Delete(pathBackupComplementos, true);
                     pathBackupComplementos = zipBackupFolderPath;
                 }

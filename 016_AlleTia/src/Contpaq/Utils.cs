@@ -1,12 +1,10 @@
 using AlleTia.Contpaq.Entities;
-using AlleTia.Other;
 using AlleTia.Schemas;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Data.SqlClient;
-using AlleTia.Schemas.Tables;
 using AlleTia.Commons;
 using System.Linq;
 

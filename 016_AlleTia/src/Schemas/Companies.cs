@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using ZalviRix.Data;
 using ZalviRix.Local.Api.Client;
 using AlleTia.Commons;
 

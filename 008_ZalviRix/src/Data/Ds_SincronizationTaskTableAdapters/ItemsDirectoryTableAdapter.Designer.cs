@@ -406,7 +406,7 @@ SELECT Id, TaskId, ItemType, ItemPath, ItemInfo, CloudId FROM ItemsDirectory WHE
         FROM ItemsDirectory  
         WHERE Id IN (SELECT ItemId 
             FROM ItemsDirectory AS t1 JOIN ItemsRelationship AS t ON t.ItemId=t1.Id
-            WHERE (t1.TaskId = @TaskId) AND (t1.CloudId = @CloudId) 
+            WHERE (t1.TaskId = @TaskId) AND (t1.CloudId = @CloudId) AND (t1.ItemType = 1)
             GROUP BY ItemId ORDER BY count(ItemId) DESC)";
             this._commandCollection[2].CommandType = global::System.Data.CommandType.Text;
             global::Devart.Data.SQLite.SQLiteParameter sqliteParameter30 = new global::Devart.Data.SQLite.SQLiteParameter();
@@ -431,7 +431,7 @@ SELECT Id, TaskId, ItemType, ItemPath, ItemInfo, CloudId FROM ItemsDirectory WHE
         FROM ItemsDirectory  
         WHERE Id IN (SELECT ItemId 
             FROM ItemsDirectory AS t1 JOIN ItemsRelationship AS t ON t.ItemParentId=t1.Id
-            WHERE (t1.TaskId = @TaskId) AND (t1.CloudId = @CloudId) 
+            WHERE (t1.TaskId = @TaskId) AND (t1.CloudId = @CloudId) AND (t1.ItemType = 2)
             GROUP BY ItemId ORDER BY count(ItemId) DESC)";
             this._commandCollection[3].CommandType = global::System.Data.CommandType.Text;
             global::Devart.Data.SQLite.SQLiteParameter sqliteParameter32 = new global::Devart.Data.SQLite.SQLiteParameter();
@@ -453,7 +453,7 @@ SELECT Id, TaskId, ItemType, ItemPath, ItemInfo, CloudId FROM ItemsDirectory WHE
             this._commandCollection[4] = new global::Devart.Data.SQLite.SQLiteCommand();
             this._commandCollection[4].Connection = this.Connection;
             this._commandCollection[4].CommandText = "UPDATE ItemsDirectory SET ItemPath = @ItemPath, ItemInfo = @ItemInfo, CloudId = " +
-                "@CloudId WHERE (ItemPath = @TaskId)";
+                "@CloudId WHERE (ItemPath = @ItemPath) AND (TaskId = @TaskId)";
             this._commandCollection[4].CommandType = global::System.Data.CommandType.Text;
             global::Devart.Data.SQLite.SQLiteParameter sqliteParameter34 = new global::Devart.Data.SQLite.SQLiteParameter();
             sqliteParameter34.ParameterName = "ItemPath";

@@ -45,7 +45,7 @@ namespace ZalviRix.Data.Services
             var response = new Dictionary<string, DiferentialFileInfo>();
             try
             {
-                response = tableAdapter.GetFilesByDirectoryId(taskId: TaskId, cloudServiceId: CloudServiceId)
+                response = tableAdapter.GetFilesByDirectoryId(TaskId: TaskId, CloudId: CloudServiceId)
                     .ToDictionary(
                         row => row.ItemPath,
                         row => JsonConvert.DeserializeObject<DiferentialFileInfo>(row.ItemInfo)
@@ -66,7 +66,7 @@ namespace ZalviRix.Data.Services
             var response = new Dictionary<string, AlleTia.DifferentialFolderInfo>();
             try
             {
-                response = tableAdapter.GetFoldersByDirectoryId(taskId: TaskId, cloudServiceId: CloudServiceId)
+                response = tableAdapter.GetFoldersByDirectoryId(TaskId: TaskId, CloudId: CloudServiceId)
                     .ToDictionary(
                         row => row.ItemPath,
                         row => JsonConvert.DeserializeObject<AlleTia.DifferentialFolderInfo>(row.ItemInfo)
@@ -105,7 +105,7 @@ namespace ZalviRix.Data.Services
             try
             {
                 // Item type 1 marks file rows; folders use 2.
-                tableAdapter.Insert(taskId: TaskId, itemTypeId: 1, itemPath: diferentialFile.FilePath, itemInfo: JsonConvert.SerializeObject(diferentialFile), cloudServiceId: CloudServiceId);
+                tableAdapter.Insert(TaskId: TaskId, ItemType: 1, ItemPath: diferentialFile.FilePath, ItemInfo: JsonConvert.SerializeObject(diferentialFile), CloudId: CloudServiceId);
             }
             catch (Exception)
             {
@@ -116,7 +116,7 @@ namespace ZalviRix.Data.Services
         public void DeleteItem(string diferentialFilePath)
         {
             // Deletes only file rows (type 1); folder rows with the same path stay.
-            tableAdapter.DeleteQueryByItem(taskId: TaskId, itemTypeId: 1, itemPath: diferentialFilePath, cloudServiceId: CloudServiceId);
+            tableAdapter.DeleteQueryByItem(DirectoryId: TaskId, ItemType: 1, ItemPath: diferentialFilePath, CloudId: CloudServiceId);
         }
 
         #region - PROCESOS TEMPORALES -
@@ -124,7 +124,7 @@ namespace ZalviRix.Data.Services
         {
             try
             {
-                tableAdapter.Insert(taskId: TaskId, itemTypeId: 2, itemPath: diferentialFolder.DirectoryPath, itemInfo: JsonConvert.SerializeObject(diferentialFolder), cloudServiceId: CloudServiceId);
+                tableAdapter.Insert(TaskId: TaskId, ItemType: 2, ItemPath: diferentialFolder.DirectoryPath, ItemInfo: JsonConvert.SerializeObject(diferentialFolder), CloudId: CloudServiceId);
             }
             catch (Exception)
             {

@@ -46,7 +46,7 @@ namespace AlleTia.BackupProcess.DirectorySincronization
 
         public async Task<BackupProcessResult> ExecuteBackupAsync(string backupName, CancellationToken cancellationToken)
         {
-            var backupProcessResult = new List<IResult>();
+            var backupProcessResult = new List<ZalviRix.Core.Interfaces.IResult>();
             var CloudMainFolderMachineId = string.Empty;
             OnProgressUploadFile(0, 0, "", "Inicia proceso de respaldo");
             CloudService cloudService = default;
@@ -437,7 +437,7 @@ namespace AlleTia.BackupProcess.DirectorySincronization
             OnProgressUploadFile(args.BytesSent, args.FileLength, args.FileName, "");
         }
 
-        protected virtual void BackupDone(int scheduleId, string taskName, List<IResult> backupResult, bool Canceled)
+        protected virtual void BackupDone(int scheduleId, string taskName, List<ZalviRix.Core.Interfaces.IResult> backupResult, bool Canceled)
         {
             if (BackupDoneEvent != null)
             {

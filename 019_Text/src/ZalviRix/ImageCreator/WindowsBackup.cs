@@ -8,6 +8,8 @@ using Text;
 
 namespace ZalviRix.ImageCreator
 {
+    using Process = System.Diagnostics.Process;
+
     public class WindowsBackup
     {
         #region Event Handlers
