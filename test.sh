@@ -12,6 +12,10 @@ for _ in $(seq 100); do (echo >/dev/tcp/127.0.0.1/51605) 2>/dev/null && break; s
 # licence and update server stand-ins (stubs/), stopped after the run
 python3 stubs/LicenseServer/license_server.py >/dev/null 2>&1 & stub_licence=$!
 python3 stubs/UpdateServer/update_server.py >/dev/null 2>&1 & stub_update=$!
+# SMTP sink for the backup reports (Debian's python3-aiosmtpd): mail kept in ${TMPDIR:-/tmp}/backend-mail
+/usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "${TMPDIR:-/tmp}/backend-mail" >/dev/null 2>&1 & stub_smtp=$!
+# folder synchronisation state of the tests: the DataManager stand-in numbers its folders anew
+rm -f tests/AlleTia.Tests/bin/Debug/net48/ItemsDirectory.db
 sleep 1
 out=$(mktemp)
 set +e
@@ -19,7 +23,7 @@ mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console
   tests/AlleTia.Tests/bin/Debug/net48/AlleTia.Tests.dll -noshadow -xml "$out.xml" | tee "$out"
 rc=${PIPESTATUS[0]}
 kill "$dm_pid" 2>/dev/null
-kill $stub_licence $stub_update 2>/dev/null
+kill $stub_licence $stub_update $stub_smtp 2>/dev/null
 set -e
 total=$(grep -o 'Total: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')
 failed=$(grep -o 'Failed: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')

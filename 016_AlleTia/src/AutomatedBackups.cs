@@ -2015,7 +2015,7 @@ namespace AlleTia
                                     OnProgressUploadFile(0, 0, "", "Inicia creación de respaldo de empresa: " + empresa.CompanyName + " de AdminPAQ");
                                     Commons.Logger.WriteInApplicactionLog("Inicia creación de respaldo de empresa: " + empresa.CompanyName + " de AdminPAQen la ruta: " + snap_path);
 
-                                    if (Directory.Exists(empresa.User))
+                                    if (Directory.Exists(empresaPath))
                                     {
                                         var backupPath = "";
                                         /// delete unwanted characters
@@ -2690,7 +2690,7 @@ namespace AlleTia
                                 CompanyBackupResult currentResult = new CompanyBackupResult();
                                 try
                                 {
-                                    await AlleTia.Contpaq.ComercialPro.CreateBackupAsync(empresa.CompanyName, empresa.Instance, empresa.User, empresa.Password, backupPath, copyCompacCompanyFolder, cancellationToken).ConfigureAwait(false);
+                                    currentResult = await AlleTia.Contpaq.ComercialPro.CreateBackupAsync(empresa.CompanyName, empresa.Instance, empresa.User, empresa.Password, backupPath, copyCompacCompanyFolder, cancellationToken).ConfigureAwait(false);
                                     if (generalConfigs.ZipCompanyBackups)
                                     {
                                         ZipFoldersInternal(backupPath, ref companyBackupResult, cancellationToken);
@@ -3269,10 +3269,10 @@ namespace AlleTia
                                 // folder when compression is enabled.
                                 if (keepLocalBackupCopy)
                                 {
-                                    var zipFolderLocalDirectory = Path.Combine(localBackupDirectory + "\\Respaldo de directorios\\", new DirectoryInfo(directoryBackupSourcePath).Name + ".zip");
+                                    var zipFolderLocalDirectory = Path.Combine(localBackupDirectory + "\\Respaldo de Directorios\\", new DirectoryInfo(directoryBackupSourcePath).Name + ".zip");
                                     if (Utils.IsNetworkFolder(directoryBackupSourcePath))
                                     {
-                                        zipFolderLocalDirectory = Path.Combine(localBackupDirectory + "\\Respaldo de directorios\\", Utils.GetNetWorkPath(directoryBackupSourcePath).Substring(Utils.GetNetWorkPath(directoryBackupSourcePath).LastIndexOf(@"\")));
+                                        zipFolderLocalDirectory = Path.Combine(localBackupDirectory + "\\Respaldo de Directorios\\", Utils.GetNetWorkPath(directoryBackupSourcePath).Substring(Utils.GetNetWorkPath(directoryBackupSourcePath).LastIndexOf(@"\")));
                                     }
 
                                     if (fileType == FileType.Archive)

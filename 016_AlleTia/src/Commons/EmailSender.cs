@@ -15,7 +15,7 @@ namespace AlleTia.Commons
         {
             var settings = ConfigurationManager.AppSettings;
             using (var message = new MailMessage(settings["SmtpSender"], recipient, subject, htmlBody) { IsBodyHtml = true })
-            using (var client = new SmtpClient(settings["SmtpHost"], int.Parse(settings["SmtpPort"] ?? "25")))
+            using (var client = new SmtpClient(settings["SmtpHost"], int.Parse(settings["SmtpPort"])))
             {
                 foreach (var attachment in attachments ?? new List<string>())
                     message.Attachments.Add(new Attachment(attachment));

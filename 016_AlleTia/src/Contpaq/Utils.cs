@@ -24,7 +24,7 @@ namespace AlleTia.Contpaq
             var connectionInfo = new SqlServerConnectionInfo();
             try
             {
-                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Equipo\HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\Computación en Acción, SA CV\CONTPAQ I Servidor de Aplicaciones"))
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\Computación en Acción, SA CV\CONTPAQ I Servidor de Aplicaciones"))
                 {
                     if (key != null)
                     {

@@ -72,8 +72,7 @@ namespace AlleTia.Schemas
             }
         }
         /// <summary>
-        /// Loop walks instanceDatabaseList, which is empty here, so the result is always an empty
-        /// list.
+        /// The SQL Server databases saved in the schedule.
         /// </summary>
         public static List<InstanceDatabase> GetSeletedDbsForBackup(int scheduleId)
         {
@@ -84,9 +83,9 @@ namespace AlleTia.Schemas
 
             if (schedule != null && schedule.SqlDatabases.Any())
             {
-                foreach (InstanceDatabase db in instanceDatabaseList)
+                foreach (var db in schedule.SqlDatabases)
                 {
-                    instanceDatabaseList.Add(new InstanceDatabase { sqldatabaseId = db.sqldatabaseId, instanceName = db.instanceName, databaseName = db.databaseName, existdb = db.existdb, userInstance = db.userInstance });
+                    instanceDatabaseList.Add(new InstanceDatabase { sqldatabaseId = db.SqldatabaseId, instanceName = db.InstanceName, databaseName = db.DatabaseName, existdb = db.Existsdb, userInstance = db.UserInstance });
                 }
             }
 
