@@ -7,7 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using AlleTia.BackupProcess;
 using AlleTia.Schemas;
-using AlleTia.Uploaders;
+using AlleTia.Commons;
 using Ajuste_de_APIS.Utils;
 using FluentFTP;
 using Moq;
@@ -50,12 +50,12 @@ namespace AlleTia.Tests
             return config;
         }
 
-        /// <summary>A new cloud provider for each run, as the Scheduler makes it.</summary>
-        static ICloudProvider Cloud(BackupConfiguration config)
+        /// <summary>A new cloud provider for each run, from the factory as the Scheduler asks it.</summary>
+        static Task<ICloudProvider> Cloud(BackupConfiguration config)
         {
             var task = new Mock<IScheduledTask>();
             task.Setup(t => t.BackupConfiguration).Returns(config);
-            return new FtpUploader(task.Object) { CloudService = config.CloudDrive };
+            return new ConcreteCloudProviderFactory().GetCloudProvider(config.CloudDrive, task.Object);
         }
 
         /// <summary>Temporary work under the test's folder; reports mailed to ops@example.com.</summary>
@@ -76,7 +76,7 @@ namespace AlleTia.Tests
         static async Task<(BackupProcessResult, List<string>, BackupDoneEventArgs)> Run(BackupTypeEnum type, BackupConfiguration config, string name, string cancelOn = null)
         {
             var cancel = new CancellationTokenSource();
-            var process = new ProccessProvider().GetProcessProvider(type, config, Cloud(config));
+            var process = new ProccessProvider().GetProcessProvider(type, config, await Cloud(config));
             var messages = new List<string>();
             BackupDoneEventArgs done = null;
             process.UploadOnProgress += (s, e) => { if (!string.IsNullOrEmpty(e.Message)) messages.Add(e.Message); if (cancelOn != null && e.Message?.Contains(cancelOn) == true) cancel.Cancel(); };
