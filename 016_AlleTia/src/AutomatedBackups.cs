@@ -9,7 +9,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ZalviRix.BackupProcess.Interfaces;
-using ZalviRix.Commons;
 using ZalviRix.Core.Entities;
 using ZalviRix.Core.Entities.Uploaders;
 using ZalviRix.Core.Enumerations;

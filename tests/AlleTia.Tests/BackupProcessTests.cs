@@ -156,7 +156,7 @@ namespace AlleTia.Tests
                 Assert.True(ftp.DirectoryExists("/" + name + "/old2002"));
             }
 
-            Assert.Contains("X-RcptTo: ops@example.com", Mail(name));
+            Assert.Contains("X-RcptTo: ops@example.com", Mail("Tarea: " + name));
         }
 
         [Fact]
@@ -174,7 +174,7 @@ namespace AlleTia.Tests
             Assert.Contains("Se detuvo el proceso de respaldo a petición del usuario.", messages);
             using (var ftp = Ftp())
                 Assert.Empty(CloudFiles(ftp, name));
-            Assert.Contains("Subject: Respaldo cancelado por el usuario.", Mail(name));
+            Assert.Contains("Subject: Respaldo cancelado por el usuario.", Mail("Tarea: " + name));
         }
 
         [Fact]
@@ -221,7 +221,7 @@ namespace AlleTia.Tests
 
             var error = result.ResultsList.SelectMany(r => r.ErrorsList).Single();
             Assert.Equal("La base de datos: softrestaurant no existe/está sin conexión en la instancia localhost,1.", error.Description);
-            Assert.Contains(name, Mail(name));
+            Assert.Contains("Subject: Respaldo con problemas", Mail("Tarea: " + name));
         }
     }
 }

@@ -1,4 +1,3 @@
-using ZalviRix.Commons;
 using ZalviRix.Core.Entities;
 using AlleTia.Commons;
 using AlleTia.Schemas.Result;

@@ -1,6 +1,5 @@
 using Alphaleonis.Win32.Vss;
 using ZalviRix.BackupProcess.Interfaces;
-using ZalviRix.Commons;
 using ZalviRix.Core.Entities;
 using ZalviRix.Core.Enumerations;
 using ZalviRix.Core.Interfaces;
