@@ -1,12 +1,10 @@
 using AlleTia.Contpaq.Entities;
-using AlleTia.Other;
 using AlleTia.Schemas;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Data.SqlClient;
-using AlleTia.Schemas.Tables;
 using AlleTia.Commons;
 using System.Linq;
 
@@ -26,7 +24,7 @@ namespace AlleTia.Contpaq
             var connectionInfo = new SqlServerConnectionInfo();
             try
             {
-                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Equipo\HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\Computación en Acción, SA CV\CONTPAQ I Servidor de Aplicaciones"))
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\Computación en Acción, SA CV\CONTPAQ I Servidor de Aplicaciones"))
                 {
                     if (key != null)
                     {
