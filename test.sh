@@ -12,6 +12,8 @@ for _ in $(seq 100); do (echo >/dev/tcp/127.0.0.1/51605) 2>/dev/null && break; s
 # licence and update server stand-ins (stubs/), stopped after the run
 python3 stubs/LicenseServer/license_server.py >/dev/null 2>&1 & stub_licence=$!
 python3 stubs/UpdateServer/update_server.py >/dev/null 2>&1 & stub_update=$!
+# task-status receiver stand-in (stubs/StatusReceiver), stopped after the run
+python3 stubs/StatusReceiver/status_receiver.py >/dev/null 2>&1 & stub_status=$!
 sleep 1
 out=$(mktemp)
 set +e
@@ -20,6 +22,7 @@ mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console
 rc=${PIPESTATUS[0]}
 kill "$dm_pid" 2>/dev/null
 kill $stub_licence $stub_update 2>/dev/null
+kill $stub_status 2>/dev/null
 set -e
 total=$(grep -o 'Total: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')
 failed=$(grep -o 'Failed: [0-9]*' "$out" | awk '{s+=$2} END {print s+0}')

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Runtime.InteropServices;
 using System.Text;
 using AlleTia.Commons;
+using Microsoft.Win32;
 
 namespace AlleTia
 {
@@ -64,6 +67,19 @@ namespace AlleTia
             {
                 Logger.WriteExceptionInLog(ex, "No fue posible conectar al directorio de red: " + networkPath);
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// The SQL Server instances installed on this machine, from the registry's list
+        /// (MSSQLSERVER is the machine name itself, any other "machine\instance"); none when absent.
+        /// </summary>
+        public static List<string> GetLocalSqlServerInstances()
+        {
+            using (var key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server"))
+            {
+                return ((key?.GetValue("InstalledInstances") as string[]) ?? new string[0])
+                    .Select(i => i == "MSSQLSERVER" ? Environment.MachineName : Environment.MachineName + "\\" + i).ToList();
             }
         }
     }

@@ -7,7 +7,6 @@ using ZalviRix.Core.Interfaces;
 using ZalviRix.Core.NetFramework.Entities;
 using ZalviRix.Local.Api.Client;
 using AlleTia.Commons;
-using AlleTia.Commons.Interfaces;
 using Newtonsoft.Json;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -354,7 +353,7 @@ namespace AlleTia.Scheduler
                 BackupDone.Invoke(this,
                     new Schemas.BackupDoneEventArgs()
                     {
-                        BackUpResult = backUpResult == null ? new System.Collections.Generic.List<IResult>() :
+                        BackUpResult = backUpResult == null ? new System.Collections.Generic.List<ZalviRix.Core.Interfaces.IResult>() :
                         backUpResult.ResultsList,
                         RebootOnFailure = backUpResult == null || !backUpResult.CompletedSuccessfully,
                         TaskCanceled = IsBackupCanceled
@@ -368,6 +367,7 @@ namespace AlleTia.Scheduler
         {
             if (this.BackupInProgress)
             {
+                this.IsBackupCanceled = true;
                 this.CancellationTokenSource1.Cancel();
                 Logger.WriteInApplicactionLog("Aplicando cancelanción de operación.");
             }

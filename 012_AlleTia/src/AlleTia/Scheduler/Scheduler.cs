@@ -8,29 +8,21 @@ using System.Threading.Tasks;
 using ZalviRix.BackupProcess.Interfaces;
 using ZalviRix.Commons;
 using ZalviRix.Commons.AFClient;
-using ZalviRix.Commons.AFClient.Enums;
 using ZalviRix.Commons.AFClient.Models;
 using ZalviRix.Core.Entities;
 using ZalviRix.Core.Entities.BackupObjects;
-using ZalviRix.Core.Entities.Collections;
 using ZalviRix.Core.Enumerations;
 using ZalviRix.Core.Interfaces;
 using ZalviRix.Core.NetFramework.Activation;
 using ZalviRix.Core.NetFramework.Activation.Enums;
-using ZalviRix.Core.NetFramework.Activation.Methods;
-using ZalviRix.Enumerations;
 using ZalviRix.Local.Api.Client;
 using ZalviRix.Notifications;
-using ZalviRix.Scheduler.UpdateStatus.ZalviRix.Scheduler.UpdateStatus;
+using ZalviRix.Scheduler.UpdateStatus;
 using AlleTia.Backup;
 using AlleTia.Commons;
+using AlleTia.Enums;
 using AlleTia.Schemas;
-using FileManagementUsingDrive;
-using FileManagementUsingDrive.GDrive;
-using Google.Apis.Drive.v3;
-using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
-using ReadjustStream;
 using File = System.IO.File;
 
 namespace AlleTia.Scheduler
@@ -104,10 +96,9 @@ namespace AlleTia.Scheduler
             if (e.Entry.Message.Contains("ApplicationMessage: ValidateConnection ["))
             {
                 var arrivedMessage = e.Entry.Message;
-                // Takes the text from the first '[' up to but not including the last ']', e.g.
-                // "…ValidateConnection [\"\\\\srv\\x\",\"u\",\"p\"]" yields the three quoted items
-                // without brackets.
-                ValidateCredentialsToNetworkPath(JsonConvert.DeserializeObject<List<string>>(arrivedMessage.Substring(arrivedMessage.IndexOf("[") + 1, arrivedMessage.LastIndexOf("]") - 1 - arrivedMessage.IndexOf("["))));
+                // Takes the JSON list from the first '[' to the last ']', e.g.
+                // "…ValidateConnection [\"\\\\srv\\x\",\"u\",\"p\"]" yields the three quoted items.
+                ValidateCredentialsToNetworkPath(JsonConvert.DeserializeObject<List<string>>(arrivedMessage.Substring(arrivedMessage.IndexOf("["), arrivedMessage.LastIndexOf("]") + 1 - arrivedMessage.IndexOf("["))));
             }
         }
 
@@ -119,7 +110,7 @@ namespace AlleTia.Scheduler
             try
             {
                 // Always queries the BACKUP license type; the backupType argument is not used.
-                var dueSchedules = _schedulerService.GetDue((long)LicenseType.BACKUP);
+                var dueSchedules = _schedulerService.GetDue((int)LicenseType.BACKUP);
 
                 if (dueSchedules == null)
                 {

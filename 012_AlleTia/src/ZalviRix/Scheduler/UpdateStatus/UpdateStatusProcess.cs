@@ -7,8 +7,6 @@ using System.Linq;
 
 namespace ZalviRix.Scheduler.UpdateStatus
 {
-    namespace ZalviRix.Scheduler.UpdateStatus
-    {
         /// <summary>
         /// Singleton that sends each enabled task's progress once, marking it sent before sending
         /// so a later pass skips it.
@@ -47,13 +45,13 @@ namespace ZalviRix.Scheduler.UpdateStatus
 
             public void Start()
             {
+                (_timer ??= new System.Threading.Timer(ExecuteTask)).Change(0, _interval);
             }
 
 
             public void Stop()
             {
-                // Change(-1, -1) suspends the timer without disposing it; _timer is only assigned
-                // outside this class's shown members, so Stop before that throws
+                // Change(-1, -1) suspends the timer without disposing it; Stop before Start throws
                 // NullReferenceException.
                 _timer.Change(-1, -1);
             }
@@ -87,7 +85,4 @@ namespace ZalviRix.Scheduler.UpdateStatus
                 _timer?.Dispose();
             }
         }
-    }
-
-
 }
