@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.ServiceModel;
+using System.Threading;
+using AlleTia.Schemas;
+using AlleTia.Scheduler;
+using FluentFTP;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using ZalviRix.Commons.ZalviRixLocalHostedService;
+using ZalviRix.Core.Entities;
+using ZalviRix.Core.Enumerations;
+using ZalviRix.Core.NetFramework.Activation.Enums;
+using ZalviRix.Local.Api.Client;
+using Directory = System.IO.Directory;
+
+namespace AlleTia.Tests
+{
+    /// <summary>
+    /// A DataManager stand-in of these tests alone: the service runs every due task it finds, and
+    /// GetAllBackupEvents and ResetBackupsInProgress read every task, so others' tasks stay out.
+    /// </summary>
+    public sealed class OwnLocalApi : IDisposable
+    {
+        public const string Url = "http://127.0.0.1:51677/";
+        public readonly Client Client = new Client(Url, new HttpClient());
+        readonly Process server = Process.Start(new ProcessStartInfo("dotnet", $"stubs/DataManager/bin/Debug/net10.0/DataManager.dll --urls {Url}") { WorkingDirectory = TestEnv.RepoRoot, UseShellExecute = false, RedirectStandardOutput = true });
+
+        public OwnLocalApi()
+        {
+            ServiceTests.Until(() => Client.GetSchedulesAsync().Result != null);
+        }
+
+        /// <summary>The settings of a program with the local API pointed here.</summary>
+        public static string Settings(string config) => File.ReadAllText(config).Replace("http://127.0.0.1:51605/", Url);
+
+        public void Dispose() => server.Kill();
+    }
+
+    /// <summary>Calls a static member of the Scheduler in the application domain it is created in,
+    /// and answers its result as JSON.</summary>
+    public class SchedulerInDomain : MarshalByRefObject
+    {
+        public string Call(string name, params object[] args) => JsonConvert.SerializeObject(typeof(Scheduler.Scheduler).GetMethod(name).Invoke(null, args));
+    }
+
+    /// <summary>
+    /// The back-end service (024) as the README starts it under mono-service, with the FTP server,
+    /// the status receiver and the other stand-ins that ./test.sh starts.
+    /// </summary>
+    public class ServiceTests : IClassFixture<OwnLocalApi>
+    {
+        readonly Client api;
+        readonly string root = Path.Combine(Path.GetTempPath(), "svc-" + Guid.NewGuid().ToString("N"));
+
+        public ServiceTests(OwnLocalApi own) => api = own.Client;
+
+        /// <summary>Waits for a condition; a call that fails counts as not yet.</summary>
+        public static void Until(Func<bool> condition, int seconds = 120)
+        {
+            bool Holds() { try { return condition(); } catch { return false; } }
+            for (var end = DateTime.Now.AddSeconds(seconds); !Holds(); Thread.Sleep(300))
+                Assert.True(DateTime.Now < end, "timed out");
+        }
+
+        static string Minutes(DateTime time) => time.ToString("yyyy-MM-dd HH:mm");
+
+        /// <summary>A task as the program saves it, sending its folders to the FTP server.</summary>
+        Schedule NewTask(string name, DateTime next, bool enabled = true, bool inProgress = false, params int[] filesPerFolder)
+        {
+            var task = api.CreateScheduleAsync(new ScheduleCreate { Name = name, Enabled = enabled.ToString(), BackupInProgress = inProgress.ToString(), LastExecution = Minutes(next), NextExecution = Minutes(next), BackupType = (long)BackupTypeEnum.FullDataBackup, Configurations = "{}" }).Result;
+            var ftp = new FtpCredentials { Address = "127.0.0.1:21/" + name, User = "ftpbackup", Password = "ftpbackup" };
+            task.Configurations = JsonConvert.SerializeObject(new BackupConfiguration { BackupConfigurationId = (int)task.ScheduleId, CloudDrive = CloudService.Ftp, CloudCredential = JsonConvert.SerializeObject(ftp), Periodicity = "Día", StartTime = DateTime.Parse(Minutes(next)) });
+            api.UpdateScheduleAsync(task.ScheduleId, task).Wait();
+            for (var folder = 0; folder < filesPerFolder.Length; folder++)
+            {
+                var path = Directory.CreateDirectory(Path.Combine(root, name, "folder" + folder)).FullName;
+                for (var file = 0; file < filesPerFolder[folder]; file++)
+                    File.WriteAllBytes(Path.Combine(path, $"file{file}.bin"), new byte[1000]);
+                api.DirectoryAddAsync((int)task.ScheduleId, new DirectoryCreate { DirectoryPath = path, Active = 1, DirectoryInfo = JsonConvert.SerializeObject(new AlleTia.Schemas.BackupDirectory { DirectoryPath = path, Active = 1, Type = FileType.Folder }) }).Wait();
+            }
+            return task;
+        }
+
+        Schedule Read(Schedule task) => api.ScheduleGetAsync(task.ScheduleId).Result;
+
+        List<ZalviRix.Local.Api.Client.BackupsHistory> History(Schedule task) => api.GetBackupsHistoryAsync().Result.Where(h => h.ScheduleId == task.ScheduleId).ToList();
+
+        List<string> Coordinator(Schedule task) => api.LogsAsync(null).Result.Where(l => l.ScheduleId == task.ScheduleId).Select(l => l.Action).Reverse().ToList();
+
+        /// <summary>Starts the real service as the README says, with the local API pointed at this test's own.</summary>
+        string StartService()
+        {
+            var bin = Path.Combine(TestEnv.RepoRoot, "024_ZalviRixService", "bin", "Debug", "net48");
+            var dir = Directory.CreateDirectory(Path.Combine(root, "service")).FullName;
+            foreach (var file in Directory.GetFiles(bin))
+                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+            File.WriteAllText(Path.Combine(dir, "ZalviRixService.exe.config"), OwnLocalApi.Settings(Path.Combine(bin, "ZalviRixService.exe.config")));
+            var general = api.GeneralConfigurationGETAsync().Result;
+            general.LogicalDriveForOperations = Path.Combine(root, "operations");
+            general.EnableSendNotifications = true;
+            general.WhatsAppNotificationList = new List<string> { "5550000000" };
+            api.GeneralConfigurationPUTAsync(general).Wait();
+            var lockFile = Path.Combine(root, "service.lock");
+            Process.Start("mono-service", $"-l:{lockFile} -d:{dir} ZalviRixService.exe").WaitForExit();
+            Until(() => File.Exists(lockFile) && File.ReadAllText(lockFile).Trim().Length > 0, 30);
+            return lockFile;
+        }
+
+        /// <summary>Stops the service as the README says; true when it ended within 30 seconds (else it is killed).</summary>
+        static bool StopService(string lockFile)
+        {
+            var pid = File.ReadAllText(lockFile).Trim();
+            Process.Start("kill", pid).WaitForExit();
+            for (var end = DateTime.Now.AddSeconds(30); DateTime.Now < end; Thread.Sleep(300))
+                if (!File.Exists(lockFile) && !Directory.Exists("/proc/" + pid))
+                    return true;
+            Process.Start("kill", "-9 " + pid).WaitForExit();
+            return false;
+        }
+
+        /// <summary>A client of the service's WCF host, at the address the host itself reads.</summary>
+        static T Wcf<T>() => new ChannelFactory<T>(new BasicHttpBinding(), new EndpointAddress(new ZalviRix.InternalHostedService.HostedWCFZalviRixService().serviceHost.BaseAddresses[0])).CreateChannel();
+
+        /// <summary>S7: the task management calls of the desktop program, with the settings pointed
+        /// at this test's own local API (the service's start resets the in-progress flags).</summary>
+        [Fact]
+        public void TasksAreCreatedRenamedListedAndRemoved()
+        {
+            var settings = Path.Combine(Directory.CreateDirectory(root).FullName, "tests.config");
+            File.WriteAllText(settings, OwnLocalApi.Settings(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile));
+            var domain = AppDomain.CreateDomain("own local API", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = settings });
+            try
+            {
+                var scheduler = (SchedulerInDomain)domain.CreateInstanceAndUnwrap(typeof(SchedulerInDomain).Assembly.FullName, typeof(SchedulerInDomain).FullName);
+                var task = new Schedule { ScheduleId = int.Parse(scheduler.Call("CreateNewBackupTask", "  Copia--de   casa! ", BackupTypeEnum.FullDataBackup)) };
+                var mirror = int.Parse(scheduler.Call("CreateNewBackupTask", "Espejo", BackupTypeEnum.DirectorySincronization));
+                var created = Read(task);
+                var config = JsonConvert.DeserializeObject<BackupConfiguration>(created.Configurations);
+                Assert.Equal(("Copiade casa", "False", "False", 1L, (int)task.ScheduleId, CloudService.Unknown), (created.Name, created.Enabled, created.BackupInProgress, created.BackupType.Value, config.BackupConfigurationId, config.CloudDrive));
+
+                scheduler.Call("ChangeTaskName", (int)task.ScheduleId, "Nocturna #2");
+                Assert.Equal("Nocturna 2", Read(task).Name);
+                var all = JArray.Parse(scheduler.Call("GetAllBackupEvents", LicenseType.BACKUP)).Select(e => (int)e["BackupEventId"]).ToList();
+                var professional = JArray.Parse(scheduler.Call("GetAllBackupEvents", LicenseType.BACKUPPROFESSIONAL)).Select(e => (int)e["BackupEventId"]).ToList();
+                Assert.Equal((true, true, true, false), (all.Contains((int)task.ScheduleId), all.Contains(mirror), professional.Contains((int)task.ScheduleId), professional.Contains(mirror)));
+
+                Assert.Equal("true", scheduler.Call("RemoveScheduledEvent", (int)task.ScheduleId));
+                Assert.Equal("false", scheduler.Call("RemoveScheduledEvent", (int)task.ScheduleId));
+                Assert.DoesNotContain(api.GetSchedulesAsync().Result, s => s.ScheduleId == task.ScheduleId);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>S1, S2, S9, S10, S11: the service resets the in-progress flags, runs the due task
+        /// to its end and leaves the others; stopping it ends the process.</summary>
+        [Fact]
+        public void ServiceRunsTheDueTaskToItsEndAndStops()
+        {
+            var name = "svc" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var started = DateTime.Now.AddHours(-2);
+            var due = NewTask(name, started, true, false, 1, 2);
+            var disabled = NewTask(name + "off", started, false, true, 1);
+            var later = NewTask(name + "later", DateTime.Now.AddHours(3), true, false, 1);
+
+            var lockFile = StartService();
+            bool stopped;
+            try
+            {
+                Until(() => Read(due).BackupInProgress == "False" && Read(due).NextExecution != Minutes(started));
+                Assert.Equal(Minutes(started.AddDays(1)), Read(due).NextExecution);
+                var history = History(due).Single();
+                Assert.Equal(1L, history.BackupDone);
+                Assert.NotNull(history.BackupEndTime);
+                using (var ftp = new FtpClient("127.0.0.1", "ftpbackup", "ftpbackup", 21))
+                {
+                    ftp.Connect();
+                    var sent = ftp.GetListing("/" + name, FtpListOption.Recursive).Where(i => i.Type == FtpObjectType.File).Select(i => i.Name);
+                    Assert.Equal(new[] { "file0.bin", "file0.bin", "file1.bin" }, sent.OrderBy(n => n));
+                }
+                Assert.Equal(new[] { "start", "complete" }, Coordinator(due));
+
+                Assert.Equal("False", Read(disabled).BackupInProgress);
+                Assert.Empty(History(disabled));
+                Assert.Empty(History(later));
+                Assert.Equal(later.NextExecution, Read(later).NextExecution);
+
+                using (var web = new WebClient())
+                    Until(() => JArray.Parse(web.DownloadString("http://127.0.0.1:51614/")).Any(s => (string)s["Name"] == name && (decimal)s["Progress"] == 100 && (int)s["TaskId"] == due.ScheduleId), 10);
+            }
+            finally
+            {
+                stopped = StopService(lockFile);
+            }
+            Assert.True(stopped);
+        }
+
+        /// <summary>S6, S8, S9: while a task runs, the WCF operations answer through the opened host;
+        /// disabling the task from this process through the event log cancels it and saves it
+        /// disabled; a network path check written to the event log gets its answer.</summary>
+        [Fact]
+        public void RunningTaskAnswersOverWcfAndIsCancelledThroughTheEventLog()
+        {
+            var name = "svc" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var task = NewTask(name, DateTime.Now.AddHours(-1), true, false, 400);
+            var lockFile = StartService();
+            try
+            {
+                var id = (int)task.ScheduleId;
+                Until(() => Wcf<ITaskStatus>().TaskCurrentProgress(id) > 0);
+                Assert.NotNull(Wcf<ITaskStatus>().TaskRemainingTime(id));
+                Assert.Empty(Wcf<IUtils>().InstalledInstancesList());
+                var share = new[] { @"\\nohost\share", "user", "password" };
+                Assert.True(new ZalviRix.InternalHostedService.ZalviRixServiceOperations().ValidateCredentialsToNetworkPath(share.ToList()) == Wcf<IValidateConnection>().ValidateCredentialsToNetworkPath(share));
+
+                Scheduler.Scheduler.SetEnabledBackup(id, false);
+                Until(() => Read(task).BackupInProgress == "False");
+                Assert.Equal("False", Read(task).Enabled);
+                Assert.Equal(new[] { "start", "cancel", "cancel" }, Coordinator(task));
+
+                var asked = DateTime.Now;
+                using (var log = new EventLog("Blackbox Respaldos") { Source = "Blackbox Service" })
+                {
+                    log.WriteEntry("ApplicationMessage: ValidateConnection " + JsonConvert.SerializeObject(share));
+                    Until(() => new EventLog("Blackbox Respaldos").Entries.Cast<EventLogEntry>().Any(e => e.TimeWritten >= asked.AddSeconds(-1) && e.Message == "ApplicationMessage: ValidateConnection Not connected"), 30);
+                }
+            }
+            finally
+            {
+                StopService(lockFile);
+            }
+        }
+    }
+}
