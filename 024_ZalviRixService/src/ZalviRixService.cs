@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.ServiceProcess;
 using System.Threading;
 using AlleTia.Commons;
@@ -58,6 +59,13 @@ namespace ZalviRix.Service
         {
             timer.Dispose();
             host.serviceHost.Close();
+            // Mono ends the process only when no thread-pool work waits for more: a task still running
+            // is cancelled, as SetEnabledBackup does, and the end of its work awaited.
+            foreach (var task in scheduler.ScheduledEventsInExecution.ToList())
+            {
+                task.CancelBackupOperation();
+            }
+            SpinWait.SpinUntil(() => { ThreadPool.GetAvailableThreads(out var idle, out _); ThreadPool.GetMaxThreads(out var all, out _); return idle == all; }, TimeSpan.FromSeconds(30));
         }
     }
 }

@@ -7,12 +7,12 @@ using System.Threading.Tasks;
 using AlleTia.Schemas;
 using AlleTia.Uploaders;
 using FluentFTP;
-using Moq;
 using Newtonsoft.Json;
 using Xunit;
 using ZalviRix.Core.Entities;
 using ZalviRix.Core.Enumerations;
-using ZalviRix.Core.Interfaces;
+using ZalviRix.Local.Api.Client;
+using Directory = System.IO.Directory;
 
 namespace AlleTia.Tests
 {
@@ -28,9 +28,8 @@ namespace AlleTia.Tests
                 CloudDrive = CloudService.FtpServer,
                 CloudCredential = JsonConvert.SerializeObject(new FtpCredentials { Address = address, User = User, Password = password })
             };
-            var task = new Mock<IScheduledTask>();
-            task.Setup(t => t.BackupConfiguration).Returns(config);
-            return new FtpUploader(task.Object) { CloudService = config.CloudDrive };
+            var task = new ScheduleService().Create(new ScheduleCreate { Name = "ftp", Enabled = "False", BackupInProgress = "False", NextExecution = "2000-01-01 00:00", BackupType = 1, Configurations = JsonConvert.SerializeObject(config) });
+            return new FtpUploader(new Scheduler.ScheduledTask((int)task.ScheduleId)) { CloudService = config.CloudDrive };
         }
 
         static string LocalFile(string dir, string name, int size)

@@ -211,7 +211,9 @@ namespace AlleTia.Tests
         public void RunningTaskAnswersOverWcfAndIsCancelledThroughTheEventLog()
         {
             var name = "svc" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            var task = NewTask(name, DateTime.Now.AddHours(-1), true, false, 400);
+            var task = NewTask(name, DateTime.Now.AddHours(-1), true, false, 1);
+            var pipe = Path.Combine(root, name, "folder0", "pipe");
+            Process.Start("mkfifo", pipe).WaitForExit(); // the run waits at it until it is written
             var lockFile = StartService();
             try
             {
@@ -223,15 +225,20 @@ namespace AlleTia.Tests
                 Assert.True(new ZalviRix.InternalHostedService.ZalviRixServiceOperations().ValidateCredentialsToNetworkPath(share.ToList()) == Wcf<IValidateConnection>().ValidateCredentialsToNetworkPath(share));
 
                 Scheduler.Scheduler.SetEnabledBackup(id, false);
+                Until(() => Read(task).Enabled == "False");
+                Process.Start("timeout", $"30 sh -c 'echo end > {pipe}'");
                 Until(() => Read(task).BackupInProgress == "False");
-                Assert.Equal("False", Read(task).Enabled);
                 Assert.Equal(new[] { "start", "cancel", "cancel" }, Coordinator(task));
 
                 var asked = DateTime.Now;
                 using (var log = new EventLog("Blackbox Respaldos") { Source = "Blackbox Service" })
                 {
                     log.WriteEntry("ApplicationMessage: ValidateConnection " + JsonConvert.SerializeObject(share));
-                    Until(() => new EventLog("Blackbox Respaldos").Entries.Cast<EventLogEntry>().Any(e => e.TimeWritten >= asked.AddSeconds(-1) && e.Message == "ApplicationMessage: ValidateConnection Not connected"), 30);
+                    Until(() =>
+                    {
+                        var entries = new EventLog("Blackbox Respaldos").Entries; // the newest few: the log keeps every run's
+                        return Enumerable.Range(entries.Count - 5, 5).Select(i => entries[i]).Any(e => e.TimeWritten >= asked.AddSeconds(-1) && e.Message == "ApplicationMessage: ValidateConnection Not connected");
+                    }, 30);
                 }
             }
             finally
