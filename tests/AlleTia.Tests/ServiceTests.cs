@@ -8,7 +8,6 @@ using System.Net.Http;
 using System.ServiceModel;
 using System.Threading;
 using AlleTia.Schemas;
-using AlleTia.Scheduler;
 using FluentFTP;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -83,7 +82,7 @@ namespace AlleTia.Tests
                 var path = Directory.CreateDirectory(Path.Combine(root, name, "folder" + folder)).FullName;
                 for (var file = 0; file < filesPerFolder[folder]; file++)
                     File.WriteAllBytes(Path.Combine(path, $"file{file}.bin"), new byte[1000]);
-                api.DirectoryAddAsync((int)task.ScheduleId, new DirectoryCreate { DirectoryPath = path, Active = 1, DirectoryInfo = JsonConvert.SerializeObject(new AlleTia.Schemas.BackupDirectory { DirectoryPath = path, Active = 1, Type = FileType.Folder }) }).Wait();
+                api.DirectoryAddAsync((int)task.ScheduleId, new DirectoryCreate { DirectoryPath = path, Active = 1, DirectoryInfo = JsonConvert.SerializeObject(new BackupDirectory { DirectoryPath = path, Active = 1, Type = FileType.Folder }) }).Wait();
             }
             return task;
         }
@@ -127,6 +126,14 @@ namespace AlleTia.Tests
 
         /// <summary>A client of the service's WCF host, at the address the host itself reads.</summary>
         static T Wcf<T>() => new ChannelFactory<T>(new BasicHttpBinding(), new EndpointAddress(new ZalviRix.InternalHostedService.HostedWCFZalviRixService().serviceHost.BaseAddresses[0])).CreateChannel();
+
+        /// <summary>The messages of the newest entries of the service's event log, read by index (the
+        /// log keeps every run's).</summary>
+        static List<string> Newest(int count)
+        {
+            var entries = new EventLog("Blackbox Respaldos").Entries;
+            return Enumerable.Range(entries.Count - count, count).Select(i => entries[i].Message).ToList();
+        }
 
         /// <summary>S7: the task management calls of the desktop program, with the settings pointed
         /// at this test's own local API (the service's start resets the in-progress flags).</summary>
@@ -214,6 +221,7 @@ namespace AlleTia.Tests
             var task = NewTask(name, DateTime.Now.AddHours(-1), true, false, 1);
             var pipe = Path.Combine(root, name, "folder0", "pipe");
             Process.Start("mkfifo", pipe).WaitForExit(); // the run waits at it until it is written
+            Action release = () => Process.Start("timeout", $"30 sh -c 'echo end > {pipe}'");
             var lockFile = StartService();
             try
             {
@@ -224,25 +232,22 @@ namespace AlleTia.Tests
                 var share = new[] { @"\\nohost\share", "user", "password" };
                 Assert.True(new ZalviRix.InternalHostedService.ZalviRixServiceOperations().ValidateCredentialsToNetworkPath(share.ToList()) == Wcf<IValidateConnection>().ValidateCredentialsToNetworkPath(share));
 
+                // Mono's event log numbers entries by file: written only once the run is waiting (its
+                // last entry names the pipe), a message is not overwritten by the run's progress.
+                Until(() => Newest(1)[0].Contains("\"FileName\":\"pipe\""));
                 Scheduler.Scheduler.SetEnabledBackup(id, false);
                 Until(() => Read(task).Enabled == "False");
-                Process.Start("timeout", $"30 sh -c 'echo end > {pipe}'");
+                release();
                 Until(() => Read(task).BackupInProgress == "False");
                 Assert.Equal(new[] { "start", "cancel", "cancel" }, Coordinator(task));
 
-                var asked = DateTime.Now;
                 using (var log = new EventLog("Blackbox Respaldos") { Source = "Blackbox Service" })
-                {
                     log.WriteEntry("ApplicationMessage: ValidateConnection " + JsonConvert.SerializeObject(share));
-                    Until(() =>
-                    {
-                        var entries = new EventLog("Blackbox Respaldos").Entries; // the newest few: the log keeps every run's
-                        return Enumerable.Range(entries.Count - 5, 5).Select(i => entries[i]).Any(e => e.TimeWritten >= asked.AddSeconds(-1) && e.Message == "ApplicationMessage: ValidateConnection Not connected");
-                    }, 30);
-                }
+                Until(() => Newest(1)[0] == "ApplicationMessage: ValidateConnection Not connected", 30);
             }
             finally
             {
+                release();
                 StopService(lockFile);
             }
         }
