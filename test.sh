@@ -20,6 +20,8 @@ rm -f tests/AlleTia.Tests/bin/Debug/net48/ItemsDirectory.db
 python3 stubs/CloudServer/cloud_server.py >/dev/null 2>&1 & stub_cloud=$!
 moto_server -H 127.0.0.1 -p 51621 >/dev/null 2>&1 & stub_s3=$!
 for _ in $(seq 100); do (echo >/dev/tcp/127.0.0.1/51621) 2>/dev/null && break; sleep 0.2; done
+# task-status receiver stand-in (stubs/StatusReceiver), stopped after the run
+python3 stubs/StatusReceiver/status_receiver.py >/dev/null 2>&1 & stub_status=$!
 sleep 1
 out=$(mktemp)
 set +e
@@ -29,6 +31,7 @@ rc=${PIPESTATUS[0]}
 kill "$dm_pid" 2>/dev/null
 kill $stub_licence $stub_update $stub_smtp 2>/dev/null
 kill $stub_cloud $stub_s3 2>/dev/null
+kill $stub_status 2>/dev/null
 # net10.0 tests (Backups.Tests: the Firebird provider, against the server .ci/run starts); their
 # counts join the closing line
 dotnet test tests/Backups.Tests --no-build -nologo | sed -E 's/(Total|Failed|Skipped): +/\1: /g' | tee -a "$out"
