@@ -203,6 +203,8 @@ namespace AlleTia.Tests
             var error = Assert.Throws<ApiException>(() => new BackupResourceService().CreateBackUp(resource, Path.GetTempPath()));
             Assert.Equal(500, error.StatusCode);
             Assert.Contains("no_such_db_", error.Response);
+            // The backup processes keep an error as a serialised exception and read it back as an Exception
+            Assert.Contains("no_such_db_", Newtonsoft.Json.JsonConvert.DeserializeObject<Exception>(Newtonsoft.Json.JsonConvert.SerializeObject(error)).Message);
         }
     }
 }

@@ -6,6 +6,7 @@ namespace ZalviRix.Local.Api.Client
     /// A response of the local API that is not a success, or one whose body cannot be read.
     /// </summary>
     [System.CodeDom.Compiler.GeneratedCode("NSwag", "14.0.3.0 (NJsonSchema v11.0.0.0 (Newtonsoft.Json v13.0.0.0))")]
+    [System.Serializable]
     public partial class ApiException : System.Exception
     {
         public int StatusCode { get; private set; }
