@@ -231,6 +231,9 @@ namespace AlleTia.Tests
                 Assert.Empty(Wcf<IUtils>().InstalledInstancesList());
                 var share = new[] { @"\\nohost\share", "user", "password" };
                 Assert.True(new ZalviRix.InternalHostedService.ZalviRixServiceOperations().ValidateCredentialsToNetworkPath(share.ToList()) == Wcf<IValidateConnection>().ValidateCredentialsToNetworkPath(share));
+                // D8: the desktop program's client (003) gets the same answer from the running host.
+                var client = new AlleTia.zalvirixservice.ValidateConnectionClient(new BasicHttpBinding(), new EndpointAddress(new ZalviRix.InternalHostedService.HostedWCFZalviRixService().serviceHost.BaseAddresses[0]));
+                Assert.True(Wcf<IValidateConnection>().ValidateCredentialsToNetworkPath(share) == client.ValidateCredentialsToNetworkPath(share));
 
                 // Mono's event log numbers entries by file: written only once the run is waiting (its
                 // last entry names the pipe), a message is not overwritten by the run's progress.
