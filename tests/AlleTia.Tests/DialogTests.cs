@@ -17,7 +17,8 @@ namespace AlleTia.Tests
 {
     /// <summary>
     /// D1–D7: the desktop dialogs opened under Xvfb and driven through their controls, against the
-    /// licence and DataManager stand-ins that ./test.sh starts.
+    /// licence and DataManager stand-ins that ./test.sh starts (D8 is in ServiceTests, against the
+    /// running service).
     /// </summary>
     public class DialogTests
     {
