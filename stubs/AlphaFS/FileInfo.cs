@@ -18,5 +18,7 @@ namespace Alphaleonis.Win32.Filesystem
         public bool Exists => info.Exists;
         public DateTime LastWriteTime => info.LastWriteTime;
         public System.IO.DirectoryInfo Directory => info.Directory;
+
+        public override string ToString() => info.ToString();
     }
 }

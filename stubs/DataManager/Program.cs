@@ -29,7 +29,8 @@ var schedules = new List<Schedule>();
 var history = new List<BackupsHistory>();
 var connectionStrings = new List<DatabaseConnectionString>();
 var connectionTasks = new List<DatabaseConnectionTask>();
-var configuration = new GeneralConfiguration();
+// the operations folder on this machine (the model's default is a Windows drive)
+var configuration = new GeneralConfiguration { LogicalDriveForOperations = Path.GetTempPath() };
 var schedulerValues = new SortedDictionary<int, string>();
 var resourceTypes = new Dictionary<int, string> { [1] = "MariaDB", [2] = "MySQL", [3] = "PostgreSQL", [4] = "SQL Server", [5] = "Folder" };
 var coordinator = new Coordinator();

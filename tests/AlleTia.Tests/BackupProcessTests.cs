@@ -160,6 +160,26 @@ namespace AlleTia.Tests
         }
 
         [Fact]
+        public async Task CompressedFullCopyWithoutLocalCopySendsEachSourceAsItsOwnZip()
+        {
+            var name = "s3z-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var config = NewTask(name, c => c.CompressDirectories = true);
+            UseGeneralConfiguration(name);
+            AddSource(config.BackupConfigurationId, Path.GetDirectoryName(Write(Path.Combine(Root, name, "fotos", "a.txt"), "alpha")), FileType.Folder);
+            AddSource(config.BackupConfigurationId, Write(Path.Combine(Root, name, "contrato.pdf"), "beta"), FileType.Archive);
+
+            await Run(BackupTypeEnum.FullDataBackup, config, name);
+
+            using (var ftp = Ftp())
+            {
+                var files = CloudFiles(ftp, name);
+                Assert.Equal(new[] { "contrato.pdf.Zip", "fotos.Zip" }, files.Select(Path.GetFileName).OrderBy(f => f));
+                Assert.True(ftp.DownloadBytes(out var zip, files.Single(f => f.EndsWith("fotos.Zip"))));
+                Assert.Equal(new[] { "a.txt" }, ZipEntries(zip));
+            }
+        }
+
+        [Fact]
         public async Task FullCopyStopsWhenCancelledAndReportsIt()
         {
             var name = "s3c-" + Guid.NewGuid().ToString("N").Substring(0, 8);

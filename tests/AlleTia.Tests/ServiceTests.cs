@@ -102,7 +102,6 @@ namespace AlleTia.Tests
                 File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
             File.WriteAllText(Path.Combine(dir, "ZalviRixService.exe.config"), OwnLocalApi.Settings(Path.Combine(bin, "ZalviRixService.exe.config")));
             var general = api.GeneralConfigurationGETAsync().Result;
-            general.LogicalDriveForOperations = Path.Combine(root, "operations");
             general.EnableSendNotifications = true;
             general.WhatsAppNotificationList = new List<string> { "5550000000" };
             api.GeneralConfigurationPUTAsync(general).Wait();
