@@ -65,6 +65,9 @@ public sealed class FirebirdBackupProvider : IDatabaseBackupProvider
             {
                 ConnectionString = request.ConnectionString,
                 Verbose = request.Verbose,
+                // The client library waits for the backup's end only while it reads the output; a
+                // wide interval has it wait without verbose lines.
+                VerboseInterval = request.Verbose ? null : 1000000,
                 Options = options
             };
             // The second argument is the file's length limit passed to the client library; only
