@@ -141,9 +141,7 @@ namespace AlleTia
         private bool IsValidChar(char c, string currentText)
         {
             // Permitir letras, números
-            bool isValidSpecialChar = c >= 'A' && c <= 'Z' ||
-                                      c >= 'a' && c <= 'z' ||
-                                      c >= '0' && c <= '9';
+            bool isValidSpecialChar = char.IsLetterOrDigit(c);
 
             if (isValidSpecialChar)
             {
