@@ -16,8 +16,8 @@ namespace AlleTia
         private int _secondsLeft;
         private readonly GeneralConfigurationsService _generalConfigurationsService;
         /// <summary>
-        /// Written by RunValidation when the check finishes and read on each timer tick. It goes
-        /// back to NotYet after every outcome so the next number starts clean.
+        /// Written by RunValidation when the check finishes within its countdown and read on each
+        /// timer tick. It goes back to NotYet after every outcome so the next number starts clean.
         /// </summary>
         private VerificationResult _verificationCompleted = VerificationResult.NotYet;
 
@@ -181,7 +181,7 @@ namespace AlleTia
                 // The button is re-enabled above. The box is re-enabled only after it is cleared.
                 maskedTextBox_NewPhoneNumber.Enabled = true;
             }
-            if (_verificationCompleted == VerificationResult.NotApprove)
+            else if (_verificationCompleted == VerificationResult.NotApprove)
             {
                 timer_UpdateLabelValidate.Enabled = false;
                 label_Validating.Visible = false;
@@ -190,9 +190,9 @@ namespace AlleTia
                 MessageBox.Show("This number is not available in Whatsapp", Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 _verificationCompleted = VerificationResult.NotYet;
             }
-            // This is the timeout branch. It keeps no number and leaves _verificationCompleted as
-            // it is.
-            if (_secondsLeft == 0)
+            // This is the timeout branch, taken only when no outcome came on this tick. It keeps no
+            // number; a check that ends later is dropped by RunValidation.
+            else if (_secondsLeft == 0)
             {
                 timer_UpdateLabelValidate.Enabled = false;
                 label_Validating.Visible = false;
@@ -205,8 +205,10 @@ namespace AlleTia
         private async System.Threading.Tasks.Task RunValidation(string phoneNumber)
         {
            // Awaited from the UI thread, the assignment resumes on that thread, the same one the
-           // timer ticks on.
-           _verificationCompleted = await WhatsApp.ValidatePhoneNumber(phoneNumber);
+           // timer ticks on. A result that comes after its countdown ended, or for another number,
+           // is dropped.
+           VerificationResult result = await WhatsApp.ValidatePhoneNumber(phoneNumber);
+           if (timer_UpdateLabelValidate.Enabled && phoneNumber == maskedTextBox_NewPhoneNumber.Text) _verificationCompleted = result;
         }
 
         private void listBox_PhoneNumbers_SelectedIndexChanged(object sender, EventArgs e)
