@@ -212,8 +212,8 @@ namespace AlleTia.Commons
             {
             }
 
-            // If the copy fails, the path is still returned, so the file it names may not exist.
-            return fileTemp;
+            // If the copy fails, an empty path is returned, which the callers take as no copy.
+            return string.Empty;
         }
     }
 }
