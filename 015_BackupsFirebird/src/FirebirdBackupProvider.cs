@@ -79,10 +79,12 @@ public sealed class FirebirdBackupProvider : IDatabaseBackupProvider
             await Task.Run(backup.Execute, cancellationToken).ConfigureAwait(false);
 
             // The end line is written only on success; a failure leaves just the start line in the
-            // log.
+            // log. The backup file is complete by now, so neither the token nor a failed write of
+            // this line turns the result into a failure.
             if (!string.IsNullOrWhiteSpace(request.LogPath))
             {
-                await File.AppendAllTextAsync(request.LogPath, $"[{DateTimeOffset.Now}] Backup Firebird finalizado{Environment.NewLine}", cancellationToken).ConfigureAwait(false);
+                try { await File.AppendAllTextAsync(request.LogPath, $"[{DateTimeOffset.Now}] Backup Firebird finalizado{Environment.NewLine}", CancellationToken.None).ConfigureAwait(false); }
+                catch (IOException) { }
             }
 
             return new BackupResult
