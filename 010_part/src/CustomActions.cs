@@ -135,8 +135,9 @@ public class CustomActions : Installer
 
     private Version GetOSVersion()
     {
-        ManagementObjectSearcher query = new ManagementObjectSearcher("SELECT Version FROM Win32_OperatingSystem");
-        foreach (ManagementObject mo in query.Get())
+        using ManagementObjectSearcher query = new ManagementObjectSearcher("SELECT Version FROM Win32_OperatingSystem");
+        using ManagementObjectCollection results = query.Get();
+        foreach (ManagementObject mo in results)
         {
             return new Version(mo["Version"]?.ToString() ?? "0.0.0.0");
         }
