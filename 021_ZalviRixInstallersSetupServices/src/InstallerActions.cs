@@ -32,6 +32,7 @@ namespace ZalviRix.Installers.SetupServices
                 if (!success)
                 {
                     Console.WriteLine("❌ No se pudo instalar el servicio con ninguno de los nombres disponibles.");
+                    Environment.ExitCode = 1;
                 }
                 else
                 {
@@ -103,7 +104,7 @@ namespace ZalviRix.Installers.SetupServices
         /// </summary>
         private static int ExecuteCommand(string command)
         {
-            var process = new Process();
+            using var process = new Process();
             var startInfo = new ProcessStartInfo
             {
                 WindowStyle = ProcessWindowStyle.Hidden,

@@ -19,12 +19,19 @@ namespace AlleTia.Tests
             return output.ToString();
         }
 
-        [Fact]
-        public void InstallTakesSecondNameWhenFirstExistsThenStopsAndUninstallsBoth()
+        /// <summary>A fresh state of the cmd stand-in, found first on PATH.</summary>
+        private static string NewStubState()
         {
             var state = Path.Combine(Path.GetTempPath(), "sc-stub-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("SC_STUB_DIR", state);
             Environment.SetEnvironmentVariable("PATH", Path.Combine(TestEnv.RepoRoot, "stubs", "bin") + ":" + Environment.GetEnvironmentVariable("PATH"));
+            return state;
+        }
+
+        [Fact]
+        public void InstallTakesSecondNameWhenFirstExistsThenStopsAndUninstallsBoth()
+        {
+            var state = NewStubState();
 
             Assert.Contains("'install'", RunMain());
 
@@ -44,6 +51,32 @@ namespace AlleTia.Tests
             Assert.Contains("sc config ZalviRixLocalData2 start= delayed-auto", commands);
             Assert.Contains("sc delete ZalviRixLocalData2", commands);
             Assert.Equal(2, commands.Count(c => c.StartsWith("netsh advfirewall firewall add rule")));
+        }
+
+        /// <summary>A calling installer reads a failed step from the exit code: both names taken, or
+        /// no command tool to run.</summary>
+        [Fact]
+        public void FailedStepsEndWithExitCodeOne()
+        {
+            NewStubState();
+            var path = Environment.GetEnvironmentVariable("PATH");
+            try
+            {
+                RunMain("install", "install");
+                Assert.Equal(0, Environment.ExitCode);
+                Assert.Contains("ninguno de los nombres", RunMain("install"));
+                Assert.Equal(1, Environment.ExitCode);
+
+                Environment.ExitCode = 0;
+                Environment.SetEnvironmentVariable("PATH", "/nonexistent");
+                Assert.Contains("Error: ", RunMain("uninstall"));
+                Assert.Equal(1, Environment.ExitCode);
+            }
+            finally
+            {
+                Environment.ExitCode = 0;
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
         }
     }
 }
