@@ -122,7 +122,7 @@ namespace ZalviRix.Notifications
 
             // Both formats take the same seven arguments in the same order, {0} to {6}. The error
             // block is empty when the total is 0.
-            if (!canceled)
+            if (canceled)
                 await SendMessage(phoneNumberList, string.Format(
                     Strings.GetFailureMessageFormat(), messageToSend, ServerName, taskName, totalNumberOfErrors,strBuilderErrors.ToString(), nextExecutionTime.ToShortDateString(), nextExecutionTime.ToShortTimeString()));
             else
