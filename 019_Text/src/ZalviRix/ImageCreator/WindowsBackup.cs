@@ -63,7 +63,7 @@ namespace ZalviRix.ImageCreator
                         {
                             var position = 0;
                             Int32.TryParse(backupConsoleLine.Substring(backupConsoleLine.IndexOf(StringTable.PercentMarker()) + 8,
-                                backupConsoleLine.LastIndexOf(StringTable.ProgressEndMarker()) - 1), out position);
+                                backupConsoleLine.LastIndexOf(StringTable.ProgressEndMarker()) - (backupConsoleLine.IndexOf(StringTable.PercentMarker()) + 8)), out position);
                             _progressValue = position;
                         }
 
