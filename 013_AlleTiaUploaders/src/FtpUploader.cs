@@ -344,6 +344,7 @@ namespace AlleTia.Uploaders
                             // reported.
                             _lastProgressReported = DateTime.Now.AddSeconds(-5);
                             OnProgressUploadFile(finalProgress);
+                            OnUploadedFile();
                         }
                         else
                         {
@@ -468,10 +469,8 @@ namespace AlleTia.Uploaders
                     result = FtpStatusCode.CommandOK;
                 }
 
-                // The client is disconnected and disposed only when Connect succeeds. An exception
-                // skips these calls.
+                // The client is disconnected only when Connect succeeds; it is disposed in every case.
                 ftpClient.Disconnect();
-                ftpClient.Dispose();
             }
             catch (FtpException ex)
             {
@@ -493,6 +492,10 @@ namespace AlleTia.Uploaders
                 {
                     result = FtpStatusCode.ServiceNotAvailable;
                 }
+            }
+            finally
+            {
+                ftpClient.Dispose();
             }
 
             return result;
