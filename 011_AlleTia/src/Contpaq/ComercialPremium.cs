@@ -21,9 +21,9 @@ namespace AlleTia.Contpaq
         #region Attributes and properties
 
         /// <summary>
-        /// Never assigned, so CreateFolderCompanyBackup sees null and zips nothing.
+        /// The company's data folder (its cRutaDatos), set with the database name.
         /// </summary>
-        private readonly string CompanyFolderPath;
+        private string CompanyFolderPath;
         public string GuidCompany { get; set; }
         public string ProductVersion { get; set; }
         public string CompanyName { get; set; }
@@ -106,18 +106,27 @@ namespace AlleTia.Contpaq
                 //company backup
                 try
                 {
-                    // A failed main database backup is only logged; it is not added to the result,
-                    // and the ADD step still runs.
-                    sqlServerBackupResultsList.Add(await SqlServerFunctions.GetBackUpAsync(this.InstanceName, this.DataBaseName, this.SqlServerUser, this.SqlServerPassword, this.TemporalFolder, backupName, "", "", "").ConfigureAwait(false));
+                    // A failed main database backup is added to the result, and the ADD step still
+                    // runs.
+                    var sqlServerBackupResult = await SqlServerFunctions.GetBackUpAsync(this.InstanceName, this.DataBaseName, this.SqlServerUser, this.SqlServerPassword, this.TemporalFolder, backupName, "", "", "").ConfigureAwait(false);
+                    sqlServerBackupResultsList.Add(sqlServerBackupResult);
+                    foreach (var error in sqlServerBackupResult.ErrorsList)
+                    {
+                        companyBackupResult.HadErrors = true;
+                        companyBackupResult.ErrorsList.Add(error);
+                    }
                 }
                 catch (Exception e)
                 {
                     Logger.WriteInApplicactionLog("Error al intentar generar el respaldo de la base de datos de Comercial Premium " + this.DataBaseName + ", parametros: " + this.InstanceName + this.SqlServerUser + this.TemporalFolder + backupName + ".");
                     Logger.WriteExceptionInLog(e);
+                    companyBackupResult.HadErrors = true;
+                    companyBackupResult.ErrorsList.Add(new ErrorItem("Error al intentar generar el respaldo de la base de datos de Comercial Premium " + this.DataBaseName + ".", JsonConvert.SerializeObject(e), (int)ErrorType.Uncontrolled));
                 }
 
-                // An empty guid means no ADD is linked, and the step is skipped.
-                if (!string.IsNullOrEmpty(this.GuidAdd))
+                // An empty guid means no ADD is linked, and the step is skipped; a failed lookup
+                // (null) finds no ADD databases and is reported.
+                if (this.GuidAdd != "")
                 {
                     bool exist = VerifyIfAddExist(GuidAdd, InstanceName, DataBaseName, SqlServerUser, SqlServerPassword);
 
@@ -140,6 +149,18 @@ namespace AlleTia.Contpaq
                     }
                 }
 
+                if (!string.IsNullOrEmpty(CompanyFolderPath) & copyCompacCompanyFolder)
+                {
+                    try
+                    {
+                        CreateFolderCompanyBackup(TemporalFolder + @"\Complementos de respaldo");
+                    }
+                    catch (Exception e)
+                    {
+                        companyBackupResult.HadErrors = true;
+                        companyBackupResult.ErrorsList.Add(new ErrorItem("Error al crear el respaldo de carpeta de la empresa " + this.CompanyName + " de Comercial Premium.", JsonConvert.SerializeObject(e), (int)ErrorType.Uncontrolled));
+                    }
+                }
 
                 companyBackupResult.ProcessCompleted = true;
             }
@@ -172,7 +193,7 @@ namespace AlleTia.Contpaq
 
 
         #region private methods
-        private static string GetCompanyDbName(string instanceName, string companyName, string userInstance, string passwordInstance, int position = 0)
+        private string GetCompanyDbName(string instanceName, string companyName, string userInstance, string passwordInstance, int position = 0)
         {
             string nombreBaseDatos = "";
             try
@@ -184,6 +205,7 @@ namespace AlleTia.Contpaq
                 if (tableResult.Rows.Count > position)
                 {
                     nombreBaseDatos = tableResult.Rows[position]["cRutaDatos"].ToString();
+                    CompanyFolderPath = nombreBaseDatos;
                     // Keeps the text after the last backslash, for example
                     // C:\Compac\Empresas\adEmp1 becomes adEmp1. With no backslash, LastIndexOf
                     // returns -1 and Substring throws.
@@ -204,8 +226,7 @@ namespace AlleTia.Contpaq
             {
 
 
-                // Errors here are logged and give an empty guid, so a failed lookup quietly
-                // disables the ADD backup.
+                // Errors here are logged and give a null guid, which the backup reports.
                 var tableResult = SqlServerFunctions.ReaderCommand($"select * from admParametros where CNOMBREEMPRESA = '{companyName?.Replace("'", "''")}'", instanceName, userInstance, passwordInstance, databaseName);
 
                 if (tableResult.Rows.Count > 0)
@@ -218,6 +239,7 @@ namespace AlleTia.Contpaq
             {
                 Logger.WriteInApplicactionLog("Error al intentar generar el GuidDSL de nóminas " + databaseName + ".");
                 Logger.WriteExceptionInLog(e);
+                guidAdd = null;
             }
             return guidAdd;
         }
