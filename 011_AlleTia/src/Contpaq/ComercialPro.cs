@@ -48,7 +48,12 @@ namespace AlleTia.Contpaq
             }
             try
             {
-                await SqlServerFunctions.GetBackUpAsync(instanceName, databaseName, user, password, temporalCompanyFolder, databaseName, "", "", "");
+                var sqlServerBackupResult = await SqlServerFunctions.GetBackUpAsync(instanceName, databaseName, user, password, temporalCompanyFolder, databaseName, "", "", "");
+                if (sqlServerBackupResult.HadErrors)
+                {
+                    companyBackupResult.HadErrors = true;
+                    companyBackupResult.ErrorsList.AddRange(sqlServerBackupResult.ErrorsList);
+                }
             }
             catch (Exception ex)
             {
@@ -122,6 +127,7 @@ namespace AlleTia.Contpaq
                     {
                         returnMessage = subKey.GetValue("DirectorioDatos").ToString();
                     }
+                    subKey.Dispose();
                 }
             }
             catch (Exception)
