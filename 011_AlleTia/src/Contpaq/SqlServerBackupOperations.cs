@@ -107,8 +107,7 @@ namespace AlleTia.Contpaq
 
                 #region ownersFromCompany
                 var ownersFromCompany = SqlServerFunctions.ReaderCommand($"select * from Owners where GuidCompany = '{guidADD.ToString()}'", instanceName, sqlServerUser, sqlServerPassword, "DB_Directory");
-                // The byte counter wraps at 255, so more than 255 owner rows would loop forever.
-                byte i = 0;
+                int i = 0;
                 var ownerslist = new List<DatabaseOwner>();
                 for (i = 0; i < ownersFromCompany.Rows.Count; i++)
                 {
