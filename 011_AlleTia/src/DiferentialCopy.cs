@@ -209,8 +209,16 @@ namespace AlleTia
                             pFolderId = previousParentFolderId;
                             // A modified file is removed from the cloud and from the saved state
                             // before its new copy is uploaded; the upload then recreates the entry
-                            // under the previous parent folder id.
-                            await _cloudService.DeleteFile(fileId).ConfigureAwait(false);
+                            // under the previous parent folder id. A failed cloud deletion is
+                            // logged and the new copy is still sent.
+                            try
+                            {
+                                await _cloudService.DeleteFile(fileId).ConfigureAwait(false);
+                            }
+                            catch (Exception)
+                            {
+                                Logger.WriteInApplicactionLog("No fue posible eliminar el archivo con Id " + fileId);
+                            }
 
                             lock (dictLock)
                             {

@@ -230,6 +230,26 @@ namespace AlleTia.Tests
         }
 
         [Fact]
+        public async Task FolderSyncSendsAChangedFileWhoseOldCopyIsGoneFromTheCloud()
+        {
+            var name = "s4g-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var config = NewTask(name, c => { c.CloudDrive = CloudService.GoogleDrive; c.CloudCredential = name; });
+            var file = Write(Path.Combine(Root, name, "work", "a.txt"), "uno");
+            AddSource(config.BackupConfigurationId, Path.GetDirectoryName(file), FileType.Folder, sync: true);
+            await Run(BackupTypeEnum.DirectorySincronization, config, name);
+
+            // the user removes the copy from the cloud, then changes the file
+            var cloud = Path.Combine(Path.GetTempPath(), "cloud-stub", "google", name);
+            File.Delete(Directory.GetFiles(cloud, "a.txt", SearchOption.AllDirectories).Single());
+            File.WriteAllText(file, "uno cambiado");
+            File.SetLastWriteTime(file, DateTime.Now.AddMinutes(1));
+            var (result, _, _) = await Run(BackupTypeEnum.DirectorySincronization, config, name);
+
+            Assert.Empty(result.ResultsList.SelectMany(r => r.ErrorsList));
+            Assert.Equal("uno cambiado", File.ReadAllText(Directory.GetFiles(cloud, "a.txt", SearchOption.AllDirectories).Single()));
+        }
+
+        [Fact]
         public async Task SoftRestaurantRunsToItsSqlServerDatabaseAndReportsItUnreachable()
         {
             var name = "s5-" + Guid.NewGuid().ToString("N").Substring(0, 8);
