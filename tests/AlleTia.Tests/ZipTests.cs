@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -57,6 +58,18 @@ namespace AlleTia.Tests
             Assert.Equal(new[] { "a.txt", "b.bak" }, Entries(zip));
             Zip.ExtractFiles(zip, Path.Combine(dir, "out"));
             Assert.Equal("b", File.ReadAllText(Path.Combine(dir, "out", "b.bak")));
+        }
+
+        [Fact]
+        public void ZipFolderFailsWithTheErrorOfAFileInUse()
+        {
+            Make("src/a.txt", "a");
+            var inUse = Make("src/b.txt", "b");
+            using (File.Open(inUse, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                var e = Assert.ThrowsAny<IOException>(() => new Zip().ZipFolder(Path.Combine(dir, "src"), Path.Combine(dir, "src.zip"), CancellationToken.None, new List<string>()));
+                Assert.Contains(inUse, e.Message);
+            }
         }
 
         [Fact]

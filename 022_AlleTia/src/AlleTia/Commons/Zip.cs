@@ -491,11 +491,9 @@ namespace AlleTia.Commons
             catch (Exception ex)
             {
                 Console.WriteLine(StringTable.GetDecodedText23() + file + StringTable.GetDecodedText24() + ex.Message);
+                // A file that cannot be opened fails the save with its own error.
+                throw;
             }
-
-            // A file that cannot be opened yields a null stream, and the error only goes to the
-            // console; how DotNetZip treats a null stream depends on the library, not this class.
-            return null;
         }
 
         private static void CloseFileWithExceptionHandling(string name, Stream stream)
