@@ -125,9 +125,9 @@ namespace AlleTia.Commons
                     bkpDBFull.BackupSetDescription = $"{dataBaseName} database - Full Backup";
                 }
 
-                // Initialize false appends a new backup set to an existing file of the same name
-                // instead of overwriting it.
-                bkpDBFull.Initialize = false;
+                // Initialize true overwrites an existing file of the same name, so the file holds
+                // only this backup set, the one verified and restored.
+                bkpDBFull.Initialize = true;
 
                 bkpDBFull.Complete += Backup_Completed;
 
@@ -241,7 +241,7 @@ namespace AlleTia.Commons
                     bkpDBFull.BackupSetDescription = $"{dataBaseName} database - Full Backup";
                 }
 
-                bkpDBFull.Initialize = false;
+                bkpDBFull.Initialize = true;
 
                 bkpDBFull.Complete += Backup_Completed;
 
@@ -636,11 +636,21 @@ namespace AlleTia.Commons
                         dbOld.Alter(TerminationClause.FailOnOpenTransactions);
                     }
                     
-                    // The withReplace argument is always overridden, so an existing database is
-                    // always replaced.
-                    withReplace = true;
                     restoreDBJob.ReplaceDatabase = withReplace;
-                    restoreDBJob.SqlRestore(svr);
+                    try
+                    {
+                        restoreDBJob.SqlRestore(svr);
+                    }
+                    catch
+                    {
+                        // A failed restore gives the old database back to every user.
+                        if (dbOld != null)
+                        {
+                            dbOld.DatabaseOptions.UserAccess = DatabaseUserAccess.Multiple;
+                            dbOld.Alter();
+                        }
+                        throw;
+                    }
                     restoreDBJob.Devices.Remove(bdi);
 
                     Database db1 = svr.Databases[databaseName];
