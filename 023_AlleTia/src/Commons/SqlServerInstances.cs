@@ -17,9 +17,9 @@ namespace AlleTia.Commons
 
         public List<string> GetSQLServerInstaces()
         {
-            // The argument true limits the search to local instances. This call can take
+            // The argument false searches the network, not only this machine. This call can take
             // noticeable time.
-            DataTable instancesTable = SmoApplication.EnumAvailableSqlServers(true);
+            DataTable instancesTable = SmoApplication.EnumAvailableSqlServers(false);
             List<string> sqlServerInstances = new List<string>();
             foreach (DataRow row in instancesTable.Rows)
             {
