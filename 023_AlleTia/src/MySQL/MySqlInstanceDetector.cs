@@ -186,6 +186,12 @@ namespace AlleTia.MySQL
                         string imagePath = key.GetValue("ImagePath")?.ToString();
                         if (!string.IsNullOrEmpty(imagePath))
                         {
+                            // A quoted path ends at its closing quote; the arguments follow it.
+                            if (imagePath.StartsWith("\"") && imagePath.IndexOf('"', 1) > 0)
+                            {
+                                return imagePath.Substring(1, imagePath.IndexOf('"', 1) - 1);
+                            }
+
                             // Limpiar la ruta (puede tener argumentos entre comillas)
                             imagePath = imagePath.Trim('"');
 
