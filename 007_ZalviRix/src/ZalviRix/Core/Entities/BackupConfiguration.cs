@@ -53,7 +53,7 @@ namespace ZalviRix.Core.Entities
         /// <summary>
         /// Fecha de la primera ejecución del respaldo.
         /// </summary>
-        public DateTime StartTime { get; set; } = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, 0, DateTimeKind.Local);
+        public DateTime StartTime { get; set; } = new DateTime(DateTime.Now.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute, DateTimeKind.Local);
 
         /// <summary>
         /// Whether companies found later are added to this task automatically.

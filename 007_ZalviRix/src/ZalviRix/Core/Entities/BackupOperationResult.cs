@@ -35,7 +35,7 @@ namespace ZalviRix.Core.Entities
         /// <summary>
         /// Siempre debe estar en UTC
         /// </summary>
-        [Display(Name = "Iniciado")]
+        [Display(Name = "Finalizado")]
         public DateTime EndTime { get; set; }
 
         /// <summary>
