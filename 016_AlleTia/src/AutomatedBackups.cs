@@ -910,7 +910,8 @@ namespace AlleTia
                         }
                         catch (Exception)
                         {
-                            var exceptionText = JsonConvert.DeserializeObject<Exception>(backupError.Exception).Message;
+                            // Plain text (not a serialized exception) is shown as it is.
+                            var exceptionText = backupError.Exception;
                             errorList = errorList + " <tr> <td " + classErrorMessage + ">" + backupError.Description + "</td> <td " + classErrorMessage + ">" + exceptionText + "</td> </tr> ";
                         }
                     }
@@ -2048,9 +2049,12 @@ namespace AlleTia
                                         try
                                         {
                                             /// Create the Backup on Temporal Backup Folder
-                                            backupResult = await Contpaq.AdminPAQ.GetBackup(int.Parse(empresa.Instance), backupPath, snap_path, empresa.CompanyName, empresa.User, copyCompacCompanyFolder, cancellationToken);
-                                            backupResult.BackupFolderIdResult = backupPath;
-                                            backupResult = await CreateLocalBackupAndSendTocloud(localBackUpPath, onlyLocalBackup, keepLocalBackup, backupResult, backupPath, idfolderEmpresaActual, empresa, backupResult.BackupFolderIdResult, cancellationToken);
+                                            var companyResult = await Contpaq.AdminPAQ.GetBackup(int.Parse(empresa.Instance), backupPath, snap_path, empresa.CompanyName, empresa.User, copyCompacCompanyFolder, cancellationToken);
+                                            companyResult.BackupFolderIdResult = backupPath;
+                                            companyResult = await CreateLocalBackupAndSendTocloud(localBackUpPath, onlyLocalBackup, keepLocalBackup, companyResult, backupPath, idfolderEmpresaActual, empresa, companyResult.BackupFolderIdResult, cancellationToken);
+                                            // Each company's errors join those of the earlier ones.
+                                            backupResult.HadErrors |= companyResult.HadErrors;
+                                            backupResult.ErrorsList.AddRange(companyResult.ErrorsList);
                                         }
                                         catch (Exception ex)
                                         {

@@ -504,7 +504,8 @@ namespace AlleTia
                         }
                         catch (Exception e)
                         {
-                            var exceptionMessage = JsonConvert.DeserializeObject<Exception>(error.Exception).Message;
+                            // Plain text (not a serialized exception) is shown as it is.
+                            var exceptionMessage = error.Exception;
                             errorList += @" <tr> <td " + cssStyle + @">" + error.Description + @"</td> <td "
                                          + cssStyle + @">" + exceptionMessage + @"</td> </tr> ";
                         }

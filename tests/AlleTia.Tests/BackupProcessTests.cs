@@ -160,6 +160,24 @@ namespace AlleTia.Tests
         }
 
         [Fact]
+        public async Task FullCopyAddingCompaniesMailsTheMissingAdminPaqFolder()
+        {
+            var name = "s3a-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var config = NewTask(name, c => c.AutomaticAddCompanies = true);
+            UseGeneralConfiguration(name);
+            Write(Path.Combine(Root, name, "Empresas", "beta", "mgw00001.dbf"), "beta");
+            foreach (var company in new[] { "acme", "beta" })
+                new CompaniesService().Create(config.BackupConfigurationId, new CompanyCreate { CompanyName = company, Instance = "2", UserDb = Path.Combine(Root, name) + @"\Empresas\" + company, Type = "AdminPaq" });
+
+            var (result, _, _) = await Run(BackupTypeEnum.FullDataBackup, config, name);
+
+            var errors = result.ResultsList.SelectMany(r => r.ErrorsList).Select(e => e.Description).ToList();
+            Assert.Contains("Error al crear el respaldo de la empresa acme de AdminPAQ/Factura.", errors);
+            Assert.DoesNotContain(errors, e => e.Contains("lista de empresas"));
+            Assert.Contains("No se encontró la ruta de la empresa", Mail("Tarea: " + name));
+        }
+
+        [Fact]
         public async Task CompressedFullCopyWithoutLocalCopySendsEachSourceAsItsOwnZip()
         {
             var name = "s3z-" + Guid.NewGuid().ToString("N").Substring(0, 8);

@@ -115,6 +115,11 @@ namespace AlleTia.Contpaq
             {
                 connectionInfo = null;
             }
+            // Only AdminPaq companies saved and no other source: nothing to connect to, as above.
+            if (connectionInfo == null && !runFromGroups)
+            {
+                return 0;
+            }
             do
             {
                 // The first pass uses the list entry when running from groups. Later passes always
@@ -138,7 +143,7 @@ namespace AlleTia.Contpaq
                 createNewConnectionFromGroupsList = connectionIndex < dbConnectionsList.Count;
                 #region Contabilidad backup
 
-                // connectionInfo cannot be null here: the early return and the list branch ensure
+                // connectionInfo cannot be null here: the early returns and the list branch ensure
                 // this.
                 Logger.WriteInApplicactionLog("Buscando nuevas empresas en:" + connectionInfo.Instance + ", usuario: " + connectionInfo.UserId);
                 var contabilidadActualDb = "GeneralesSQL";
@@ -263,7 +268,7 @@ namespace AlleTia.Contpaq
                 #region AdminPaq Backup
                 // AdminPAQ companies don't depend on the SQL connection, so a multi-entry list
                 // re-reads them on every pass. Matching by name plus CompanyId (stored in
-                // Instance) keeps already saved ones out.
+                // Instance) keeps already saved ones and those found in an earlier pass out.
                 try //Usamos este bloque try catch para manejar posibles errores al ejecutar el servicio en 64, ya que la configuración de AdminPAQ se encuentra en el registro de WOW6432
                 {
                     var adminPAQCompanies = AdminPAQ.GetCompaniesList();
@@ -271,7 +276,7 @@ namespace AlleTia.Contpaq
                     {
                         foreach (var company in adminPAQCompanies)
                         {
-                            if (savedCompanies.Any(c =>
+                            if (savedCompanies.Concat(savedCompaniesForThisSchedule).Any(c =>
                             {
                                 if (c.CompanyName == company.CompanyName)
                                 {
