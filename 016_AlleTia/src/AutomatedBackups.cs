@@ -3454,6 +3454,12 @@ namespace AlleTia
                 while (retrySnapshot < 5);
                 directoryToCopy = null;
             }
+            // The local copies' and uploads' results, and unreachable shares, join the returned one.
+            foreach (var result in operationResult.Where(r => r != localBackupResult))
+            {
+                localBackupResult.HadErrors |= result.HadErrors;
+                localBackupResult.ErrorsList.AddRange(result.ErrorsList);
+            }
             return localBackupResult;
         }
 
@@ -3548,7 +3554,7 @@ namespace AlleTia
 
         /// <summary>
         /// Writes "&lt;destination&gt;\&lt;name&gt;.zip", with the file extension removed for
-        /// single files. Exceptions are swallowed and an empty result is always returned.
+        /// single files. Exceptions reach the caller, which records them.
         /// </summary>
         private OperationResult CompressDirectoryAndCopy(string directoryPath, string folderDestiny, FileType fileType)
         {
@@ -3574,6 +3580,7 @@ namespace AlleTia
             }
             catch (Exception)
             {
+                throw;
             }
             return new OperationResult();
         }

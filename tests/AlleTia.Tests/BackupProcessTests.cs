@@ -178,6 +178,22 @@ namespace AlleTia.Tests
         }
 
         [Fact]
+        public async Task FullCopyAndFolderSyncReportAShareThatCannotBeReached()
+        {
+            var share = @"\\fileserver\backups\daily";
+            foreach (var type in new[] { BackupTypeEnum.FullDataBackup, BackupTypeEnum.DirectorySincronization })
+            {
+                var name = "share-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                var config = NewTask(name);
+                AddSource(config.BackupConfigurationId, share, FileType.Folder, sync: type == BackupTypeEnum.DirectorySincronization);
+
+                var (result, _, _) = await Run(type, config, name);
+
+                Assert.Contains(result.ResultsList.SelectMany(r => r.ErrorsList), e => e.Description.Contains("No fue posible conectar a") && e.Description.Contains(share));
+            }
+        }
+
+        [Fact]
         public async Task CompressedFullCopyWithoutLocalCopySendsEachSourceAsItsOwnZip()
         {
             var name = "s3z-" + Guid.NewGuid().ToString("N").Substring(0, 8);

@@ -204,8 +204,8 @@ namespace AlleTia.BackupProcess.DirectorySincronization
                                     });
                                     AlleTia.Commons.Logger.WriteInApplicactionLog(connectionError);
                                     // The failure is added to the local operationResult list, and
-                                    // the throw is then caught by the general handler below. That
-                                    // handler ends the retries for this directory.
+                                    // the throw is then caught by the general handler below, which
+                                    // records it and ends the retries for this directory.
                                     throw new Exception(connectionError);
                                 }
                             }
@@ -314,6 +314,8 @@ namespace AlleTia.BackupProcess.DirectorySincronization
                     {
                         AlleTia.Commons.Logger.WriteExceptionInLog(ex, "Error al crear el respaldo de directorio");
                         OnProgressUploadFile(0, 0, "", $"Error al crear el respaldo de directorio");
+                        localBackupResult.HadErrors = true;
+                        localBackupResult.ErrorsList.Add(new ErrorItem($"Error al crear el respaldo de directorio: {ex.Message}", JsonConvert.SerializeObject(ex), ErrorCodes.CloudSpaceExcedeed));
                         // Any other failure stops the retries for this directory at once, and the
                         // outer foreach moves on to the next directory.
                         retrySnapshot = int.MaxValue;
