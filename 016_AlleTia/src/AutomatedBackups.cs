@@ -1690,7 +1690,9 @@ namespace AlleTia
                             }
                             catch (Exception exUploading)
                             {
-                                uploadTasks = null;
+                                // Failed small-file uploads are dropped; those still running are
+                                // awaited with the next batch.
+                                uploadTasks = uploadTasks.Where(t => !t.IsFaulted).ToList();
                                 idFile = string.Empty;
                                 var message = "Error al respaldar el archivo: " + uploandingFile.Name;
                                 OnProgressUploadFile(0, 0, "", message);
@@ -2385,7 +2387,9 @@ namespace AlleTia
                         {
                             OnProgressUploadFile(0, 0, "", "Enviando respaldo complementario de contabilidad a la nube.");
                             var remoteCompanyBackupFolder = await CloudDrive.CreateFolder("Complementos de respaldo Instancia COMPAC_Contabilidad", idfolderEmpresas);
-                            await LoadFilesOfSingleDirectoryToCloud(cancellationToken, companiesBackupFolder + "\\Complementos de respaldo Instancia COMPAC_Contabilidad", remoteCompanyBackupFolder);
+                            var enviado = await LoadFilesOfSingleDirectoryToCloud(cancellationToken, companiesBackupFolder + "\\Complementos de respaldo Instancia COMPAC_Contabilidad", remoteCompanyBackupFolder);
+                            companyBackupResult.HadErrors |= enviado.HadErrors;
+                            companyBackupResult.ErrorsList.AddRange(enviado.ErrorsList);
                         }
                         Directory.Delete(@companiesBackupFolder + "\\Complementos de respaldo Instancia COMPAC_Contabilidad", true, true);
 
@@ -2531,7 +2535,9 @@ namespace AlleTia
                                         }
                                         if (!onlyLocalBackup)
                                         {
-                                            await SendBackupToCloudDestiny(basesComplementarias, idfolderEmpresas, cancellationToken);
+                                            var enviado = await SendBackupToCloudDestiny(basesComplementarias, idfolderEmpresas, cancellationToken);
+                                            companyBackupResult.HadErrors |= enviado.HadErrors;
+                                            companyBackupResult.ErrorsList.AddRange(enviado.ErrorsList);
                                         }
                                     }
                                     catch (Exception ex)
@@ -2842,6 +2848,8 @@ namespace AlleTia
                         OnProgressUploadFile(0, 0, "", "Enviando respaldo de empresa: " + empresa.CompanyName + " de " + empresa.Type + " a la nube.");
                         var folderDestiny = idfolderEmpresas;
                         var enviado = await LoadFilesOfSingleDirectoryToCloud(cancellationToken, backupPath, folderDestiny);
+                        companyBackupResult.HadErrors |= enviado.HadErrors;
+                        companyBackupResult.ErrorsList.AddRange(enviado.ErrorsList);
                     }
                     catch (Exception ex)
                     {
@@ -3095,7 +3103,7 @@ namespace AlleTia
                         OnProgressUploadFile(0, 0, "", "Error al crear el directorio en la nube :" + Path.GetFileName("Respaldo de directorios"));
                         localBackupResult.HadErrors = true;
                         localBackupResult.ErrorsList.Add(new ZalviRix.Core.Entities.ErrorItem("Error al crear el directorio en la nube para enviar los directorios.", JsonConvert.SerializeObject(ex), (int)ErrorTypesEnum.Backup));
-                        continue;
+                        break;
                     }
                     try
                     {
@@ -3694,17 +3702,12 @@ namespace AlleTia
                     }
                     catch (Exception ex)
                     {
-                        // Only exceptions that carry an InnerException are recorded; others leave
-                        // the result without errors.
-                        if (ex.InnerException != null)
-                        {
-                            var message = ex.InnerException.Message;
-                            OnProgressUploadFile(0, 0, "", message);
-                            Commons.Logger.WriteExceptionInLog(ex, message);
-                            operationResult.HadErrors = true;
-                            operationResult.ErrorsList = new List<ZalviRix.Core.Entities.ErrorItem> { new ZalviRix.Core.Entities.ErrorItem(message, JsonConvert.SerializeObject(ex), (int)ErrorTypesEnum.Backup) };
-                            operationResult.ProcessCompleted = false;
-                        }
+                        var message = (ex.InnerException ?? ex).Message;
+                        OnProgressUploadFile(0, 0, "", message);
+                        Commons.Logger.WriteExceptionInLog(ex, message);
+                        operationResult.HadErrors = true;
+                        operationResult.ErrorsList = new List<ZalviRix.Core.Entities.ErrorItem> { new ZalviRix.Core.Entities.ErrorItem(message, JsonConvert.SerializeObject(ex), (int)ErrorTypesEnum.Backup) };
+                        operationResult.ProcessCompleted = false;
                     }
                 }
             }
