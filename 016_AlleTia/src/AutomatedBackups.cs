@@ -1528,12 +1528,13 @@ namespace AlleTia
         {
             try
             {
-                if (!Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Blackbox\\OperationLogs"))
+                var logFilePath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Blackbox\\OperationLogs";
+                if (!Directory.Exists(logFilePath))
                 {
-                    Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Blackbox\\OperationsLog");
+                    Directory.CreateDirectory(logFilePath);
                 }
 
-                using (var writer = new StreamWriter(logFileName, true))
+                using (var writer = new StreamWriter(Path.Combine(logFilePath, LogFileName), true))
                 {
                     writer.WriteLine(DateTime.Now.ToString() + "," + messageToLog);
                     writer.Flush();

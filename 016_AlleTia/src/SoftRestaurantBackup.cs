@@ -772,6 +772,11 @@ namespace AlleTia
                                 }
                                 #endregion
 
+                                if (copyToLocalBackUp)
+                                {
+                                    CopyToLocalBackupFolder(_configs.NetworkBackUpFolderCredentials, zipResultFilePath, Path.Combine(localBackPath, DestinyFolderName), FileType.File);
+                                }
+
                                 // The file is deleted whether or not the upload succeeded, so the
                                 // temporary folder never keeps more than one backup at a time.
                                 if (File.Exists(zipResultFilePath))
@@ -850,10 +855,10 @@ namespace AlleTia
                      Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Blackbox\\OperationLogs";
                 if (!Directory.Exists(logFilePath))
                 {
-                    Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Blackbox\\OperationsLog");
+                    Directory.CreateDirectory(logFilePath);
                 }
 
-                using (var sw = new System.IO.StreamWriter(logFileName, true))
+                using (var sw = new System.IO.StreamWriter(Path.Combine(logFilePath, LogFileName), true))
                 {
                     sw.WriteLine(DateTime.Now.ToString() + "," + messageToLog);
                     sw.Flush();
