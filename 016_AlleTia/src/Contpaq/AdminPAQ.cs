@@ -236,7 +236,14 @@ namespace AlleTia.Contpaq
                     // Database.zip is left in the temporary folder.
                     Directory.Delete(databaseFilesPath, true);
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    string logMessage = "Error en el proceso de compresión de respaldos de archivos de base de datos de AdminPaq, Empresa: " + companyName;
+                    Commons.Logger.WriteInApplicactionLog(logMessage);
+                    Commons.Logger.WriteExceptionInLog(ex, "");
+                    response.HadErrors = true;
+                    response.ErrorsList.Add(new ErrorItem(logMessage, JsonConvert.SerializeObject(ex), 4));
+                }
                 #endregion
 
                 #region Carpeta Reportes

@@ -453,7 +453,7 @@ namespace AlleTia.Contpaq
                     // Files ending in .bak are passed as an exclusion list. The zip is named after
                     // the company folder's last segment. The cancellation token is a fresh default
                     // one, so it is never cancelled.
-                    zipObj.ZipFolder(CompanyFolderPath, destinationFolder + "\\" + new DirectoryInfo(CompanyFolderPath).Name + ".zip", new System.Threading.CancellationToken(), new List<string>() { ".bak" });
+                    zipfilepath = zipObj.ZipFolder(CompanyFolderPath, destinationFolder + "\\" + new DirectoryInfo(CompanyFolderPath).Name + ".zip", new System.Threading.CancellationToken(), new List<string>() { ".bak" });
 
                 }
             }

@@ -35,9 +35,8 @@ namespace AlleTia.Contpaq
                         if (line.Contains("aplicacion.version= "))
                         {
                             // The key includes the trailing space, so "aplicacion.version= 11.2"
-                            // yields "11.2". The length passed equals the rest of the line only
-                            // when the key starts at column 0.
-                            result = line.Substring(line.IndexOf("aplicacion.version= ") + "aplicacion.version= ".Length, line.Length - "aplicacion.version= ".Length);
+                            // yields "11.2", wherever the key starts in the line.
+                            result = line.Substring(line.IndexOf("aplicacion.version= ") + "aplicacion.version= ".Length);
                             break;
                         }
                     }

@@ -143,6 +143,9 @@ namespace AlleTia.Contpaq
                 {
                     Logger.WriteInApplicactionLog("Error al intentar generar el respaldo de la base de datos de nóminas " + DataBaseName + ", parametros: " + InstanceName + SqlServerUser + TemporalFolder + backupName + ".");
                     Logger.WriteExceptionInLog(ex, "");
+                    result.HadErrors = true;
+                    result.ErrorsList.Add(new ErrorItem("Error al intentar generar el respaldo de la base de datos de nóminas " + DataBaseName + ".", JsonConvert.SerializeObject(ex),
+                        (int)ZalviRix.Core.Enumerations.BackupSource.Nominas));
                 }
 
                 if (!string.IsNullOrEmpty(GuidAdd))
@@ -430,7 +433,7 @@ namespace AlleTia.Contpaq
                     Directory.CreateDirectory(destinationFolder);
                     // .bak files are left out of the folder zip. The zip is named after the
                     // company folder.
-                    new Zip().ZipFolder(this.CompanyFolderPath, destinationFolder + @"\" + new DirectoryInfo(this.CompanyFolderPath).Name + ".zip", CancellationToken.None, new List<string> { ".bak" });
+                    result = new Zip().ZipFolder(this.CompanyFolderPath, destinationFolder + @"\" + new DirectoryInfo(this.CompanyFolderPath).Name + ".zip", CancellationToken.None, new List<string> { ".bak" });
                 }
             }
             catch
