@@ -147,11 +147,14 @@ namespace AlleTia.Schemas
                 {
                     var user = networkCredentialsForm._user;
                     var password = networkCredentialsForm._password;
-                    // directoryPath is only set after a successful connection; without one an
-                    // empty path is still saved below.
                     directoryPath = networkCredentialsForm.SelectedPath;
 
                     networkBackUpFolderCredentials = new NetworkBackUpFolderCredentials { User = user, Password = password };
+                }
+                else
+                {
+                    // A share picked without a successful connection is not saved.
+                    return;
                 }
 
                 networkCredentialsForm.Dispose();
