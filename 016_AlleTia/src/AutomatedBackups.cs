@@ -910,7 +910,8 @@ namespace AlleTia
                         }
                         catch (Exception)
                         {
-                            var exceptionText = JsonConvert.DeserializeObject<Exception>(backupError.Exception).Message;
+                            // Plain text (not a serialized exception) is shown as it is.
+                            var exceptionText = backupError.Exception;
                             errorList = errorList + " <tr> <td " + classErrorMessage + ">" + backupError.Description + "</td> <td " + classErrorMessage + ">" + exceptionText + "</td> </tr> ";
                         }
                     }
@@ -1527,12 +1528,13 @@ namespace AlleTia
         {
             try
             {
-                if (!Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Blackbox\\OperationLogs"))
+                var logFilePath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Blackbox\\OperationLogs";
+                if (!Directory.Exists(logFilePath))
                 {
-                    Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Blackbox\\OperationsLog");
+                    Directory.CreateDirectory(logFilePath);
                 }
 
-                using (var writer = new StreamWriter(logFileName, true))
+                using (var writer = new StreamWriter(Path.Combine(logFilePath, LogFileName), true))
                 {
                     writer.WriteLine(DateTime.Now.ToString() + "," + messageToLog);
                     writer.Flush();
@@ -1689,7 +1691,9 @@ namespace AlleTia
                             }
                             catch (Exception exUploading)
                             {
-                                uploadTasks = null;
+                                // Failed small-file uploads are dropped; those still running are
+                                // awaited with the next batch.
+                                uploadTasks = uploadTasks.Where(t => !t.IsFaulted).ToList();
                                 idFile = string.Empty;
                                 var message = "Error al respaldar el archivo: " + uploandingFile.Name;
                                 OnProgressUploadFile(0, 0, "", message);
@@ -2048,9 +2052,12 @@ namespace AlleTia
                                         try
                                         {
                                             /// Create the Backup on Temporal Backup Folder
-                                            backupResult = await Contpaq.AdminPAQ.GetBackup(int.Parse(empresa.Instance), backupPath, snap_path, empresa.CompanyName, empresa.User, copyCompacCompanyFolder, cancellationToken);
-                                            backupResult.BackupFolderIdResult = backupPath;
-                                            backupResult = await CreateLocalBackupAndSendTocloud(localBackUpPath, onlyLocalBackup, keepLocalBackup, backupResult, backupPath, idfolderEmpresaActual, empresa, backupResult.BackupFolderIdResult, cancellationToken);
+                                            var companyResult = await Contpaq.AdminPAQ.GetBackup(int.Parse(empresa.Instance), backupPath, snap_path, empresa.CompanyName, empresa.User, copyCompacCompanyFolder, cancellationToken);
+                                            companyResult.BackupFolderIdResult = backupPath;
+                                            companyResult = await CreateLocalBackupAndSendTocloud(localBackUpPath, onlyLocalBackup, keepLocalBackup, companyResult, backupPath, idfolderEmpresaActual, empresa, companyResult.BackupFolderIdResult, cancellationToken);
+                                            // Each company's errors join those of the earlier ones.
+                                            backupResult.HadErrors |= companyResult.HadErrors;
+                                            backupResult.ErrorsList.AddRange(companyResult.ErrorsList);
                                         }
                                         catch (Exception ex)
                                         {
@@ -2381,7 +2388,9 @@ namespace AlleTia
                         {
                             OnProgressUploadFile(0, 0, "", "Enviando respaldo complementario de contabilidad a la nube.");
                             var remoteCompanyBackupFolder = await CloudDrive.CreateFolder("Complementos de respaldo Instancia COMPAC_Contabilidad", idfolderEmpresas);
-                            await LoadFilesOfSingleDirectoryToCloud(cancellationToken, companiesBackupFolder + "\\Complementos de respaldo Instancia COMPAC_Contabilidad", remoteCompanyBackupFolder);
+                            var enviado = await LoadFilesOfSingleDirectoryToCloud(cancellationToken, companiesBackupFolder + "\\Complementos de respaldo Instancia COMPAC_Contabilidad", remoteCompanyBackupFolder);
+                            companyBackupResult.HadErrors |= enviado.HadErrors;
+                            companyBackupResult.ErrorsList.AddRange(enviado.ErrorsList);
                         }
                         Directory.Delete(@companiesBackupFolder + "\\Complementos de respaldo Instancia COMPAC_Contabilidad", true, true);
 
@@ -2527,7 +2536,9 @@ namespace AlleTia
                                         }
                                         if (!onlyLocalBackup)
                                         {
-                                            await SendBackupToCloudDestiny(basesComplementarias, idfolderEmpresas, cancellationToken);
+                                            var enviado = await SendBackupToCloudDestiny(basesComplementarias, idfolderEmpresas, cancellationToken);
+                                            companyBackupResult.HadErrors |= enviado.HadErrors;
+                                            companyBackupResult.ErrorsList.AddRange(enviado.ErrorsList);
                                         }
                                     }
                                     catch (Exception ex)
@@ -2838,6 +2849,8 @@ namespace AlleTia
                         OnProgressUploadFile(0, 0, "", "Enviando respaldo de empresa: " + empresa.CompanyName + " de " + empresa.Type + " a la nube.");
                         var folderDestiny = idfolderEmpresas;
                         var enviado = await LoadFilesOfSingleDirectoryToCloud(cancellationToken, backupPath, folderDestiny);
+                        companyBackupResult.HadErrors |= enviado.HadErrors;
+                        companyBackupResult.ErrorsList.AddRange(enviado.ErrorsList);
                     }
                     catch (Exception ex)
                     {
@@ -3091,7 +3104,7 @@ namespace AlleTia
                         OnProgressUploadFile(0, 0, "", "Error al crear el directorio en la nube :" + Path.GetFileName("Respaldo de directorios"));
                         localBackupResult.HadErrors = true;
                         localBackupResult.ErrorsList.Add(new ZalviRix.Core.Entities.ErrorItem("Error al crear el directorio en la nube para enviar los directorios.", JsonConvert.SerializeObject(ex), (int)ErrorTypesEnum.Backup));
-                        continue;
+                        break;
                     }
                     try
                     {
@@ -3450,6 +3463,12 @@ namespace AlleTia
                 while (retrySnapshot < 5);
                 directoryToCopy = null;
             }
+            // The local copies' and uploads' results, and unreachable shares, join the returned one.
+            foreach (var result in operationResult.Where(r => r != localBackupResult))
+            {
+                localBackupResult.HadErrors |= result.HadErrors;
+                localBackupResult.ErrorsList.AddRange(result.ErrorsList);
+            }
             return localBackupResult;
         }
 
@@ -3544,7 +3563,7 @@ namespace AlleTia
 
         /// <summary>
         /// Writes "&lt;destination&gt;\&lt;name&gt;.zip", with the file extension removed for
-        /// single files. Exceptions are swallowed and an empty result is always returned.
+        /// single files. Exceptions reach the caller, which records them.
         /// </summary>
         private OperationResult CompressDirectoryAndCopy(string directoryPath, string folderDestiny, FileType fileType)
         {
@@ -3570,6 +3589,7 @@ namespace AlleTia
             }
             catch (Exception)
             {
+                throw;
             }
             return new OperationResult();
         }
@@ -3683,17 +3703,12 @@ namespace AlleTia
                     }
                     catch (Exception ex)
                     {
-                        // Only exceptions that carry an InnerException are recorded; others leave
-                        // the result without errors.
-                        if (ex.InnerException != null)
-                        {
-                            var message = ex.InnerException.Message;
-                            OnProgressUploadFile(0, 0, "", message);
-                            Commons.Logger.WriteExceptionInLog(ex, message);
-                            operationResult.HadErrors = true;
-                            operationResult.ErrorsList = new List<ZalviRix.Core.Entities.ErrorItem> { new ZalviRix.Core.Entities.ErrorItem(message, JsonConvert.SerializeObject(ex), (int)ErrorTypesEnum.Backup) };
-                            operationResult.ProcessCompleted = false;
-                        }
+                        var message = (ex.InnerException ?? ex).Message;
+                        OnProgressUploadFile(0, 0, "", message);
+                        Commons.Logger.WriteExceptionInLog(ex, message);
+                        operationResult.HadErrors = true;
+                        operationResult.ErrorsList = new List<ZalviRix.Core.Entities.ErrorItem> { new ZalviRix.Core.Entities.ErrorItem(message, JsonConvert.SerializeObject(ex), (int)ErrorTypesEnum.Backup) };
+                        operationResult.ProcessCompleted = false;
                     }
                 }
             }
