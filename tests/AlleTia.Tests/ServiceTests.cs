@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Reflection;
 using System.ServiceModel;
 using System.Threading;
 using AlleTia.Schemas;
@@ -14,6 +15,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 using ZalviRix.Commons.ZalviRixLocalHostedService;
 using ZalviRix.Core.Entities;
+using ZalviRix.Core.Entities.BackupObjects;
 using ZalviRix.Core.Enumerations;
 using ZalviRix.Core.NetFramework.Activation.Enums;
 using ZalviRix.Local.Api.Client;
@@ -211,8 +213,9 @@ namespace AlleTia.Tests
         }
 
         /// <summary>S6, S8, S9: while a task runs, the WCF operations answer through the opened host;
-        /// disabling the task from this process through the event log cancels it and saves it
-        /// disabled; a network path check written to the event log gets its answer.</summary>
+        /// enabling the task from this process through the event log leaves it running, disabling it
+        /// cancels it and saves it disabled; a network path check written to the event log gets its
+        /// answer.</summary>
         [Fact]
         public void RunningTaskAnswersOverWcfAndIsCancelledThroughTheEventLog()
         {
@@ -237,6 +240,7 @@ namespace AlleTia.Tests
                 // Mono's event log numbers entries by file: written only once the run is waiting (its
                 // last entry names the pipe), a message is not overwritten by the run's progress.
                 Until(() => Newest(1)[0].Contains("\"FileName\":\"pipe\""));
+                Scheduler.Scheduler.SetEnabledBackup(id, true);
                 Scheduler.Scheduler.SetEnabledBackup(id, false);
                 Until(() => Read(task).Enabled == "False");
                 release();
@@ -251,6 +255,48 @@ namespace AlleTia.Tests
             {
                 release();
                 StopService(lockFile);
+            }
+        }
+
+        /// <summary>A task of the test.sh local API as the program stores it: enabled, due a day ago,
+        /// with no cloud it can sign in to and a period that steps by no hours.</summary>
+        static Schedule ZeroStepTask(bool inProgress) => new ScheduleService().Create(new ScheduleCreate { Name = "zero", Enabled = "True", BackupInProgress = inProgress.ToString(),
+            NextExecution = Minutes(DateTime.Now.AddDays(-1)), BackupType = (long)BackupTypeEnum.FullDataBackup, Configurations = JsonConvert.SerializeObject(new BackupConfiguration { CloudDrive = CloudService.Unknown, Repetitions = 0 }) });
+
+        /// <summary>S2, S6: a task loaded in progress is cancelled before its run has made its token;
+        /// the run then ends cancelled and no longer in progress, and the task gets a next time.</summary>
+        [Fact]
+        public void TaskCancelledBeforeItsRunEndsCancelledAndGetsItsNextTime()
+        {
+            var task = new Scheduler.ScheduledTask((int)ZeroStepTask(true).ScheduleId);
+            var done = new List<BackupDoneEventArgs>();
+            task.BackupDone += (s, e) => done.Add(e);
+            task.CancelBackupOperation();
+            task.ExecuteBackup_NewVersion().Wait();
+            Assert.Equal((true, false), (done.Single().TaskCanceled, task.BackupInProgress));
+            Assert.True(System.Threading.Tasks.Task.Run(() => task.UpdateNextExecutionTime(false)).Wait(TimeSpan.FromSeconds(10)), "no next time found");
+            Assert.True(task.NextExecution > DateTime.Now);
+        }
+
+        /// <summary>S2: a run that fails to start (no such task) leaves nothing in memory, and a task
+        /// whose period steps by no hours ends its run and is no longer in progress.</summary>
+        [Fact]
+        public void SchedulerDropsARunThatFailsAndEndsATaskWithoutAStep()
+        {
+            var scheduler = new Scheduler.Scheduler();
+            try
+            {
+                scheduler.Run(new BackupEvent { BackupEventId = int.MaxValue });
+                Assert.Empty(scheduler.BackupEventsInExecutionList);
+                var id = (int)ZeroStepTask(false).ScheduleId;
+                Assert.True(System.Threading.Tasks.Task.Run(() => scheduler.Run(new BackupEvent { BackupEventId = id, BackupConfigurationId = id })).Wait(TimeSpan.FromSeconds(30)), "the run never ends");
+                Until(() => new ScheduleService().GetById(id).BackupInProgress == "False" && !scheduler.ScheduledEventsInExecution.Any(), 30);
+            }
+            finally
+            {
+                // Its event-log listener (the service's part) is closed here: Mono's finalizer of a
+                // listening EventLog throws and stops the test run.
+                ((EventLog)typeof(Scheduler.Scheduler).GetField("eventLog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scheduler)).Dispose();
             }
         }
     }

@@ -158,8 +158,9 @@ namespace AlleTia.Scheduler
                 CloudProviderFactory cloudFactory = new ConcreteCloudProviderFactory();
                 var cloud = await cloudFactory.GetCloudProvider(_backupConfigs.CloudDrive, this);
 
-                // Generacion del token para el cancelado de la operación.
-                CancellationTokenSource1 = new CancellationTokenSource();
+                // Generacion del token para el cancelado de la operación (una cancelación pedida
+                // antes se conserva).
+                CancellationTokenSource1 ??= new CancellationTokenSource();
                 // Obtenemos el tipo de respaldo:
                 BackupProcess.ProcessFactory ProcessFactory = new BackupProcess.ProccessProvider();
                 var processBackup = ProcessFactory.GetProcessProvider(BackupType, BackupConfiguration, cloud);
@@ -178,8 +179,9 @@ namespace AlleTia.Scheduler
                 Logger.WriteExceptionInLog(ex, "Error al ejecutar el respaldo.");
             }
             // Raised even after a caught exception, in which case the result is null and
-            // subscribers still get a completion event.
+            // subscribers still get a completion event. The run is in progress until then.
             this.BackupDoneEvent(backupResult);
+            this.BackupInProgress = false;
             return backupResult;
         }
 
@@ -193,11 +195,11 @@ namespace AlleTia.Scheduler
             var config = _backupConfigs;
             DateTime returningDate;
 
-            // If Periodicity does not parse, the out value is the enum's default and that step is
-            // used below.
+            // If Periodicity does not parse, the out value is the enum's default (no hours), and a
+            // step of no hours (or no Repetitions) is scheduled like a disabled task below.
             Enum.TryParse(_backupConfigs.Periodicity, out Periods periodData);
 
-            if (Enabled == true)
+            if (Enabled == true && (int)periodData * config.Repetitions > 0)
             {
                 returningDate = this.NextExecution;
                 // Only a time in the past is moved. A future NextExecution is returned as stored.
@@ -368,7 +370,8 @@ namespace AlleTia.Scheduler
             if (this.BackupInProgress)
             {
                 this.IsBackupCanceled = true;
-                this.CancellationTokenSource1.Cancel();
+                // A task loaded in progress has no source until its run makes one.
+                (this.CancellationTokenSource1 ??= new CancellationTokenSource()).Cancel();
                 Logger.WriteInApplicactionLog("Aplicando cancelanción de operación.");
             }
         }

@@ -353,8 +353,11 @@ namespace AlleTia.Scheduler
             }
             catch (Exception ex)
             {
+                // Run is async void: a rethrow would end the process, so the failed run is only
+                // logged and taken out of the lists, where it would block every later run.
                 AlleTia.Commons.Logger.WriteExceptionInLog(ex, "Error en método RUN");
-                throw ex;
+                BackupEventsInExecutionList.Remove(backupEvent);
+                ScheduledEventsInExecution.RemoveAll(c => c.ScheduleEventId == backupEvent.BackupEventId);
             }
         }
 
@@ -392,10 +395,10 @@ namespace AlleTia.Scheduler
 
         private void InternalSetEnabledBackup(int scheduleId, bool state)
         {
-            // Only a running backup is cancelled; the persisted Enabled flag is updated in every
-            // case.
+            // Only a running backup that is disabled is cancelled; the persisted Enabled flag is
+            // updated in every case.
             var onMemoryBackup = BackupEventsInExecutionList.FirstOrDefault(c => c.BackupEventId == scheduleId);
-            if (onMemoryBackup != null)
+            if (onMemoryBackup != null && !state)
             {
                 onMemoryBackup.Enabled = state;
 
@@ -586,8 +589,8 @@ namespace AlleTia.Scheduler
         }
 
         /// <summary>
-        /// An unparsed Periodicity leaves period at its default value; non-monthly periods are
-        /// multiplied as hours.
+        /// An unparsed Periodicity leaves period at its default value (no hours); non-monthly
+        /// periods are multiplied as hours.
         /// </summary>
         private DateTime CalculateNewExecutionTime(ScheduledTask scheduledEvent)
         {
@@ -595,11 +598,11 @@ namespace AlleTia.Scheduler
             Enum.TryParse(scheduledEvent.BackupConfiguration.Periodicity, out period);
             var result = DateTime.Now;
 
-            if (scheduledEvent.BackupInProgress)
+            if (scheduledEvent.BackupInProgress && (int)period * scheduledEvent.BackupConfiguration.Repetitions > 0)
             {
                 // Steps from StartTime by Repetitions periods until past now, e.g. start 08:00,
                 // 24h×1, now day+2 10:00 gives day+3 08:00. Zero Repetitions or a zero-hour period
-                // never advances and loops forever.
+                // would never advance: such a task is scheduled as below.
                 result = scheduledEvent.BackupConfiguration.StartTime;
 
                 do
@@ -613,8 +616,8 @@ namespace AlleTia.Scheduler
             }
             else
             {
-                // When not in progress, schedules today at StartTime's hour and minute, or
-                // tomorrow if that time has passed.
+                // When not in progress (or without a step), schedules today at StartTime's hour
+                // and minute, or tomorrow if that time has passed.
                 result = DateTime.Now.Date;
                 result = result.AddHours(scheduledEvent.BackupConfiguration.StartTime.Hour);
                 result = result.AddMinutes(scheduledEvent.BackupConfiguration.StartTime.Minute);
