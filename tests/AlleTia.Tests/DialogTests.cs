@@ -195,6 +195,19 @@ namespace AlleTia.Tests
         }
 
         [Fact]
+        public void NetworkCredentialsOpenedWithAShareKeepItAndCheckIt()
+        {
+            Ui.Run(async () =>
+            {
+                var share = new F_NetworkCredentials(@"\\servidor\respaldos");
+                share.Show();
+                Assert.Equal(@"\\servidor\respaldos", share.Find<TextBox>("textbox_NetworkPath").Text);
+                share.Find<Button>("btn_SaveCredentials").PerformClick();
+                Assert.Equal((true, false), (Ui.Messages.Single().StartsWith("No fue posible conectarse a la unidad de red"), share._connected));
+            });
+        }
+
+        [Fact]
         public void WebPageDialogsOpenOnThePageOfTheirTask()
         {
             // No Edge runtime here: the page is set but the control cannot paint it (BeginPaint).

@@ -24,11 +24,10 @@ namespace AlleTia
             textbox_NetworkPath.Text = networkPath;
 
             textbox_NetworkPath.ReadOnly = false;
-            textbox_NetworkPath.Text = string.Empty;
         }
         /// <summary>
-        /// Stays empty unless a local path is saved, a network path is saved with a user or
-        /// password, or a network folder is picked in the browser.
+        /// Stays empty unless a local path is saved, a network path is saved after connecting, or
+        /// a network folder is picked in the browser.
         /// </summary>
         public string SelectedPath { get; private set; } = string.Empty;
         private void F_NetworkCredentials_Load(object sender, EventArgs e)
@@ -54,8 +53,8 @@ namespace AlleTia
                         if (_connected)
                         {
 
-                            // When both are blank, the literal text "null" is stored in each and
-                            // SelectedPath is not assigned.
+                            // When both are blank (the current account), the literal text "null"
+                            // is stored in each.
                             if (string.IsNullOrEmpty(txtbox_User.Text) && string.IsNullOrEmpty(textBox_Password.Text))
                             {
                                 _user = "null";
@@ -65,9 +64,8 @@ namespace AlleTia
                             {
                                 _user = txtbox_User.Text;
                                 _password = textBox_Password.Text;
-
-                                SelectedPath = textbox_NetworkPath.Text;
                             }
+                            SelectedPath = textbox_NetworkPath.Text;
 
                             MessageBox.Show("Conexión verificada y guardada.");
 

@@ -22,9 +22,10 @@ namespace AlleTia
         {
             _networkName = networkName;
 
-            // Cuts at the first backslash from index 3 on: "\\srv\share\dir" becomes "\\srv".
-            // Throws if no such backslash exists.
-            _networkName = networkName.Substring(0, networkName.IndexOf(@"\", 3));
+            // Cuts at the first backslash from index 3 on: "\\srv\share\dir" becomes "\\srv"; a
+            // bare "\\srv" stays as it is.
+            var end = networkName.IndexOf(@"\", 3);
+            _networkName = end < 0 ? networkName : networkName.Substring(0, end);
 
             var netResource = new NetResource()
             { Scope = ResourceScope.GlobalNetwork, ResourceType = ResourceType.Any, DisplayType = ResourceDisplaytype.Network, RemoteName = _networkName };
