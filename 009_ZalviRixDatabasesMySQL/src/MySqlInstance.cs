@@ -53,7 +53,7 @@ namespace ZalviRix.Databases.MySQL
                             Type = type,
                             ServiceOrProcessName = svc.ServiceName,
                             ExecutablePath = exePath,
-                            Port = GetPortFromProcess(new FileInfo(exePath).Name),
+                            Port = GetPortFromProcess(svc.ServiceName, exePath),
                             Version = GetFileVersion(exePath),
                             Status = svc.Status.ToString(),
                             Source = "Service"
@@ -156,10 +156,10 @@ namespace ZalviRix.Databases.MySQL
                     string? imagePath = key.GetValue("ImagePath")?.ToString();
                     if (!string.IsNullOrEmpty(imagePath))
                     {
-                        // Quotes are trimmed from both ends before splitting, so "C:\x\mysqld.exe"
-                        // --defaults-file=... becomes C:\x\mysqld.exe after cutting at the first "
-                        // --". Any quote still before the argument is not removed here.
-                        imagePath = imagePath.Trim('\"');
+                        // A quoted executable is taken up to its closing quote, so "C:\x\mysqld.exe"
+                        // --defaults-file=... becomes C:\x\mysqld.exe; an unquoted one is cut at the
+                        // first " --".
+                        imagePath = imagePath.StartsWith("\"") ? imagePath.Substring(1, imagePath.IndexOf('\"', 1) - 1) : imagePath;
                         var splitted = imagePath.Split(new[] { " --" }, StringSplitOptions.None);
                         return splitted[0];
                     }
@@ -259,18 +259,18 @@ namespace ZalviRix.Databases.MySQL
             return "3306";
         }
 
-        private static string GetPortFromProcess(string processName)
+        private static string GetPortFromProcess(string serviceName, string exePath)
         {
             // Backslashes and single quotes are escaped so the name can sit inside the quoted WQL
             // string literal.
-            string escapedName = (processName ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'");
-            using (var searcher = new ManagementObjectSearcher("SELECT ProcessId, CommandLine, ExecutablePath FROM Win32_Process WHERE Name='" + escapedName + "'"))
+            string escapedName = (serviceName ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'");
+            // The service's own command line, running or stopped: another mysqld of the same file
+            // name may be another instance with another port.
+            using (var searcher = new ManagementObjectSearcher("SELECT PathName FROM Win32_Service WHERE Name='" + escapedName + "'"))
             {
                 foreach (ManagementObject mo in searcher.Get())
                 {
-                    var pid = mo["ProcessId"];
-                    var cmd = mo["CommandLine"]?.ToString() ?? "";
-                    var exePath = mo["ExecutablePath"]?.ToString() ?? "";
+                    var cmd = mo["PathName"]?.ToString() ?? "";
 
                     string? cfgFile = null;
                     var match = Regex.Match(cmd, @"--defaults-file=(?:""([^""]+)""|(\S+))");
@@ -290,11 +290,11 @@ namespace ZalviRix.Databases.MySQL
                         }.FirstOrDefault(File.Exists);
                     }
 
-                    // A process without a readable config file or port line does not stop the
-                    // loop; the next process with the same name is tried.
+                    // A config file that cannot be read, or has no port line, gives the default port.
                     if (!string.IsNullOrEmpty(cfgFile) && File.Exists(cfgFile))
                     {
-                        var cfgText = File.ReadAllText(cfgFile);
+                        var cfgText = "";
+                        try { cfgText = File.ReadAllText(cfgFile); } catch { }
                         // Unlike GetPortFromConfig, this searches the whole file with no section
                         // or line anchoring, so the first "port = n" anywhere wins, including one
                         // under [client] or inside a comment.

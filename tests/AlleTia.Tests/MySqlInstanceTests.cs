@@ -49,5 +49,25 @@ namespace AlleTia.Tests
                 Registry.LocalMachine.DeleteSubKeyTree(key);
             }
         }
+
+        [Fact]
+        public void ServiceImagePathGivesItsQuotedExecutable()
+        {
+            // The installer's layout: quoted executable, then its arguments. Windows services are not
+            // listed under Mono, so the service's path is read as DetectFromServices reads it.
+            var name = "MySQL" + Guid.NewGuid().ToString("N");
+            var key = @"SYSTEM\CurrentControlSet\Services\" + name;
+            using (var k = Registry.LocalMachine.CreateSubKey(key))
+                k.SetValue("ImagePath", "\"/opt/MySQL Server 8.0/bin/mysqld.exe\" --defaults-file=\"/opt/MySQL Server 8.0/my.ini\" " + name);
+            try
+            {
+                var read = typeof(MySqlInstance).GetMethod("GetServiceExecutablePath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+                Assert.Equal("/opt/MySQL Server 8.0/bin/mysqld.exe", read.Invoke(null, new object[] { name }));
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(key);
+            }
+        }
     }
 }
