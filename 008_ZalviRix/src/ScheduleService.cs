@@ -529,10 +529,9 @@ public class ScheduleService : IScheduleService
         if (state.RemainingGraceSeconds.HasValue && state.RemainingGraceSeconds.Value >= 0)
         {
             var ts = TimeSpan.FromSeconds(state.RemainingGraceSeconds.Value);
-            // TimeSpan "hh" is the hours component only (0-23), so a value of a day or more drops
-            // the days: 90000 seconds (25h) shows as 01:00:00. Under an hour the hours field is
-            // left out, so 125 seconds shows as 02:05.
-            return ts.TotalHours >= 1 ? ts.ToString(@"hh\:mm\:ss") : ts.ToString(@"mm\:ss");
+            // The hours are the whole hours, days included: 90000 seconds (25h) shows as 25:00:00.
+            // Under an hour the hours field is left out, so 125 seconds shows as 02:05.
+            return ts.TotalHours >= 1 ? ((int)ts.TotalHours).ToString("00") + ts.ToString(@"\:mm\:ss") : ts.ToString(@"mm\:ss");
         }
 
         if (state.GraceEndsAtUtc.HasValue)
@@ -546,7 +545,7 @@ public class ScheduleService : IScheduleService
                 remaining = TimeSpan.Zero;
             }
 
-            return remaining.TotalHours >= 1 ? remaining.ToString(@"hh\:mm\:ss") : remaining.ToString(@"mm\:ss");
+            return remaining.TotalHours >= 1 ? ((int)remaining.TotalHours).ToString("00") + remaining.ToString(@"\:mm\:ss") : remaining.ToString(@"mm\:ss");
         }
 
         // Reached when the grace period is cancellable but the API sent neither remaining seconds
