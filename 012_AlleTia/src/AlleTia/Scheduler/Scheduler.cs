@@ -345,11 +345,13 @@ namespace AlleTia.Scheduler
                 var generalConfigs = generalConfigService.Get();
                 SendStartNotifications(scheduledEvent, generalConfigs);
 
+                // Notified before the run starts: a run that ends at once must not report its
+                // completion before its start, which would leave it active in the coordinator.
+                TryNotifyShutdown(() => _schedulerService.NotifyShutdownTaskStartedAsync((long)backupEvent.BackupEventId));
+
                 // StartBackup is not awaited; Run returns while the backup continues, and
                 // completion is handled in ScheduledEvent_BackupDone.
                 StartBackup(backupEvent.BackupEventId);
-
-                TryNotifyShutdown(() => _schedulerService.NotifyShutdownTaskStartedAsync((long)backupEvent.BackupEventId));
             }
             catch (Exception ex)
             {
