@@ -969,7 +969,7 @@ namespace AlleTia
                 {
                     /// Save the log file to attach its to the email
                     var logSavedLocalFile = Commons.Logger.GetLogCopy();
-                    if (!string.IsNullOrEmpty(Commons.Logger.GetLogCopy()))
+                    if (!string.IsNullOrEmpty(logSavedLocalFile))
                     {
                         attachments.Add(logSavedLocalFile);
                     }
@@ -980,7 +980,7 @@ namespace AlleTia
                 {
                     /// Save the log file to attach its to the email
                     var logSavedLocalFile = Commons.Logger.GetLogCopy();
-                    if (!string.IsNullOrEmpty(Commons.Logger.GetLogCopy()))
+                    if (!string.IsNullOrEmpty(logSavedLocalFile))
                     {
                         attachments.Add(logSavedLocalFile);
                     }

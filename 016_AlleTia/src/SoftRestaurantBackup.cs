@@ -555,14 +555,14 @@ namespace AlleTia
                 if (!string.IsNullOrEmpty(errorList))
                 {
                     var log = Logger.GetLogCopy();
-                    if (!string.IsNullOrEmpty(Logger.GetLogCopy())) attachments.Add(log);
+                    if (!string.IsNullOrEmpty(log)) attachments.Add(log);
                     statusSubject = "con problemas: " + generalConfigs.ComputerAlias + "/" + Environment.MachineName;
                 }
 
                 if (cancellationToken.IsCancellationRequested)
                 {
                     var log = Logger.GetLogCopy();
-                    if (!string.IsNullOrEmpty(Logger.GetLogCopy())) attachments.Add(log);
+                    if (!string.IsNullOrEmpty(log)) attachments.Add(log);
                     // Checked after the error branch so that a canceled run with errors gets the
                     // cancellation subject.
                     statusSubject = "cancelado por el usuario. : " + generalConfigs.ComputerAlias + "/" + Environment.MachineName;
