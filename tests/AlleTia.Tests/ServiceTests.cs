@@ -240,7 +240,13 @@ namespace AlleTia.Tests
                 // Mono's event log numbers entries by file: written only once the run is waiting (its
                 // last entry names the pipe), a message is not overwritten by the run's progress.
                 Until(() => Newest(1)[0].Contains("\"FileName\":\"pipe\""));
+                // Two messages written together may be handled in either order: the task is
+                // disabled only once enabling is seen (the stored flag turned back).
+                var stored = Read(task);
+                stored.Enabled = "False";
+                api.UpdateScheduleAsync(task.ScheduleId, stored).Wait();
                 Scheduler.Scheduler.SetEnabledBackup(id, true);
+                Until(() => Read(task).Enabled == "True");
                 Scheduler.Scheduler.SetEnabledBackup(id, false);
                 Until(() => Read(task).Enabled == "False");
                 release();
