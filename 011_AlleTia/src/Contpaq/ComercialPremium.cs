@@ -110,11 +110,8 @@ namespace AlleTia.Contpaq
                     // runs.
                     var sqlServerBackupResult = await SqlServerFunctions.GetBackUpAsync(this.InstanceName, this.DataBaseName, this.SqlServerUser, this.SqlServerPassword, this.TemporalFolder, backupName, "", "", "").ConfigureAwait(false);
                     sqlServerBackupResultsList.Add(sqlServerBackupResult);
-                    foreach (var error in sqlServerBackupResult.ErrorsList)
-                    {
-                        companyBackupResult.HadErrors = true;
-                        companyBackupResult.ErrorsList.Add(error);
-                    }
+                    companyBackupResult.HadErrors |= sqlServerBackupResult.HadErrors;
+                    companyBackupResult.ErrorsList.AddRange(sqlServerBackupResult.ErrorsList);
                 }
                 catch (Exception e)
                 {

@@ -49,11 +49,8 @@ namespace AlleTia.Contpaq
             try
             {
                 var sqlServerBackupResult = await SqlServerFunctions.GetBackUpAsync(instanceName, databaseName, user, password, temporalCompanyFolder, databaseName, "", "", "");
-                if (sqlServerBackupResult.HadErrors)
-                {
-                    companyBackupResult.HadErrors = true;
-                    companyBackupResult.ErrorsList.AddRange(sqlServerBackupResult.ErrorsList);
-                }
+                companyBackupResult.HadErrors |= sqlServerBackupResult.HadErrors;
+                companyBackupResult.ErrorsList.AddRange(sqlServerBackupResult.ErrorsList);
             }
             catch (Exception ex)
             {
