@@ -99,10 +99,12 @@ namespace AlleTia.Tests
                 return archive.Entries.Select(e => Path.GetFileName(e.FileName)).ToArray();
         }
 
-        /// <summary>The mail the SMTP sink holds with the given text: headers and decoded HTML body.</summary>
+        /// <summary>The mail the SMTP sink holds with the given text: headers and decoded HTML body (its
+        /// first base64 part, whose headers the sink's own follow in a mail without attachments).</summary>
         static string Mail(string text) => Directory.GetFiles(MailDir).Select(File.ReadAllText)
-            .Select(m => m.Split(new[] { "base64\n\n" }, StringSplitOptions.None)).Where(p => p.Length > 1)
-            .Select(p => p[0] + Encoding.UTF8.GetString(Convert.FromBase64String(p[1].Substring(0, p[1].IndexOf("\n\n")))))
+            .Select(m => (mail: m, at: m.IndexOf("Content-Transfer-Encoding: base64\n", StringComparison.OrdinalIgnoreCase))).Where(x => x.at >= 0)
+            .Select(x => (x.mail, body: x.mail.IndexOf("\n\n", x.at) + 2))
+            .Select(x => x.mail.Substring(0, x.body) + Encoding.UTF8.GetString(Convert.FromBase64String(x.mail.Substring(x.body).Split(new[] { "\n\n" }, StringSplitOptions.None)[0])))
             .Single(m => m.Contains(text));
 
         [Fact]
