@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-"""Stand-in for the clouds of the uploaders in 013_AlleTiaUploaders: the REST routes they call of
+"""Stand-in for the clouds of the uploaders in ZalviRix/Uploaders and AlleTia/Uploaders: the REST routes they call of
 Google Drive (API v3, under /google), OneDrive (Microsoft Graph, /graph/v1.0), Dropbox (API v2, both
 its hosts under /dropbox/2) and ZalviRixDrive (the product's own cloud, /zalvirixdrive/api).
 
