@@ -98,7 +98,7 @@ namespace AlleTia.Tests
         /// <summary>Starts the real service as the README says, with the local API pointed at this test's own.</summary>
         string StartService()
         {
-            var bin = Path.Combine(TestEnv.RepoRoot, "024_ZalviRixService", "bin", "Debug", "net48");
+            var bin = Path.Combine(TestEnv.RepoRoot, "ZalviRixService", "bin", "Debug", "net48");
             var dir = Directory.CreateDirectory(Path.Combine(root, "service")).FullName;
             foreach (var file in Directory.GetFiles(bin))
                 File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
