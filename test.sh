@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 export MONO_EVENTLOG_TYPE="local:${TMPDIR:-/tmp}/backend-eventlog" MONO_IOMAP=all
 export PATH="$PWD/stubs/bin:$PATH"
 dotnet build BackEnd.sln -nologo -v q
-# DataManager stand-in (local API) for the 008 services, stopped after the run
+# DataManager stand-in (local API) for the data services, stopped after the run
 dotnet stubs/DataManager/bin/Debug/net10.0/DataManager.dll --urls http://127.0.0.1:51605 >"${TMPDIR:-/tmp}/datamanager.log" 2>&1 & dm_pid=$!
 for _ in $(seq 100); do (echo >/dev/tcp/127.0.0.1/51605) 2>/dev/null && break; sleep 0.2; done
 # licence and update server stand-ins (stubs/), stopped after the run

@@ -1,5 +1,5 @@
 // Stand-in for AlphaFS (Alphaleonis.Win32.Filesystem): the members the product calls, handing on to
-// System.IO. The real package calls kernel32 and does not work under Mono (PLAN §3).
+// System.IO. The real package calls kernel32 and does not work under Mono.
 using System;
 
 namespace Alphaleonis.Win32.Filesystem

@@ -1,5 +1,5 @@
-// Stand-in for the local data API server ("DataManager", installed as a Windows service by 021),
-// which is not part of this source. It serves the routes the 008 client calls and keeps what it is
+// Stand-in for the local data API server ("DataManager", installed as a Windows service by the setup tool),
+// which is not part of this source. It serves the routes the local API client calls and keeps what it is
 // sent in memory: schedules with their companies, SQL databases, directories, backup resources and
 // connection tasks, the backup history, the general configuration, and the shutdown coordinator
 // (chains, registrations, state and log). GenerateBackup dumps a MariaDB/MySQL database with the

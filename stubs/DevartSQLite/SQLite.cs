@@ -1,5 +1,5 @@
-// Stand-in for Devart dotConnect for SQLite (Devart.Data.SQLite, not served; PLAN §3): the types and
-// members that 008's ItemsDirectoryTableAdapter calls, handing on to Mono's Mono.Data.Sqlite
+// Stand-in for Devart dotConnect for SQLite (Devart.Data.SQLite, not served): the types and
+// members that ItemsDirectoryTableAdapter calls, handing on to Mono's Mono.Data.Sqlite
 // (libsqlite3).
 using System.Collections.Generic;
 using System.Data;

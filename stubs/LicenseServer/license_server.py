@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-"""Stand-in for the licence server that 002 Licensing.Activation calls (setting LicenseServerUrl).
+"""Stand-in for the licence server that Licensing.Activation calls (setting LicenseServerUrl).
 
 It always refuses and issues nothing: an activation (POST) is answered with an ActivationData that
 is not activated and whose problem is NoLicensesFound (the client maps it to LicenseNotExist); a

@@ -1,5 +1,5 @@
 // Stand-in for the MetroFramework UI library (not served by any registry): only the forms,
-// controls, members and enums the 003 dialogs and their designer files use, as plain WinForms
+// controls, members and enums the desktop dialogs and their designer files use, as plain WinForms
 // subclasses. The style members are kept as values; the controls draw as plain WinForms.
 using System.Drawing;
 using System.Windows.Forms;

@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-"""Stand-in for the maker's task-status receiver that 012 UpdateStatusProcess posts to through
+"""Stand-in for the maker's task-status receiver that UpdateStatusProcess posts to through
 Functions.SendTaskStatus (setting TaskStatusUrl).
 
 It records each status it is sent (POST, a JSON TaskProgressApi) and prints it; a GET answers the

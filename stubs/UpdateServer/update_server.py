@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-"""Stand-in for the update server that 004 ZalviRix.ApiServices.Updates calls (setting
+"""Stand-in for the update server that ZalviRix.ApiServices.Updates calls (setting
 UpdatesApiBaseUrl).
 
 GET /api/PublishedVersions/GetLastVersion/{productId} answers {"Data": version} with the newest

@@ -1,4 +1,4 @@
-// Stand-in for the Volume Shadow Copy service (Windows only; PLAN §3): the members 016 calls.
+// Stand-in for the Volume Shadow Copy service (Windows only): the members the backup processes call.
 // Setup takes no snapshot and GetSnapshotPath returns the path it is given, so the backups read the
 // original files.
 using System;

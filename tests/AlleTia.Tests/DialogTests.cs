@@ -16,8 +16,8 @@ using Status = Licensing.Enums.ActivationStatusEnum;
 namespace AlleTia.Tests
 {
     /// <summary>
-    /// D1–D7: the desktop dialogs opened under Xvfb and driven through their controls, against the
-    /// licence and DataManager stand-ins that ./test.sh starts (D8 is in ServiceTests, against the
+    /// The desktop dialogs opened under Xvfb and driven through their controls, against the
+    /// licence and DataManager stand-ins that ./test.sh starts (the network-path client is in ServiceTests, against the
     /// running service).
     /// </summary>
     public class DialogTests
@@ -87,7 +87,7 @@ namespace AlleTia.Tests
             {
                 var form = new F_ProductInfoActivation();
                 form.Show();
-                // 002 reports no activation data (null): Load ends there and the grid stays empty.
+                // Licensing reports no activation data (null): Load ends there and the grid stays empty.
                 Assert.IsType<NullReferenceException>(Ui.Errors.Single());
                 Assert.True(form.Visible);
                 Assert.DoesNotContain(form.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>(), r => !r.IsNewRow);

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace AlleTia.Tests
 {
-    /// <summary>L8 on a machine with no stored licence, against the refusing licence stand-in.</summary>
+    /// <summary>Licensing on a machine with no stored licence, against the refusing licence stand-in.</summary>
     public class LicensingTests
     {
         [Fact]

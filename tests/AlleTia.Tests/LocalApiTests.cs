@@ -14,7 +14,7 @@ using ZalviRix.Local.Api.Client;
 namespace AlleTia.Tests
 {
     /// <summary>
-    /// The 008 services as the program creates them (settings from App.config), against the
+    /// The data services as the program creates them (settings from App.config), against the
     /// DataManager stand-in that ./test.sh starts on 127.0.0.1:51605.
     /// </summary>
     public class LocalApiTests

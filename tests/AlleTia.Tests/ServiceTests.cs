@@ -52,7 +52,7 @@ namespace AlleTia.Tests
     }
 
     /// <summary>
-    /// The back-end service (024) as the README starts it under mono-service, with the FTP server,
+    /// The back-end service as the README starts it under mono-service, with the FTP server,
     /// the status receiver and the other stand-ins that ./test.sh starts.
     /// </summary>
     public class ServiceTests : IClassFixture<OwnLocalApi>
@@ -136,7 +136,7 @@ namespace AlleTia.Tests
             return Enumerable.Range(entries.Count - count, count).Select(i => entries[i].Message).ToList();
         }
 
-        /// <summary>S7: the task management calls of the desktop program, with the settings pointed
+        /// <summary>The task management calls of the desktop program, with the settings pointed
         /// at this test's own local API (the service's start resets the in-progress flags).</summary>
         [Fact]
         public void TasksAreCreatedRenamedListedAndRemoved()
@@ -169,7 +169,7 @@ namespace AlleTia.Tests
             }
         }
 
-        /// <summary>S1, S2, S9, S10, S11: the service resets the in-progress flags, runs the due task
+        /// <summary>The service resets the in-progress flags, runs the due task
         /// to its end and leaves the others; stopping it ends the process.</summary>
         [Fact]
         public void ServiceRunsTheDueTaskToItsEndAndStops()
@@ -212,7 +212,7 @@ namespace AlleTia.Tests
             Assert.True(stopped);
         }
 
-        /// <summary>S6, S8, S9: while a task runs, the WCF operations answer through the opened host;
+        /// <summary>While a task runs, the WCF operations answer through the opened host;
         /// enabling the task from this process through the event log leaves it running, disabling it
         /// cancels it and saves it disabled; a network path check written to the event log gets its
         /// answer.</summary>
@@ -233,7 +233,7 @@ namespace AlleTia.Tests
                 Assert.Empty(Wcf<IUtils>().InstalledInstancesList());
                 var share = new[] { @"\\nohost\share", "user", "password" };
                 Assert.True(new ZalviRix.InternalHostedService.ZalviRixServiceOperations().ValidateCredentialsToNetworkPath(share.ToList()) == Wcf<IValidateConnection>().ValidateCredentialsToNetworkPath(share));
-                // D8: the desktop program's client (003) gets the same answer from the running host.
+                // The desktop program's client gets the same answer from the running host.
                 var client = new AlleTia.zalvirixservice.ValidateConnectionClient(new BasicHttpBinding(), new EndpointAddress(new ZalviRix.InternalHostedService.HostedWCFZalviRixService().serviceHost.BaseAddresses[0]));
                 Assert.True(Wcf<IValidateConnection>().ValidateCredentialsToNetworkPath(share) == client.ValidateCredentialsToNetworkPath(share));
 
@@ -269,7 +269,7 @@ namespace AlleTia.Tests
         static Schedule ZeroStepTask(bool inProgress) => new ScheduleService().Create(new ScheduleCreate { Name = "zero", Enabled = "True", BackupInProgress = inProgress.ToString(),
             NextExecution = Minutes(DateTime.Now.AddDays(-1)), BackupType = (long)BackupTypeEnum.FullDataBackup, Configurations = JsonConvert.SerializeObject(new BackupConfiguration { CloudDrive = CloudService.Unknown, Repetitions = 0 }) });
 
-        /// <summary>S2, S6: a task loaded in progress is cancelled before its run has made its token;
+        /// <summary>A task loaded in progress is cancelled before its run has made its token;
         /// the run then ends cancelled and no longer in progress, and the task gets a next time.</summary>
         [Fact]
         public void TaskCancelledBeforeItsRunEndsCancelledAndGetsItsNextTime()
@@ -284,7 +284,7 @@ namespace AlleTia.Tests
             Assert.True(task.NextExecution > DateTime.Now);
         }
 
-        /// <summary>S2: a run that fails to start (no such task) leaves nothing in memory, and a task
+        /// <summary>A run that fails to start (no such task) leaves nothing in memory, and a task
         /// whose period steps by no hours ends its run and is no longer in progress.</summary>
         [Fact]
         public void SchedulerDropsARunThatFailsAndEndsATaskWithoutAStep()

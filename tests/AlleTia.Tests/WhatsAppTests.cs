@@ -8,7 +8,7 @@ namespace AlleTia.Tests
 {
     public class WhatsAppTests
     {
-        /// <summary>S11: every call reads the activated licence's data before it sends anything;
+        /// <summary>Every call reads the activated licence's data before it sends anything;
         /// with no licence here each path ends there.</summary>
         [Fact]
         public async Task SendingAndPhoneValidationStopAtTheMissingLicence()
