@@ -1,4 +1,4 @@
-// Hidden-string table of the licensing part (PLAN §6). The product keeps these strings encoded and
+// Hidden-string table of the licensing code. The product keeps these strings encoded and
 // the table is not in the source: each member is a blank placeholder, nothing is decoded and no
 // plain text stands in. F_ProductInfoActivation shows empty labels, headers, names and a default
 // font because of this.
