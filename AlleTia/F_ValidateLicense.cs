@@ -13,7 +13,7 @@ namespace AlleTia
 {
     /// <summary>
     /// Activation dialog. Callers read IsProductActivated after it closes. Only an "Activated"
-    /// result (ActivationOk, the only success 002 returns) sets it true. Declining the first
+    /// result (ActivationOk, the only success ActivateProduct returns) sets it true. Declining the first
     /// prompt, or a limit or trial-start result, closes it with false.
     /// </summary>
     public class F_ValidateLicense : MetroForm
