@@ -39,12 +39,12 @@ namespace AlleTia
         /// <summary>
         /// Constructor de la clase
         /// </summary>
-        /// <param name="backupType">Indica el tipo de tarea que se va usar
+        /// <param name="licenseType">Indica el tipo de tarea que se va usar
         /// Solo se usa para mostrar el label promocioanl de para la versión Freemium</param>
-        public F_NewBackupTaskName(LicenseType backupType, int maxSchedulerEventId)
+        public F_NewBackupTaskName(LicenseType licenseType, int maxSchedulerEventId)
         {
             InitializeComponent();
-            VersionsBuilder.PrepareTaskCreation(this, backupType);
+            VersionsBuilder.PrepareTaskCreation(this, licenseType);
             _maxSchedulerEventId = maxSchedulerEventId;
         }
 
@@ -52,10 +52,10 @@ namespace AlleTia
         /// Constructor para la edición de tareas de backup
         /// </summary>
         /// <param name="currentTaskName">Nombre de la tarea actual</param>
-        public F_NewBackupTaskName(LicenseType backupType, string title, string currentTaskName)
+        public F_NewBackupTaskName(LicenseType licenseType, string title, string currentTaskName)
         {
             InitializeComponent();
-            VersionsBuilder.PrepareTaskCreation(this, backupType);
+            VersionsBuilder.PrepareTaskCreation(this, licenseType);
             Text = title;
             NewName = currentTaskName;
             isEditingTask = true;
