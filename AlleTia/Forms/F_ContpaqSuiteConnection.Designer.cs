@@ -24,12 +24,12 @@ namespace AlleTia.Forms
         }
 
 
-        private void F_LoginWebView2_Load(object sender, EventArgs e)
+        private void F_ContpaqSuiteConnection_Load(object sender, EventArgs e)
         {
 
         }
 
-        private void F_LoginWebView2_Shown(object sender, EventArgs e)
+        private void F_ContpaqSuiteConnection_Shown(object sender, EventArgs e)
         {
             webView21.Source = new Uri(ConstantsStrings.ResourcesStrings.DefaultUrl + taskId);
         }
@@ -96,7 +96,7 @@ namespace AlleTia.Forms
             // 
             webView21.NavigationCompleted += webView21_NavigationCompleted;
             // 
-            // F_LoginWebView2
+            // F_ContpaqSuiteConnection
             // 
             AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -106,8 +106,8 @@ namespace AlleTia.Forms
             ShowIcon = false;
             StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             Text = ConstantsStrings.ControlesStrings.CredentialsValidation_Text;
-            Load += F_LoginWebView2_Load;
-            Shown += F_LoginWebView2_Shown;
+            Load += F_ContpaqSuiteConnection_Load;
+            Shown += F_ContpaqSuiteConnection_Shown;
             ((System.ComponentModel.ISupportInitialize)webView21).EndInit();
             ResumeLayout(false);
         }

@@ -23,12 +23,12 @@ namespace AlleTia.Forms
         }
 
 
-        private void F_LoginWebView2_Load(object sender, EventArgs e)
+        private void F_ManageShoutDownConfiguration_Load(object sender, EventArgs e)
         {
 
         }
 
-        private void F_LoginWebView2_Shown(object sender, EventArgs e)
+        private void F_ManageShoutDownConfiguration_Shown(object sender, EventArgs e)
         {
             webView21.Source = new Uri(ConstantsStrings.ResourcesStrings.Apagado);
         }
@@ -88,7 +88,7 @@ namespace AlleTia.Forms
             // 
             webView21.NavigationCompleted += webView21_NavigationCompleted;
             // 
-            // F_LoginWebView2
+            // F_ManageShoutDownConfiguration
             // 
             AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -98,8 +98,8 @@ namespace AlleTia.Forms
             ShowIcon = false;
             StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             Text = ConstantsStrings.ControlesStrings.ShutDownCredentialsValidation_Text;
-            Load += F_LoginWebView2_Load;
-            Shown += F_LoginWebView2_Shown;
+            Load += F_ManageShoutDownConfiguration_Load;
+            Shown += F_ManageShoutDownConfiguration_Shown;
             ((System.ComponentModel.ISupportInitialize)webView21).EndInit();
             ResumeLayout(false);
         }

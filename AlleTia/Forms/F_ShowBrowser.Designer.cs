@@ -16,12 +16,12 @@ namespace AlleTia.Forms
             _url = url;
         }
 
-        private void F_LoginWebView2_Load(object sender, EventArgs e)
+        private void F_ShowBrowser_Load(object sender, EventArgs e)
         {
 
         }
 
-        private void F_LoginWebView2_Shown(object sender, EventArgs e)
+        private void F_ShowBrowser_Shown(object sender, EventArgs e)
         {
             webView21.Source = new Uri(ConstantsStrings.ResourcesStrings.ShowBrowserBaseUrl + _url);
         }
@@ -54,7 +54,7 @@ namespace AlleTia.Forms
             webView21.TabIndex = 0;
             webView21.ZoomFactor = 1D;
             // 
-            // F_LoginWebView2
+            // F_ShowBrowser
             // 
             AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -63,8 +63,8 @@ namespace AlleTia.Forms
             Name = ConstantsStrings.ControlesStrings.ShowBrowser_Name;
             ShowIcon = false;
             Text = ConstantsStrings.ControlesStrings.AspelCredentialsValidation_Text;
-            Load += F_LoginWebView2_Load;
-            Shown += F_LoginWebView2_Shown;
+            Load += F_ShowBrowser_Load;
+            Shown += F_ShowBrowser_Shown;
             ((System.ComponentModel.ISupportInitialize)webView21).EndInit();
             ResumeLayout(false);
         }
