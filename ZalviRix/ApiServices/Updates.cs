@@ -18,7 +18,7 @@ namespace ZalviRix.ApiServices
             // falls through to the null return.
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var versionData = JsonConvert.DeserializeObject<Dictionary<string , dynamic>>(((IRestResponse) response).Content);
+                var versionData = JsonConvert.DeserializeObject<Dictionary<string , dynamic>>(response.Content);
 
                 // A reply without a "Data" key throws KeyNotFoundException here instead of
                 // returning null.
