@@ -47,9 +47,6 @@ namespace AlleTia
 
                     if (_connected)
                     {
-                        var usr = txtbox_User.Text;
-                        var pwd = textBox_Password.Text;
-
                         if (_connected)
                         {
 
@@ -98,9 +95,9 @@ namespace AlleTia
         private void button_SearchLocalBackupDirectory_Click(object sender, EventArgs e)
         {
             var folderChooser = new FolderBrowserDialog();
-            DialogResult selectedFolderBrowser = folderChooser.ShowDialog();
+            DialogResult folderChooserResult = folderChooser.ShowDialog();
 
-            if (selectedFolderBrowser == DialogResult.OK || !string.IsNullOrWhiteSpace(folderChooser.SelectedPath))
+            if (folderChooserResult == DialogResult.OK || !string.IsNullOrWhiteSpace(folderChooser.SelectedPath))
             {
                 // A picked network folder goes straight to SelectedPath without touching the text
                 // box. A local folder goes into the box, which raises TextChanged.
