@@ -4,7 +4,6 @@ namespace ZalviRix.Core.Models
 {
     /// <summary>
     /// Representa la asociacion de un schedule con un shutdown-chain (o estado nulo).
-    /// Spec: 001-shutdown-coordinator / Phase 2
     /// </summary>
     public partial class ScheduleShutdownOnComplete
     {

@@ -5,7 +5,6 @@ namespace ZalviRix.Core.Models
     /// <summary>
     /// Aggregate Root: una cadena de apagado. Contiene la lista de schedules
     /// que conforman la cadena y las registraciones que la referencian.
-    /// Spec: 001-shutdown-coordinator / Phase 2
     /// </summary>
     public partial class ShutdownChain
     {

@@ -4,7 +4,6 @@ namespace ZalviRix.Core.Models
 {
     /// <summary>
     /// Un schedule dentro de una cadena. Un schedule puede estar en varias cadenas.
-    /// Spec: 001-shutdown-coordinator / Phase 2
     /// </summary>
     public partial class ShutdownChainMember
     {

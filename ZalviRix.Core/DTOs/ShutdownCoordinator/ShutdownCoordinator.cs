@@ -6,7 +6,6 @@ namespace ZalviRix.Core.DTOs.ShutdownCoordinator
     /// DTOs para la seccion "Shutdown Coordinator" del wizard de schedule.
     /// Request para crear/actualizar cadenas y para registrar schedules en una.
     /// Response para los registrations embebidos en las rutas de schedule.
-    /// Spec: 001-shutdown-coordinator / Phase 2
     /// </summary>
     public class CreateShutdownChainRequest
     {
