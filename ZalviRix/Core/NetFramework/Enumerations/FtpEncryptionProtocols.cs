@@ -11,9 +11,6 @@ namespace ZalviRix.Core.NetFramework.Enumerations
     {
         TLS = System.Security.Authentication.SslProtocols.Tls12,
         Tls11 = System.Security.Authentication.SslProtocols.Tls11,
-        /// <summary>
-        /// Given as a plain number because this framework has no SslProtocols member for it.
-        /// </summary>
-        Tls13 = 12288,
+        Tls13 = System.Security.Authentication.SslProtocols.Tls13,
     }
 }
