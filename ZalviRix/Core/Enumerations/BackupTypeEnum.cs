@@ -11,7 +11,7 @@ namespace ZalviRix.Core.Enumerations
         SoftRestaurant = 4,
         Terminal = 5,
 
-        // Names the other parts use for the same stored values. The process classes test
+        // Other names for the same stored values. The process classes test
         // Automated, Programming and Call against the type the factory hands them, so those are
         // the scheduled runs of each task type.
         FullDataBackup = FullCopy,

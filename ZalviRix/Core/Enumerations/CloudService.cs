@@ -37,7 +37,7 @@ namespace ZalviRix.Core.Enumerations
         /// </summary>
         Unknown,
 
-        // Names the other parts use for the same stored values; Backup is the product's own drive.
+        // Other names for the same stored values; Backup is the product's own drive.
         Ftp = FtpServer,
         DropBox = Dropbox,
         Onedrive = OneDrive,

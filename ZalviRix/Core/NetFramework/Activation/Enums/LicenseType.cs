@@ -22,7 +22,7 @@ namespace ZalviRix.Core.NetFramework.Activation.Enums
 
         Terminal = 53,
 
-        // Names the other parts use. 12 and 68 are the two further types the licence information
+        // Other names in use. 12 and 68 are the two further types the licence information
         // dialog names; 68 ('D') shares its name with 51, the restaurant licence.
         BACKUP = Estándar,
         BACKUPPROFESSIONAL = DespachoIlimitado,
