@@ -30,14 +30,14 @@ public class DirectoriesService : IDirectoriesService
         return await _client.DirectoriesGetListAsync(taskId);
     }
 
-    public Directory GetDirectoryItemById(int taskId, long companyId)
+    public Directory GetDirectoryItemById(int taskId, long directoryId)
     {
-        return Run(() => GetDirectoryItemByIdAsync(taskId, companyId), $"Couldn't get directory {companyId}.");
+        return Run(() => GetDirectoryItemByIdAsync(taskId, directoryId), $"Couldn't get directory {directoryId}.");
     }
 
-    public Task<Directory> GetDirectoryItemByIdAsync(int taskId, long companyId)
+    public Task<Directory> GetDirectoryItemByIdAsync(int taskId, long directoryId)
     {
-        return _client.DirectoriesGetItemAsync(taskId, companyId);
+        return _client.DirectoriesGetItemAsync(taskId, directoryId);
     }
 
     public Directory Create(int taskId, DirectoryCreate itemToCreate)
@@ -73,14 +73,14 @@ public class DirectoriesService : IDirectoriesService
     /// <summary>
     /// True once the local API has deleted the directory; its errors are rethrown.
     /// </summary>
-    public bool Delete(int taskId, long companyId)
+    public bool Delete(int taskId, long directoryId)
     {
-        return Run(async () => { await DeleteAsync(taskId, companyId); return true; }, $"Couldn't delete directory {companyId}.");
+        return Run(async () => { await DeleteAsync(taskId, directoryId); return true; }, $"Couldn't delete directory {directoryId}.");
     }
 
-    public Task DeleteAsync(int taskId, long companyId)
+    public Task DeleteAsync(int taskId, long directoryId)
     {
-        return _client.DirectoriesDeleteAsync(taskId, companyId);
+        return _client.DirectoriesDeleteAsync(taskId, directoryId);
     }
 
     private static T Run<T>(Func<Task<T>> call, string error)

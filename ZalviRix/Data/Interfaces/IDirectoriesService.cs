@@ -22,12 +22,12 @@ namespace ZalviRix.Data.Interfaces
 		/// <summary>
 		/// Returns specified Directory by the given Identifier
 		/// </summary>
-		Directory GetDirectoryItemById(int taskId, long companyId);
+		Directory GetDirectoryItemById(int taskId, long directoryId);
 
 		/// <summary>
 		/// Returns specified Directory by the given Identifier Asynchronously
 		/// </summary>
-		Task<Directory> GetDirectoryItemByIdAsync(int taskId, long companyId);
+		Task<Directory> GetDirectoryItemByIdAsync(int taskId, long directoryId);
 
 		/// <summary>
 		/// Creates the Directory
@@ -62,11 +62,11 @@ namespace ZalviRix.Data.Interfaces
 		/// <summary>
 		/// Deletes the Directory with the given <see cref="long"/> identifier
 		/// </summary>
-		bool Delete(int taskId, long companyId);
+		bool Delete(int taskId, long directoryId);
 
 		/// <summary>
 		/// Deletes the Directory with the given <see cref="long"/> identifier Asynchronously
 		/// </summary>
-		Task DeleteAsync(int taskId, long companyId);
+		Task DeleteAsync(int taskId, long directoryId);
 	}
 }
