@@ -126,17 +126,17 @@ public class BackupsHistoryService : ZalviRix.Data.Interfaces.IBackupHistoriServ
         }
     }
 
-    public async Task UpdateAsync(BackupsHistory schedule)
+    public async Task UpdateAsync(BackupsHistory itemToUpdate)
     {
         try
         {
             // BackupId is the route key, while the log line below reports ScheduleId.
-            await _client.BackupHistoryPUTAsync(schedule.BackupId, schedule);
+            await _client.BackupHistoryPUTAsync(itemToUpdate.BackupId, itemToUpdate);
         }
 
         catch (ApiException exception)
         {
-            Console.WriteLine($"Catched exception in Update {schedule.ScheduleId} task is: " + exception.Message);
+            Console.WriteLine($"Catched exception in Update {itemToUpdate.ScheduleId} task is: " + exception.Message);
             throw;
         }
     }

@@ -32,12 +32,12 @@ namespace ZalviRix.Data.Interfaces
 		/// <summary>
 		/// Updates the specified <see cref="BackupsHistory"/>
 		/// </summary>
-		void Update(BackupsHistory schedule);
+		void Update(BackupsHistory itemToUpdate);
 
 		/// <summary>
 		/// Updates the specified <see cref="BackupsHistory"/> asynchronously
 		/// </summary>
-		Task UpdateAsync(BackupsHistory schedule);
+		Task UpdateAsync(BackupsHistory itemToUpdate);
 
 		/// <summary>
 		/// Deletes the Backups History with the given <see cref="long"/> identifier
@@ -52,11 +52,11 @@ namespace ZalviRix.Data.Interfaces
 		/// <summary>
 		/// Creates the Backups History
 		/// </summary>
-		BackupsHistory Create(BackupsHistoryCreate schedule);
+		BackupsHistory Create(BackupsHistoryCreate itemToCreate);
 
 		/// <summary>
 		/// Creates the Backups History Asynchronously
 		/// </summary>
-		Task<BackupsHistory> CreateAsync(BackupsHistoryCreate schedule);
+		Task<BackupsHistory> CreateAsync(BackupsHistoryCreate itemToCreate);
 	}
 }

@@ -32,12 +32,12 @@ namespace ZalviRix.Data.Interfaces
 		/// <summary>
 		/// Updates the specified <see cref="BackupResource"/>
 		/// </summary>
-		void Update(BackupResourceUpdateDto schedule);
+		void Update(BackupResourceUpdateDto itemToUpdate);
 
 		/// <summary>
 		/// Updates the specified <see cref="BackupResource"/> asynchronously
 		/// </summary>
-		Task UpdateAsync(BackupResourceUpdateDto schedule);
+		Task UpdateAsync(BackupResourceUpdateDto itemToUpdate);
 
 		/// <summary>
 		/// Deletes the BackupResource with the given <see cref="int"/>
@@ -52,12 +52,12 @@ namespace ZalviRix.Data.Interfaces
 		/// <summary>
 		/// Creates the BackupResource
 		/// </summary>
-		BackupResource Create(BackupResourceCreateDto schedule);
+		BackupResource Create(BackupResourceCreateDto itemToCreate);
 
 		/// <summary>
 		/// Creates the BackupResource Asynchronously
 		/// </summary>
-		Task<BackupResource> CreateAsync(BackupResourceCreateDto schedule);
+		Task<BackupResource> CreateAsync(BackupResourceCreateDto itemToCreate);
 
 		/// <summary>
 		/// Creates a backup of a resource.

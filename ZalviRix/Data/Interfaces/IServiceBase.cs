@@ -31,12 +31,12 @@ namespace ZalviRix.Data.Interfaces
 		/// <summary>
 		/// Updates the specified <typeparamref name="T"/>
 		/// </summary>
-		void Update(T schedule);
+		void Update(T itemToUpdate);
 
 		/// <summary>
 		/// Updates the specified <typeparamref name="T"/> asynchronously
 		/// </summary>
-		Task UpdateAsync(T schedule);
+		Task UpdateAsync(T itemToUpdate);
 
 		/// <summary>
 		/// Deletes the Item with the given <see cref="long"/> identifier

@@ -32,12 +32,12 @@ namespace ZalviRix.Data.Interfaces
 		/// <summary>
 		/// Updates the specified <see cref="SqlDatabase"/>
 		/// </summary>
-		void Update(SqlDatabase schedule);
+		void Update(SqlDatabase itemToUpdate);
 
 		/// <summary>
 		/// Updates the specified <see cref="SqlDatabase"/> asynchronously
 		/// </summary>
-		Task UpdateAsync(SqlDatabase schedule);
+		Task UpdateAsync(SqlDatabase itemToUpdate);
 
 		/// <summary>
 		/// Deletes the SQL DataBase with the given <see cref="long"/> identifier
