@@ -16,9 +16,7 @@ public class BackupsHistoryService : ZalviRix.Data.Interfaces.IBackupHistoriServ
 
         var httpClient = new HttpClient();
 
-        var client = new Client(connectionUrl, httpClient);
-
-        _client = client;
+        _client = new Client(connectionUrl, httpClient);
     }
 
     public IEnumerable<BackupsHistory> Get()
@@ -101,9 +99,7 @@ public class BackupsHistoryService : ZalviRix.Data.Interfaces.IBackupHistoriServ
     {
         try
         {
-                var schedule = await _client.BackupHistoryPOSTAsync(itemToCreate);
-
-                return schedule;
+            return await _client.BackupHistoryPOSTAsync(itemToCreate);
         }
         catch (ApiException exception)
         {

@@ -20,8 +20,7 @@ public class ScheduleService : IScheduleService
     {
         var baseUrl = ConfigurationManager.AppSettings[Constants.ZalviRixLocalApiBaseurl];
         var httpClient = new HttpClient();
-        var client = new Client(baseUrl, httpClient);
-        _client = client;
+        _client = new Client(baseUrl, httpClient);
     }
 
     /// <summary>
@@ -115,8 +114,7 @@ public class ScheduleService : IScheduleService
     {
         try
         {
-            var schedules = await _client.ScheduleGetAsync(id);
-            return schedules;
+            return await _client.ScheduleGetAsync(id);
         }
         catch (ApiException e)
         {
@@ -129,8 +127,7 @@ public class ScheduleService : IScheduleService
     {
         try
         {
-            var schedules = Task.Run(()=>this.CreateAsync(schedule)).GetAwaiter().GetResult();
-            return schedules;
+            return Task.Run(()=>this.CreateAsync(schedule)).GetAwaiter().GetResult();
         }
         catch (ApiException e)
         {
@@ -143,8 +140,7 @@ public class ScheduleService : IScheduleService
     {
         try
         {
-            var schedules = await _client.CreateScheduleAsync(schedule);
-            return schedules;
+            return await _client.CreateScheduleAsync(schedule);
         }
         catch (ApiException e)
         {

@@ -21,9 +21,7 @@ namespace ZalviRix.Data
 
             // Each service instance creates its own HttpClient and never disposes it.
             var httpClient = new HttpClient();
-            var client = new Client(baseUrl, httpClient);
-
-            _client = client;
+            _client = new Client(baseUrl, httpClient);
         }
 
         public IEnumerable<Company> Get(long id)
