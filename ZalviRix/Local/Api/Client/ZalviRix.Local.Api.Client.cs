@@ -291,7 +291,7 @@ namespace ZalviRix.Local.Api.Client
         /// this on. It is a plain field with no locking: changing it while requests on the same
         /// instance are running gives no guarantee about which of those requests see the new value.
         /// </summary>
-        private bool isEnabled = false;
+        private bool readResponseAsString = false;
         /// <summary>
         /// This property only stores and returns the flag; any effect on how responses are read
         /// comes from the methods that check it. Set it before issuing the calls it should apply
@@ -299,8 +299,8 @@ namespace ZalviRix.Local.Api.Client
         /// </summary>
         public bool ReadResponseAsString
         {
-            get { return isEnabled; }
-            set { isEnabled = value; }
+            get { return readResponseAsString; }
+            set { readResponseAsString = value; }
         }
     }
 }
