@@ -53,7 +53,7 @@ namespace ZalviRix.Databases.MySQL
                             Type = type,
                             ServiceOrProcessName = svc.ServiceName,
                             ExecutablePath = exePath,
-                            Port = GetPortFromProcess(svc.ServiceName, exePath),
+                            Port = GetPortFromService(svc.ServiceName, exePath),
                             Version = GetFileVersion(exePath),
                             Status = svc.Status.ToString(),
                             Source = "Service"
@@ -259,7 +259,7 @@ namespace ZalviRix.Databases.MySQL
             return "3306";
         }
 
-        private static string GetPortFromProcess(string serviceName, string exePath)
+        private static string GetPortFromService(string serviceName, string exePath)
         {
             // Backslashes and single quotes are escaped so the name can sit inside the quoted WQL
             // string literal.
