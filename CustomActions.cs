@@ -168,7 +168,7 @@ public class CustomActions : Installer
                         return;
                     }
 
-                    string exePath = Path.Combine(installDir + "", "MicrosoftEdgeWebview2Setup.exe");
+                    string exePath = Path.Combine(installDir, "MicrosoftEdgeWebview2Setup.exe");
                     LogToFile("Exe Path: " + exePath);
                     if (File.Exists(exePath))
                     {
