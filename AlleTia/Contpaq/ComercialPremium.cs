@@ -118,7 +118,7 @@ namespace AlleTia.Contpaq
                     Logger.WriteInApplicactionLog("Error al intentar generar el respaldo de la base de datos de Comercial Premium " + this.DataBaseName + ", parametros: " + this.InstanceName + this.SqlServerUser + this.TemporalFolder + backupName + ".");
                     Logger.WriteExceptionInLog(e);
                     companyBackupResult.HadErrors = true;
-                    companyBackupResult.ErrorsList.Add(new ErrorItem("Error al intentar generar el respaldo de la base de datos de Comercial Premium " + this.DataBaseName + ".", JsonConvert.SerializeObject(e), (int)ErrorType.Uncontrolled));
+                    companyBackupResult.ErrorsList.Add(new ErrorItem("Error al intentar generar el respaldo de la base de datos de Comercial Premium " + this.DataBaseName + ".", JsonConvert.SerializeObject(e), ErrorType.Uncontrolled));
                 }
 
                 // An empty guid means no ADD is linked, and the step is skipped; a failed lookup
@@ -130,7 +130,7 @@ namespace AlleTia.Contpaq
                     if (!exist)
                     {
                         companyBackupResult.HadErrors = true;
-                        companyBackupResult.ErrorsList.Add(new ErrorItem("No se encontraron las bases de datos del ADD para de la empresa " + this.CompanyName + "de Comercial Premium.", "", (int)ErrorType.Uncontrolled));
+                        companyBackupResult.ErrorsList.Add(new ErrorItem("No se encontraron las bases de datos del ADD para de la empresa " + this.CompanyName + "de Comercial Premium.", "", ErrorType.Uncontrolled));
 
                     }
                     else
@@ -155,7 +155,7 @@ namespace AlleTia.Contpaq
                     catch (Exception e)
                     {
                         companyBackupResult.HadErrors = true;
-                        companyBackupResult.ErrorsList.Add(new ErrorItem("Error al crear el respaldo de carpeta de la empresa " + this.CompanyName + " de Comercial Premium.", JsonConvert.SerializeObject(e), (int)ErrorType.Uncontrolled));
+                        companyBackupResult.ErrorsList.Add(new ErrorItem("Error al crear el respaldo de carpeta de la empresa " + this.CompanyName + " de Comercial Premium.", JsonConvert.SerializeObject(e), ErrorType.Uncontrolled));
                     }
                 }
 
@@ -170,7 +170,7 @@ namespace AlleTia.Contpaq
                     + Newtonsoft.Json.JsonConvert.SerializeObject(e));
 
                 companyBackupResult.HadErrors = true;
-                companyBackupResult.ErrorsList.Add(new ErrorItem(errorMessage, JsonConvert.SerializeObject(e), (int)ErrorType.Uncontrolled));
+                companyBackupResult.ErrorsList.Add(new ErrorItem(errorMessage, JsonConvert.SerializeObject(e), ErrorType.Uncontrolled));
             }
 
             return companyBackupResult;

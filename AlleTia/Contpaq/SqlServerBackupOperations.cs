@@ -74,7 +74,7 @@ namespace AlleTia.Contpaq
                     + "Error: "
                     + Newtonsoft.Json.JsonConvert.SerializeObject(e));
                 companyBackupResultInternal.HadErrors = true;
-                companyBackupResultInternal.ErrorsList.Add(new ErrorItem(message, JsonConvert.SerializeObject(e), (int)ErrorType.Uncontrolled));
+                companyBackupResultInternal.ErrorsList.Add(new ErrorItem(message, JsonConvert.SerializeObject(e), ErrorType.Uncontrolled));
             }
             #endregion
 
