@@ -107,9 +107,8 @@ namespace AlleTia.Contpaq
 
                 #region ownersFromCompany
                 var ownersFromCompany = SqlServerFunctions.ReaderCommand($"select * from Owners where GuidCompany = '{guidADD.ToString()}'", instanceName, sqlServerUser, sqlServerPassword, "DB_Directory");
-                int i = 0;
                 var ownerslist = new List<DatabaseOwner>();
-                for (i = 0; i < ownersFromCompany.Rows.Count; i++)
+                for (int i = 0; i < ownersFromCompany.Rows.Count; i++)
                 {
                     var owner = new DatabaseOwner();
 
