@@ -537,14 +537,14 @@ namespace AlleTia
                     _procesedFiles++;
                     if (currentFolderCloudId != string.Empty)
                     {
-                        var folderInfo2 = new DifferentialFolderInfo
+                        var newFolderInfo = new DifferentialFolderInfo
                         {
                             DirectoryPath = fullPathFile,
                             FolderId = currentFolderCloudId,
                             ParentFoldeId = parentFolderId
                         };
-                        _folderDictionaryResult[fullPathFile] = folderInfo2;
-                        _itemsDictionaryService.AddFolder(folderInfo2);
+                        _folderDictionaryResult[fullPathFile] = newFolderInfo;
+                        _itemsDictionaryService.AddFolder(newFolderInfo);
                     }
 
                     // If creation failed the next level gets an empty parent id.
