@@ -48,7 +48,7 @@ namespace AlleTia.Scheduler
         }
         public DateTime NextExecution { get; set; }
         public bool BackupInProgress { get; private set; }
-        private CancellationTokenSource CancellationTokenSource1 { get; set; }
+        private CancellationTokenSource CancellationSource { get; set; }
         public bool IsBackupCanceled { get; private set; }
         public bool Enabled { get; set; }
         public int TaskProgress { get; set; }
@@ -102,7 +102,7 @@ namespace AlleTia.Scheduler
                 return;
             }
             this.BackupInProgress = true;
-            this.CancellationTokenSource1 = new CancellationTokenSource();
+            this.CancellationSource = new CancellationTokenSource();
         }
 
         private BackupConfiguration GetBackupConfiguration(int configurationId)
@@ -160,12 +160,12 @@ namespace AlleTia.Scheduler
 
                 // Generacion del token para el cancelado de la operación (una cancelación pedida
                 // antes se conserva).
-                CancellationTokenSource1 ??= new CancellationTokenSource();
+                CancellationSource ??= new CancellationTokenSource();
                 // Obtenemos el tipo de respaldo:
-                BackupProcess.ProcessFactory ProcessFactory = new BackupProcess.ProccessProvider();
-                var processBackup = ProcessFactory.GetProcessProvider(BackupType, BackupConfiguration, cloud);
+                BackupProcess.ProcessFactory processFactory = new BackupProcess.ProccessProvider();
+                var processBackup = processFactory.GetProcessProvider(BackupType, BackupConfiguration, cloud);
 
-                CancellationToken cancellationToken = CancellationTokenSource1.Token;
+                CancellationToken cancellationToken = CancellationSource.Token;
 
                 // Subscribed before the backup starts so that progress from the first upload
                 // reaches the memory record and listeners.
@@ -371,7 +371,7 @@ namespace AlleTia.Scheduler
             {
                 this.IsBackupCanceled = true;
                 // A task loaded in progress has no source until its run makes one.
-                (this.CancellationTokenSource1 ??= new CancellationTokenSource()).Cancel();
+                (this.CancellationSource ??= new CancellationTokenSource()).Cancel();
                 Logger.WriteInApplicactionLog("Aplicando cancelanción de operación.");
             }
         }
