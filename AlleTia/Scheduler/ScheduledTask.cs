@@ -136,7 +136,7 @@ namespace AlleTia.Scheduler
         public void SaveConfigurations()
         {
             // The record is re-read so that only its Configurations field is overwritten.
-            Schedule schdItem = _taskService.GetById((int)this.ScheduleEventId);
+            Schedule schdItem = _taskService.GetById(this.ScheduleEventId);
             schdItem.Configurations = JsonConvert.SerializeObject(this.BackupConfiguration);
             _taskService.Update(schdItem);
         }
@@ -233,8 +233,8 @@ namespace AlleTia.Scheduler
                 }
                 else // Normal
                 {
-                    returningDate = returningDate.AddHours((int)config.StartTime.Hour);
-                    returningDate = returningDate.AddMinutes((int)config.StartTime.Minute);
+                    returningDate = returningDate.AddHours(config.StartTime.Hour);
+                    returningDate = returningDate.AddMinutes(config.StartTime.Minute);
                 }
 
                 // For example, a StartTime of 02:30 checked at 10:00 gives today 02:30, which has
