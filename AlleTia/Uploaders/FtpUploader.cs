@@ -92,7 +92,7 @@ namespace AlleTia.Uploaders
             {
                 if (FtpClient.DirectoryExists(fileId))
                 {
-                    FtpClient.DeleteDirectory(fileId, (FtpListOption)128);
+                    FtpClient.DeleteDirectory(fileId, FtpListOption.Recursive);
                 }
                 else if (FtpClient.FileExists(fileId))
                 {
