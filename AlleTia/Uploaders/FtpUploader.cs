@@ -267,14 +267,10 @@ namespace AlleTia.Uploaders
                 FilePath = filePath,
                 ParentFolderId = idFolderParent
             };
-            FileSended fileSended = fileToSend;
 
             string cloudKeyId = await Task.Run(() => InternalUploadFile(new FileInfo(filePath), idFolderParent));
 
-            fileSended.CloudKeyId = cloudKeyId;
-            cloudKeyId = null;
-            // The flag is read from fileToSend. fileSended is the same instance, so it already
-            // holds the CloudKeyId assigned above.
+            fileToSend.CloudKeyId = cloudKeyId;
             fileToSend.Sended = !string.IsNullOrEmpty(fileToSend.CloudKeyId);
             return fileToSend;
         }
