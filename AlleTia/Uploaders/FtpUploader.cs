@@ -57,7 +57,7 @@ namespace AlleTia.Uploaders
 
         public async Task<string> CreateFolder(string foldername, string idfolderparent)
         {
-            string _headId;
+            string folderId;
             try
             {
                 if (!FtpClient.IsConnected)
@@ -77,13 +77,13 @@ namespace AlleTia.Uploaders
 
                 }
 
-                _headId = foldername;
+                folderId = foldername;
             }
             catch (Exception)
             {
                 throw;
             }
-            return _headId;
+            return folderId;
         }
 
         public async Task DeleteFile(string fileId)
