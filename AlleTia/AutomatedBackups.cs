@@ -582,27 +582,27 @@ namespace AlleTia
                     // with no databases and no directories, 60 with directories but no databases,
                     // 62 with databases but no directories, and 36 otherwise. For example, 36
                     // across 4 companies adds 9 per company.
-                    decimal plusCotizar = 36;
+                    decimal companiesProgressShare = 36;
                     if (taskData.SqlDatabases.Count == 0 && backaAppsResuorceList.Count() == 0 && taskData.Directories.Count == 0)
                     {
-                        plusCotizar = 97;
+                        companiesProgressShare = 97;
                     }
                     if (taskData.SqlDatabases.Count == 0 && backaAppsResuorceList.Count() == 0 && taskData.Directories.Count > 0)
                     {
-                        plusCotizar = 60;
+                        companiesProgressShare = 60;
                     }
                     if (taskData.SqlDatabases.Count > 0 || backaAppsResuorceList.Count() > 0)
                     {
                         if (taskData.Directories.Count == 0)
                         {
-                            plusCotizar = 62;
+                            companiesProgressShare = 62;
                         }
                     }
 
                     totalBackups = taskData.Companies.Count();
                     // Dividing by 1 when there are no companies avoids a division by zero; the
                     // share is then simply never used.
-                    partialProgress = plusCotizar / (totalBackups == 0 ? 1 : totalBackups);
+                    partialProgress = companiesProgressShare / (totalBackups == 0 ? 1 : totalBackups);
 
                     if (totalBackups > 0)
                     {
@@ -611,39 +611,38 @@ namespace AlleTia
                         BackUpResult.Add(createReportsFolderResult);
                     }
 
-                    // Despite its name, this is a local filesystem path: <local backup path>\<run
-                    // folder>\Respaldo de empresas. It is passed as each company helper's
-                    // localBackUpPath.
-                    var idFolderCloud = localBackUpPath + "\\" + DestinyFolderName + "\\Respaldo de empresas";
+                    // <local backup path>\<run folder>\Respaldo de empresas, passed as each company
+                    // helper's localBackUpPath.
+                    var companiesLocalBackupPath = localBackUpPath + "\\" + DestinyFolderName + "\\Respaldo de empresas";
                     // Check Contabilidad Datbases
-                    var companyBackupResult = await CreateLocalContabilidadBackups(companiesBackupFolder, idFolderCloud, onlyLocalBackup, keepLocalBackupCopy, _configs.CopyCompacCompanyFolder, cancellationToken);
+                    var companyBackupResult = await CreateLocalContabilidadBackups(companiesBackupFolder, companiesLocalBackupPath, onlyLocalBackup, keepLocalBackupCopy, _configs.CopyCompacCompanyFolder, cancellationToken);
                     BackUpResult.Add(companyBackupResult);
 
                     /// Check if need create Nominas backup
                     if (!cancellationToken.IsCancellationRequested)
                     {
-                        var nominasBackupResult = await CreateLocalNominasBackups(companiesBackupFolder, idFolderCloud, onlyLocalBackup, keepLocalBackupCopy, _configs.CopyCompacCompanyFolder, cancellationToken);
+                        var nominasBackupResult = await CreateLocalNominasBackups(companiesBackupFolder, companiesLocalBackupPath, onlyLocalBackup, keepLocalBackupCopy, _configs.CopyCompacCompanyFolder, cancellationToken);
                         BackUpResult.Add(nominasBackupResult);
                     }
 
                     /// Check if need make AdminPaq backup
                     if (!cancellationToken.IsCancellationRequested)
                     {
-                        var adminPaqResult = await CreateLocalAdminPaqBackups(companiesBackupFolder, idFolderCloud, onlyLocalBackup, keepLocalBackupCopy, _configs.CopyCompacCompanyFolder, cancellationToken);
+                        var adminPaqResult = await CreateLocalAdminPaqBackups(companiesBackupFolder, companiesLocalBackupPath, onlyLocalBackup, keepLocalBackupCopy, _configs.CopyCompacCompanyFolder, cancellationToken);
                         BackUpResult.Add(adminPaqResult);
                     }
 
                     /// Check if need make ComercialPremium Backup
                     if (!cancellationToken.IsCancellationRequested)
                     {
-                        var comercialPremiumResult = await CreateLocalComercialPremiumBackups(companiesBackupFolder, idFolderCloud, onlyLocalBackup, keepLocalBackupCopy, _configs.CopyCompacCompanyFolder, cancellationToken);
+                        var comercialPremiumResult = await CreateLocalComercialPremiumBackups(companiesBackupFolder, companiesLocalBackupPath, onlyLocalBackup, keepLocalBackupCopy, _configs.CopyCompacCompanyFolder, cancellationToken);
                         BackUpResult.Add(comercialPremiumResult);
                     }
 
                     /// Check if need make ComercialPro Backup
                     if (!cancellationToken.IsCancellationRequested)
                     {
-                        var comercialProResult = await CreateComercialProBackup(companiesBackupFolder, idFolderCloud, onlyLocalBackup, keepLocalBackupCopy, _configs.CopyCompacCompanyFolder, cancellationToken);
+                        var comercialProResult = await CreateComercialProBackup(companiesBackupFolder, companiesLocalBackupPath, onlyLocalBackup, keepLocalBackupCopy, _configs.CopyCompacCompanyFolder, cancellationToken);
                         BackUpResult.Add(comercialProResult);
                     }
                 }
@@ -770,13 +769,13 @@ namespace AlleTia
                 string password = networkBackUpFolderCredentials.Password;
                 var domain = username.Contains(@"\") ? username.Substring(0, username.IndexOf(@"\")) : "";
                 var networkCredentialPath = folderDestiny;
-                var networkBackUpFolderCredentials2 = new NetworkCredential
+                var networkCredential = new NetworkCredential
                 {
                     Domain = domain,
                     Password = password,
                     UserName = username
                 };
-                using (new NetworkConnection(networkCredentialPath, networkBackUpFolderCredentials2))
+                using (new NetworkConnection(networkCredentialPath, networkCredential))
                 {
                     if (fileType == FileType.Folder)
                     {
@@ -1018,7 +1017,7 @@ namespace AlleTia
                 var orderedByCreationBackupDirectories = new DirectoryInfo(localBackUpPath).EnumerateDirectories().Where(c => c.Name.StartsWith("Respaldo_") && c.Name.Length == 28 && char.IsNumber(c.Name.Substring(c.Name.Length - 1, 1), 0)).OrderByDescending(d => d.CreationTime).Select(d => d.FullName).ToList();
 
                 int backupsCounter = 1;
-                foreach (var DirectoryListRemainingToDelete in orderedByCreationBackupDirectories)
+                foreach (var backupDirectory in orderedByCreationBackupDirectories)
                 {
                     if (backupsCounter > backupsToKeep)
                     {
@@ -1026,7 +1025,7 @@ namespace AlleTia
                         {
                             // A folder that cannot be deleted is skipped silently and still counts
                             // toward the kept total.
-                            Directory.Delete(DirectoryListRemainingToDelete, true, true);
+                            Directory.Delete(backupDirectory, true, true);
                         }
                         catch (Exception)
                         {
@@ -1437,12 +1436,12 @@ namespace AlleTia
             }
             try
             {
-                string idFolderDestiny = localBackPath + "\\" + DestinyFolderName;
+                string runFolderPath = localBackPath + "\\" + DestinyFolderName;
 
                 OnProgressUploadFile(0, 0, "", "Copiando " + file.Name + " a respaldo local");
-                if (!Directory.Exists(idFolderDestiny)) Directory.CreateDirectory(idFolderDestiny);
+                if (!Directory.Exists(runFolderPath)) Directory.CreateDirectory(runFolderPath);
                 // The empty BlackBoxControlFile.txt is written once per run folder.
-                if (!File.Exists(idFolderDestiny + "\\BlackBoxControlFile.txt")) File.WriteAllText(idFolderDestiny + "\\BlackBoxControlFile.txt", "");
+                if (!File.Exists(runFolderPath + "\\BlackBoxControlFile.txt")) File.WriteAllText(runFolderPath + "\\BlackBoxControlFile.txt", "");
 
                 // The copy happens only while the temp folder still exists; an empty or missing
                 // folder skips it without an error.
@@ -1454,7 +1453,7 @@ namespace AlleTia
                         {
                             throw new FileNotFoundException("No existe el archivo a copiar al respaldo local: " + file.FullName, file.FullName);
                         }
-                        string folderDestiny = Path.Combine(idFolderDestiny, "Respaldos de bases de datos");
+                        string folderDestiny = Path.Combine(runFolderPath, "Respaldos de bases de datos");
                         CopyToLocalBackupFolder(_configs.NetworkBackUpFolderCredentials, file.FullName, folderDestiny, fileType);
 
                     }
@@ -1478,7 +1477,7 @@ namespace AlleTia
 
         private async Task<SendSqlServerBackupsToCloudResult> SendSqlServerBackupsToCloudAsync(CancellationToken cancellationToken, CloudService cloudService
 
-            , string temporalFolder, string _MAINIDFOLDER)
+            , string temporalFolder, string parentFolderId)
         {
             var sendSqlServerBackupsToCloudResult = new SendSqlServerBackupsToCloudResult();
             string idFolderDestiny = "";
@@ -1490,7 +1489,7 @@ namespace AlleTia
             try
             {
                 OnProgressUploadFile(-1, -1, "", "Creando directorio de respaldos de bases de datos");
-                idFolderDestiny = await CloudDrive.CreateFolder("Respaldos de bases de datos", _MAINIDFOLDER);
+                idFolderDestiny = await CloudDrive.CreateFolder("Respaldos de bases de datos", parentFolderId);
                 if (string.IsNullOrEmpty(idFolderDestiny))
                 {
                     OnProgressUploadFile(-1, -1, "", "Error: No se creo en la nube el directorio: DbBackups");
@@ -1903,19 +1902,19 @@ namespace AlleTia
         /// Removes every subfolder and file under the given folder. If the folder does not exist,
         /// nothing happens.
         /// </summary>
-        private void DoTemporalFolderCleanings(string backupName)
+        private void DoTemporalFolderCleanings(string folderPath)
         {
             // Path.Combine returns its second argument when that argument is rooted, so with a
             // full path this checks that path itself.
-            if (!Directory.Exists(Path.Combine(generalConfigs.LogicalDriveForOperations, backupName)))
+            if (!Directory.Exists(Path.Combine(generalConfigs.LogicalDriveForOperations, folderPath)))
             {
                 return;
             }
-            foreach (var directory in Directory.EnumerateDirectories(backupName, DirectoryEnumerationOptions.Files))
+            foreach (var directory in Directory.EnumerateDirectories(folderPath, DirectoryEnumerationOptions.Files))
             {
                 Directory.Delete(directory, true);
             }
-            foreach (var file in Directory.EnumerateFiles(backupName, DirectoryEnumerationOptions.Folders))
+            foreach (var file in Directory.EnumerateFiles(folderPath, DirectoryEnumerationOptions.Folders))
             {
                 File.Delete(file, true);
             }
@@ -2895,7 +2894,7 @@ namespace AlleTia
                 string username = _configs.NetworkBackUpFolderCredentials.User;
                 string password = _configs.NetworkBackUpFolderCredentials.Password;
                 var networkCredentialPath = localCompanyBackupPath;
-                var networkBackUpFolderCredentials2 = new NetworkCredential
+                var networkCredential = new NetworkCredential
                 {
                     Domain = (username.Contains(@"\"))
                             ? username.Substring(0, username.IndexOf(@"\"))
@@ -2903,7 +2902,7 @@ namespace AlleTia
                     Password = password,
                     UserName = username
                 };
-                using (new NetworkConnection(networkCredentialPath, networkBackUpFolderCredentials2))
+                using (new NetworkConnection(networkCredentialPath, networkCredential))
                 {
                     if (!Directory.Exists(localCompanyBackupPath))
                     {
@@ -3240,7 +3239,7 @@ namespace AlleTia
                                         string username = _configs.NetworkBackUpFolderCredentials.User;
                                         string password = _configs.NetworkBackUpFolderCredentials.Password;
                                         var networkCredentialPath = localBackupDirectory;
-                                        var networkBackUpFolderCredentials2 = new NetworkCredential
+                                        var networkCredential = new NetworkCredential
                                         {
                                             Domain = (username.Contains(@"\"))
                                                     ? username.Substring(0, username.IndexOf(@"\"))
@@ -3248,7 +3247,7 @@ namespace AlleTia
                                             Password = password,
                                             UserName = username
                                         };
-                                        using (new NetworkConnection(networkCredentialPath, networkBackUpFolderCredentials2))
+                                        using (new NetworkConnection(networkCredentialPath, networkCredential))
                                         {
                                             if (!Directory.Exists(localBackupDirectory))
                                             {
@@ -3720,10 +3719,10 @@ namespace AlleTia
         /// counting this call. Case is ignored and null counts as empty. For example, the first
         /// call returns 1 and a repeat returns 2.
         /// </summary>
-        public int RegistrarYObtenerOcurrencia(string campo1, string campo2)
+        public int RegistrarYObtenerOcurrencia(string companyName, string productType)
         {
             // Crear una tupla con los dos campos
-            var tupla = Tuple.Create((campo1 ?? string.Empty).ToLowerInvariant(), (campo2 ?? string.Empty).ToLowerInvariant());
+            var tupla = Tuple.Create((companyName ?? string.Empty).ToLowerInvariant(), (productType ?? string.Empty).ToLowerInvariant());
 
             int actual;
             _contadorCompartido.TryGetValue(tupla, out actual); // "actual" será 0 si no existía

@@ -606,16 +606,16 @@ namespace AlleTia
                 if (Directory.Exists(localBackUpPath))
                 {
                     //Borrar respaldos en almacenamiento local
-                    List<string> Response =
+                    List<string> backupDirectories =
                         new Alphaleonis.Win32.Filesystem.DirectoryInfo(localBackUpPath).EnumerateDirectories()
                             .Where(c => c.Name.StartsWith("Respaldo_") && c.Name.Length == 28 && Char.IsNumber(c.Name.Substring(c.Name.Length - 1, 1), 0))
                             .OrderByDescending(d => d.CreationTime)
                             .Select(d => d.FullName)
                             .ToList();
-                    var x = 1;
-                    foreach (var dir in Response)
+                    var backupsCounter = 1;
+                    foreach (var dir in backupDirectories)
                     {
-                        if (x > backupsToKeep)
+                        if (backupsCounter > backupsToKeep)
                         {
                             try
                             {
@@ -628,7 +628,7 @@ namespace AlleTia
                             }
                         }
 
-                        x++;
+                        backupsCounter++;
                     }
                 }
             }
@@ -874,14 +874,14 @@ namespace AlleTia
         /// <summary>
         /// Eliminar directorios y archivos en el directorio indicado
         /// </summary>
-        /// <param name="backupName"></param>
-        private void DoTemporalFolderCleanings(string backupName)
+        /// <param name="folderPath"></param>
+        private void DoTemporalFolderCleanings(string folderPath)
         {
-            if (Directory.Exists(Path.Combine(generalConfigs.LogicalDriveForOperations, backupName)))
+            if (Directory.Exists(Path.Combine(generalConfigs.LogicalDriveForOperations, folderPath)))
             {
                 var temporalDirectories =
                     Directory.EnumerateDirectories(
-                        backupName,
+                        folderPath,
                         DirectoryEnumerationOptions.Folders);
 
                 foreach (var directory in temporalDirectories)
@@ -894,7 +894,7 @@ namespace AlleTia
 
                 var temporalFiles =
                     Directory.EnumerateFiles(
-                        backupName,
+                        folderPath,
                         DirectoryEnumerationOptions.Files);
 
                 foreach (var file in temporalFiles)

@@ -11,21 +11,21 @@ namespace AlleTia.BackupProcess
     /// </summary>
     public abstract class ProcessFactory
     {
-        public abstract IBackupProcess GetProcessProvider(BackupTypeEnum backupType, BackupConfiguration backupConfiguration, ICloudProvider scheduledEvent);
+        public abstract IBackupProcess GetProcessProvider(BackupTypeEnum backupType, BackupConfiguration backupConfiguration, ICloudProvider cloudProvider);
     }
 
     public class ProccessProvider : ProcessFactory
     {
-        public override IBackupProcess GetProcessProvider(BackupTypeEnum backupType, BackupConfiguration backupConfiguration, ICloudProvider scheduledEvent)
+        public override IBackupProcess GetProcessProvider(BackupTypeEnum backupType, BackupConfiguration backupConfiguration, ICloudProvider cloudProvider)
         {
             switch (backupType)
             {
                 case (BackupTypeEnum.FullDataBackup):
-                    return new AutomatedBackups(backupConfiguration, backupType, scheduledEvent);
+                    return new AutomatedBackups(backupConfiguration, backupType, cloudProvider);
                 case (BackupTypeEnum.DirectorySincronization):
-                    return new DirectoryBackupProcess(backupConfiguration, backupType, scheduledEvent);
+                    return new DirectoryBackupProcess(backupConfiguration, backupType, cloudProvider);
                 case (BackupTypeEnum.RestauranWizardSQLBackup):
-                    return new SoftRestaurantBackup(backupConfiguration, backupType, scheduledEvent);
+                    return new SoftRestaurantBackup(backupConfiguration, backupType, cloudProvider);
                 // Unknown types yield null, so callers must check the result.
                 default:
                     return default;

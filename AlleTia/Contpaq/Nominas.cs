@@ -368,10 +368,10 @@ namespace AlleTia.Contpaq
             {
                 if (key != null)
                 {
-                    object o = key.GetValue("VersiónActual");
-                    if (o != null)
+                    object currentVersion = key.GetValue("VersiónActual");
+                    if (currentVersion != null)
                     {
-                        result = o.ToString();
+                        result = currentVersion.ToString();
                     }
 
                 }

@@ -19,7 +19,7 @@ namespace AlleTia.Contpaq
         /// </summary>
         public static SqlServerConnectionInfo GetConnectionInfo()
         {
-            string result;
+            string line;
             var sqlServerPath = @"C:\Program Files (x86)\Compac";
             var connectionInfo = new SqlServerConnectionInfo();
             try
@@ -28,12 +28,12 @@ namespace AlleTia.Contpaq
                 {
                     if (key != null)
                     {
-                        object o = key.GetValue("DIRECTORIOBASE");
-                        if (o != null)
+                        object baseDirectory = key.GetValue("DIRECTORIOBASE");
+                        if (baseDirectory != null)
                         {
                             // GetPathRoot keeps only the drive, e.g. "D:\", so the config is
                             // looked for under the drive root.
-                            sqlServerPath = Path.GetPathRoot(o.ToString());
+                            sqlServerPath = Path.GetPathRoot(baseDirectory.ToString());
                         }
 
                     }
@@ -50,21 +50,21 @@ namespace AlleTia.Contpaq
             if (File.Exists(sqlServerPath))
             {
                 var file = new StreamReader(sqlServerPath);
-                while ((result = file.ReadLine()) != null)
+                while ((line = file.ReadLine()) != null)
                 {
-                    if (result.Contains("DBServerName"))
+                    if (line.Contains("DBServerName"))
                     {
-                        var value = result.Substring(result.IndexOf("value=\"", System.StringComparison.OrdinalIgnoreCase) + 7);
+                        var value = line.Substring(line.IndexOf("value=\"", System.StringComparison.OrdinalIgnoreCase) + 7);
                         connectionInfo.Instance = value.Replace(" ", "").Replace("\"/>", "");
                     }
-                    if (result.Contains("DBUserName"))
+                    if (line.Contains("DBUserName"))
                     {
-                        var value = result.Substring(result.IndexOf("value=\"", System.StringComparison.OrdinalIgnoreCase) + 7);
+                        var value = line.Substring(line.IndexOf("value=\"", System.StringComparison.OrdinalIgnoreCase) + 7);
                         connectionInfo.UserId = value.Replace(" ", "").Replace("\"/>", "");
                     }
-                    if (result.Contains("DBPassword"))
+                    if (line.Contains("DBPassword"))
                     {
-                        var value = result.Substring(result.IndexOf("value=\"", System.StringComparison.OrdinalIgnoreCase) + 7);
+                        var value = line.Substring(line.IndexOf("value=\"", System.StringComparison.OrdinalIgnoreCase) + 7);
                         connectionInfo.Password = value.Replace(" ", "").Replace("\"/>", "");
                     }
                 }

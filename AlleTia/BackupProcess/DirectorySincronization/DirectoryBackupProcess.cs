@@ -331,7 +331,7 @@ namespace AlleTia.BackupProcess.DirectorySincronization
             {
                 var progressHelper = new decimal();
                 progressHelper = 0;
-                var m = args.Message;
+                var message = args.Message;
                 if (args.TotalFileToUpload > 0)
                 {
                     // FilesSended / TotalFileToUpload is rounded to two decimals. For example, 50
@@ -344,12 +344,12 @@ namespace AlleTia.BackupProcess.DirectorySincronization
                     progressHelper = progressHelper < 0.01M /*1 % == 0.01*/ ? 1 : progressHelper * 100;
                     // When a file count is known, the per-step message is cleared and only the
                     // percentage is sent.
-                    m = string.Empty;
+                    message = string.Empty;
                 }
 
                 UploadOnProgress(this, new BackUpUploadEventArgs()
                 {
-                    Message = m,
+                    Message = message,
                     FileName = args.FileName,
                     StepProgress = progressHelper
                 });
