@@ -109,8 +109,7 @@ namespace AlleTia
             // drive>\ZalviRix_Temporales\<backupName>\<first 5 characters of a new GUID>. The
             // parent (per task) is the folder emptied before and after the run.
             var baseTemporalBackupPath = Path.Combine(generalConfigs.LogicalDriveForOperations, "ZalviRix_Temporales", backupName, Guid.NewGuid().ToString().Substring(0, 5));
-            var cloudService = CloudService.GoogleDrive;
-            cloudService = _configs.CloudDrive;
+            var cloudService = _configs.CloudDrive;
             List<ZalviRix.Core.Interfaces.IResult> BackUpResult = new List<ZalviRix.Core.Interfaces.IResult>();
 
             // The history entry is registered before the session check, so a run that fails
@@ -287,7 +286,7 @@ namespace AlleTia
                 OnProgressUploadFile(0, 0, "", "Actualizando empresas...");
                 // Connection strings are read before the try, so a failure reading them is not
                 // caught here and stops the whole method.
-                var connectionStrings = await new ScheduleService().GetConnectionStringInTask((long)_configs.BackupConfigurationId);
+                var connectionStrings = await new ScheduleService().GetConnectionStringInTask(_configs.BackupConfigurationId);
                 try
                 {
                     Contpaq.Utils.RegisterAllProductCompanies(_configs.BackupConfigurationId, connectionStrings);
@@ -1072,8 +1071,7 @@ namespace AlleTia
 
         private async Task<OperationResult> SendDirectoriesToCloud(CloudService cloudService, CancellationToken cancellationToken)
         {
-            var finalOperationResult = new OperationResult();
-            finalOperationResult = await Task.Run(async () =>
+            var finalOperationResult = await Task.Run(async () =>
             {
                 OperationResult _localOperationResult = new OperationResult();
                 if (BackupDirectory.GetSavedDirectoriesList(_configs.BackupConfigurationId).Count > 0)
@@ -2166,7 +2164,7 @@ namespace AlleTia
             {
 
                 /// Get Liga list
-                var listaempresas = Schemas.Companies.GetSavedCompanies((int)_configs.BackupConfigurationId).Where(c => c.Type == "ComercialPremium");
+                var listaempresas = Schemas.Companies.GetSavedCompanies(_configs.BackupConfigurationId).Where(c => c.Type == "ComercialPremium");
                 if (listaempresas.Any())
                 {
                     OnProgressUploadFile(0, 0, "", "Se inicia el respaldo de empresas de Comercial Premium");
@@ -2443,7 +2441,7 @@ namespace AlleTia
             try
             {
                 /// Get Liga list
-                var listaempresas = AlleTia.Schemas.Companies.GetSavedCompanies((int)_configs.BackupConfigurationId).Where(c => c.Type == "Nominas");
+                var listaempresas = AlleTia.Schemas.Companies.GetSavedCompanies(_configs.BackupConfigurationId).Where(c => c.Type == "Nominas");
 
                 if (listaempresas.Any())
                 {

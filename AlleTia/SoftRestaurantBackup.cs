@@ -99,8 +99,7 @@ namespace AlleTia
             // task never share a temporary folder; cleanup always works on the parent folder
             // (named after the task) so leftovers from earlier runs are removed too.
             string baseTemporalBackupPath = Path.Combine(generalConfigs.LogicalDriveForOperations, @"ZalviRix_Temporales", backupName, Guid.NewGuid().ToString().Substring(0, 5));
-            CloudService cloudService = 0;
-            cloudService = (CloudService)_configs.CloudDrive;
+            CloudService cloudService = _configs.CloudDrive;
             #endregion
 
             #region Borrado de temporales

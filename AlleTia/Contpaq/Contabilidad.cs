@@ -283,7 +283,6 @@ namespace AlleTia.Contpaq
                     if (!string.IsNullOrEmpty(resultGeneralesSQL.FilePathResult))
                     {
                         //Function to Zip Backup file.
-                        backupResultPath = string.Empty;
                         // An empty zip path means zipping failed. In that case the raw .bak is
                         // kept and listed instead, so it is only deleted once a zip exists.
                         backupResultPath = Zip.ZipBackupFile(new FileInfo(resultGeneralesSQL.FilePathResult));
@@ -306,7 +305,6 @@ namespace AlleTia.Contpaq
                     if (!string.IsNullOrEmpty(resultDirectorySQL.FilePathResult))
                     {
                         //Function to Zip Backup file.
-                        backupResultPath = string.Empty;
                         backupResultPath = Zip.ZipBackupFile(new FileInfo(resultDirectorySQL.FilePathResult));
                         if (!string.IsNullOrEmpty(backupResultPath))
                         {
@@ -326,7 +324,6 @@ namespace AlleTia.Contpaq
                     if (!string.IsNullOrEmpty(resultADDCatalogoSQL.FilePathResult))
                     {
                         //Function to Zip Backup file.
-                        backupResultPath = string.Empty;
                         backupResultPath = Zip.ZipBackupFile(new FileInfo(resultADDCatalogoSQL.FilePathResult));
                         if (!string.IsNullOrEmpty(backupResultPath))
                         {

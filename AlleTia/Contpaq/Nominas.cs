@@ -220,8 +220,7 @@ namespace AlleTia.Contpaq
                         this.SqlServerUser, this.SqlServerPassword, pathBackupComplementos, "nomGenerales");
                     if (!string.IsNullOrEmpty(sqlResultEtity.FilePathResult))
                     {
-                        var zipFile = string.Empty;
-                        zipFile = Zip.ZipBackupFile(new FileInfo(sqlResultEtity.FilePathResult));
+                        var zipFile = Zip.ZipBackupFile(new FileInfo(sqlResultEtity.FilePathResult));
                         // The raw .bak is deleted only after zipping returns a path, so a failed
                         // zip keeps the backup.
                         if (!string.IsNullOrEmpty(zipFile))
@@ -236,8 +235,7 @@ namespace AlleTia.Contpaq
                       this.SqlServerUser, this.SqlServerPassword, pathBackupComplementos, "DB_Directory");
                     if (!string.IsNullOrEmpty(sqlResultEtity.FilePathResult))
                     {
-                        var zipFile = string.Empty;
-                        zipFile = Zip.ZipBackupFile(new FileInfo(sqlResultEtity.FilePathResult));
+                        var zipFile = Zip.ZipBackupFile(new FileInfo(sqlResultEtity.FilePathResult));
                         if (!string.IsNullOrEmpty(zipFile))
                         {
                             File.Delete(sqlResultEtity.FilePathResult);
@@ -250,8 +248,7 @@ namespace AlleTia.Contpaq
                       this.SqlServerUser, this.SqlServerPassword, pathBackupComplementos, "ADD_Catalogos");
                     if (!string.IsNullOrEmpty(sqlResultEtity.FilePathResult))
                     {
-                        var zipFile = string.Empty;
-                        zipFile = Zip.ZipBackupFile(new FileInfo(sqlResultEtity.FilePathResult));
+                        var zipFile = Zip.ZipBackupFile(new FileInfo(sqlResultEtity.FilePathResult));
                         if (!string.IsNullOrEmpty(zipFile))
                         {
                             File.Delete(sqlResultEtity.FilePathResult);

@@ -149,8 +149,7 @@ namespace AlleTia.Contpaq
                 var contabilidadActualDb = "GeneralesSQL";
                 if (SqlServerFunctions.CheckDatabaseExists(connectionInfo.Instance, connectionInfo.UserId, connectionInfo.Password, contabilidadActualDb))
                 {
-                    var contabilidadCompaniesList = new List<string>();
-                    contabilidadCompaniesList = Contabilidad.GetCompaniesList(connectionInfo.Instance, connectionInfo.UserId, connectionInfo.Password, contabilidadActualDb);
+                    var contabilidadCompaniesList = Contabilidad.GetCompaniesList(connectionInfo.Instance, connectionInfo.UserId, connectionInfo.Password, contabilidadActualDb);
                     if (contabilidadCompaniesList.Count > 0)
                     {
                         foreach (string company in contabilidadCompaniesList)

@@ -163,7 +163,7 @@ namespace AlleTia.Schemas
 
             var newBackupdirectory = new BackupDirectory() { Active = 1, created = DateTime.Now.ToUniversalTime(), DirectoryPath = directoryPath, IsNetworkPath = Utils.IsNetworkFolder(directoryPath), NetworkBackUpFolderCredentials = networkBackUpFolderCredentials, DiferentialBackup = diferentialFolderBackup };
 
-            directoryService.Create((int)scheduleId, new DirectoryCreate() { DirectoryPath = directoryPath, Active = 1, Created = DateTime.Now.ToUniversalTime().ToString(), DirectoryInfo = JsonConvert.SerializeObject(newBackupdirectory) });
+            directoryService.Create(scheduleId, new DirectoryCreate() { DirectoryPath = directoryPath, Active = 1, Created = DateTime.Now.ToUniversalTime().ToString(), DirectoryInfo = JsonConvert.SerializeObject(newBackupdirectory) });
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace AlleTia.Schemas
             try
             {
                 DirectoriesService service = new DirectoriesService();
-                service.Delete((int)0, DirectoryId);
+                service.Delete(0, DirectoryId);
 
             }
             catch (Exception)

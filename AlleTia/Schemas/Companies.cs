@@ -44,7 +44,7 @@ namespace AlleTia.Schemas
                 companyCreate.Add(c);
             }
 
-            new CompaniesService().CreateList((int)scheduleId, companyCreate);
+            new CompaniesService().CreateList(scheduleId, companyCreate);
 
             return companyCreate.Count();
         }
@@ -60,7 +60,7 @@ namespace AlleTia.Schemas
             try
             {
                 ScheduleService scheduleService = new ScheduleService();
-                var schedule = scheduleService.GetById((int)scheduleId);
+                var schedule = scheduleService.GetById(scheduleId);
 
                 if (schedule != null && schedule.Companies.Any())
                 {
@@ -86,7 +86,7 @@ namespace AlleTia.Schemas
         /// </summary>
         public static bool RemoveCompany(long empresaId)
         {
-            new CompaniesService().Delete((int)0, empresaId);
+            new CompaniesService().Delete(0, empresaId);
             return true;
         }
     }

@@ -79,7 +79,7 @@ namespace AlleTia.Schemas
             List<InstanceDatabase> instanceDatabaseList = new List<InstanceDatabase>();
 
             ScheduleService scheduleService = new ScheduleService();
-            var schedule = scheduleService.GetById((int)scheduleId);
+            var schedule = scheduleService.GetById(scheduleId);
 
             if (schedule != null && schedule.SqlDatabases.Any())
             {

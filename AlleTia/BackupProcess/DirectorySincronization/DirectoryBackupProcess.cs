@@ -48,8 +48,7 @@ namespace AlleTia.BackupProcess.DirectorySincronization
             var backupProcessResult = new List<ZalviRix.Core.Interfaces.IResult>();
             var CloudMainFolderMachineId = string.Empty;
             OnProgressUploadFile(0, 0, "", "Inicia proceso de respaldo");
-            CloudService cloudService = default;
-            cloudService = _configs.CloudDrive;
+            CloudService cloudService = _configs.CloudDrive;
             //Verifica que exista el subdirectorio de la máquina en el origen de respaldo
             OnProgressUploadFile(0, 0, "", $"Verificando estructura de carpetas en la nube...");
             // The cloud root folder is named after the machine, so several machines can share one
@@ -329,8 +328,7 @@ namespace AlleTia.BackupProcess.DirectorySincronization
         {
             if (UploadOnProgress != null)
             {
-                var progressHelper = new decimal();
-                progressHelper = 0;
+                decimal progressHelper = 0;
                 var message = args.Message;
                 if (args.TotalFileToUpload > 0)
                 {

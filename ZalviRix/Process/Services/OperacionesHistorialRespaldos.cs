@@ -76,7 +76,7 @@ namespace ZalviRix.Process.Services
                 }
                 else
                 {
-                    idReturn = (long)backupCreated.BackupId;
+                    idReturn = backupCreated.BackupId;
                 }
             }
             catch (Exception ex)
