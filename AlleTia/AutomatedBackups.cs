@@ -20,6 +20,7 @@ using ZalviRix.Local.Api.Client;
 using Alphaleonis.Win32;
 using Alphaleonis.Win32.Filesystem;
 using Alphaleonis.Win32.Vss;
+using Ajuste_de_APIS.Utils;
 using AlleTia.Backup;
 using AlleTia.Commons;
 using AlleTia.Contpaq;
@@ -216,15 +217,15 @@ namespace AlleTia
                         // Each provider expects a different form of path for the lookup: a plain
                         // name, "<parentId>/<name>", "<parentId><name>" with no separator, or
                         // "<MachineName>_RespaldosAutomaticos/<name>".
-                        if (CloudDrive.CloudService == CloudService.Onedrive)
+                        if (CloudDrive.CloudService == CloudService.OneDrive)
                         {
                             folderIdPath = CloudMainFolderMachineId + "/" + backupName;
                         }
-                        if (CloudDrive.CloudService == CloudService.Amazon)
+                        if (CloudDrive.CloudService == CloudService.AmazonS3)
                         {
                             folderIdPath = CloudMainFolderMachineId + backupName;
                         }
-                        if (CloudDrive.CloudService == CloudService.Backup)
+                        if (CloudDrive.CloudService == CloudService.ZalviRixDrive)
                         {
                             folderIdPath = Environment.MachineName + "_RespaldosAutomaticos/" + backupName;
                         }
@@ -493,19 +494,19 @@ namespace AlleTia
                                                 {
                                                     idFolderParent = await CloudDrive.CreateFolder(dbFolder, CloudCurrentBackupFolderId);
                                                 }
-                                                // Types 1 and 2 get an extra subfolder level: the
-                                                // instance's friendly name for type 1, and "Puerto
-                                                // <port>" for type 2. Other types upload directly
+                                                // MariaDB and MySQL get an extra subfolder level:
+                                                // the host's friendly name for MariaDB, and "Puerto
+                                                // <port>" for MySQL. Other types upload directly
                                                 // into the database-type folder.
-                                                if (database.ResourceTypeId < 3)
+                                                if (database.ResourceTypeId < (int)ResurceKindEnum.Postgres)
                                                 {
                                                     var folderName = string.Empty;
                                                     switch (database.ResourceTypeId)
                                                     {
-                                                        case 1:
+                                                        case (int)ResurceKindEnum.MariaDb:
                                                             folderName = SqlHelper.GetInstanceFriendlyName(database.HostAddress);
                                                             break;
-                                                        case 2:
+                                                        case (int)ResurceKindEnum.MySql:
                                                             folderName = $"Puerto {database.HostPort}";
                                                             break;
                                                         default:
@@ -805,9 +806,9 @@ namespace AlleTia
             {
                 try
                 {
-                    // The history-based cloud deletion is skipped for CloudService.Backup, but the
+                    // The history-based cloud deletion is skipped for CloudService.ZalviRixDrive, but the
                     // provider's own DeleteObsoleteBackups below still runs for it.
-                    if (CloudDrive.CloudService != CloudService.Backup)
+                    if (CloudDrive.CloudService != CloudService.ZalviRixDrive)
                     {
                         // Blocks on the async call; GetAwaiter().GetResult() rethrows the original
                         // exception rather than an AggregateException, so the catch sees the real
