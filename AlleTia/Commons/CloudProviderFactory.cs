@@ -16,7 +16,7 @@ namespace AlleTia.Commons
     /// </summary>
     public abstract class CloudProviderFactory
     {
-        public abstract Task<ICloudProvider> GetCloudProvider(CloudService Type, IScheduledTask scheduledTask);
+        public abstract Task<ICloudProvider> GetCloudProvider(CloudService cloudService, IScheduledTask scheduledTask);
     }
 
     public class ConcreteCloudProviderFactory : CloudProviderFactory
@@ -25,34 +25,34 @@ namespace AlleTia.Commons
         /// Every uploader gets CloudService set to the requested value; an unknown value throws
         /// ApplicationException.
         /// </summary>
-        public async override Task<ICloudProvider> GetCloudProvider(CloudService CloudProvider, IScheduledTask scheduledTask)
+        public async override Task<ICloudProvider> GetCloudProvider(CloudService cloudService, IScheduledTask scheduledTask)
         {
-            switch (CloudProvider)
+            switch (cloudService)
             {                
                 case CloudService.GoogleDrive:
-                    return new GoogleDriveUploader(scheduledTask) { CloudService = CloudProvider };
+                    return new GoogleDriveUploader(scheduledTask) { CloudService = cloudService };
                 case CloudService.OneDrive:
                     // The false argument is passed to OneDriveClient's constructor.
-                    return new OneDriveClient(scheduledTask, false){ CloudService = CloudProvider };
+                    return new OneDriveClient(scheduledTask, false){ CloudService = cloudService };
                 case CloudService.Ftp:
-                    return new FtpUploader(scheduledTask) { CloudService = CloudProvider };
+                    return new FtpUploader(scheduledTask) { CloudService = cloudService };
                 case CloudService.AmazonS3:
-                    return new AmazonS3Uploader(scheduledTask) { CloudService = CloudProvider };                
+                    return new AmazonS3Uploader(scheduledTask) { CloudService = cloudService };                
                 case CloudService.DropBox:
-                    return new DropBoxUploader(scheduledTask) { CloudService = CloudProvider };
+                    return new DropBoxUploader(scheduledTask) { CloudService = cloudService };
                 case CloudService.ZalviRixDrive:
-                    ZalviRixDrive bauploader = new ZalviRixDrive(scheduledTask);
-                    bauploader.CloudService = CloudProvider;
+                    ZalviRixDrive driveUploader = new ZalviRixDrive(scheduledTask);
+                    driveUploader.CloudService = cloudService;
                     // Credentials are loaded only when there is a task and the uploader reports
                     // Initialized; otherwise it is returned without them.
-                    if (scheduledTask != null && bauploader.Initialized)
+                    if (scheduledTask != null && driveUploader.Initialized)
                     {
-                        await bauploader.InitializeCredentialsAsync();
+                        await driveUploader.InitializeCredentialsAsync();
                     }
-                    return bauploader;
+                    return driveUploader;
 
                 default:
-                    throw new ApplicationException($"No es posible crear el proveedor nube {CloudProvider}");
+                    throw new ApplicationException($"No es posible crear el proveedor nube {cloudService}");
             }
         }
     }
