@@ -54,8 +54,7 @@ namespace ZalviRix.Notifications
                 request.AddHeader(Strings.GetSecondaryHeaderName(), Strings.GetHeaderValue());
                 request.AddHeader(Strings.GetThirdHeaderName(), Strings.GetHeaderValue());
 
-                string _body = body;
-                request.AddJsonBody(_body);
+                request.AddJsonBody(body);
                 var response = await client.ExecuteAsync(request);
 
                 
@@ -179,17 +178,17 @@ namespace ZalviRix.Notifications
                     try
                     {
                         // Unlike the PUT, this URL uses the number with the separator removed.
-                        var _response = await new RestClient().ExecuteAsync(new RestRequest(string.Format(Strings.GetVerificationUrlPrefix() + phoneNumber.Replace(Strings.GetPhoneSeparator(), Strings.GetPhoneReplacement())), Method.GET)
+                        var replyResponse = await new RestClient().ExecuteAsync(new RestRequest(string.Format(Strings.GetVerificationUrlPrefix() + phoneNumber.Replace(Strings.GetPhoneSeparator(), Strings.GetPhoneReplacement())), Method.GET)
                             .AddHeader(Strings.GetAuthorizationHeader(), Strings.GetBearerPrefix() + SERVER_KEY)
                             .AddHeader(Strings.GetSecondaryHeaderName(), Strings.GetHeaderValue())
                             .AddHeader(Strings.GetThirdHeaderName(), Strings.GetHeaderValue()));
 
-                        if (_response.Content != Strings.GetNoContentMarker())
+                        if (replyResponse.Content != Strings.GetNoContentMarker())
                         {
-                            Console.WriteLine(_response.Content);
+                            Console.WriteLine(replyResponse.Content);
                             // The body is a JSON string that itself holds the JSON list, so it is
                             // deserialized twice.
-                            var list = JsonConvert.DeserializeObject<List<WhatsAppMessage>>(JsonConvert.DeserializeObject<string>(_response.Content));
+                            var list = JsonConvert.DeserializeObject<List<WhatsAppMessage>>(JsonConvert.DeserializeObject<string>(replyResponse.Content));
 
 
 
