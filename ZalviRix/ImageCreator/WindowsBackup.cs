@@ -90,17 +90,17 @@ namespace ZalviRix.ImageCreator
         public static void StopBackupJob()
         {
             Logger.WriteInApplicactionLog(StringTable.StopBackupLogMessage());
-            var backupDeleteProcess = new Process();
+            var stopBackupProcess = new Process();
             var processInfo = new ProcessStartInfo(StringTable.BackupToolPath());
             processInfo.Arguments = StringTable.StopBackupArguments();
             processInfo.RedirectStandardOutput = true;
             processInfo.UseShellExecute = false;
             processInfo.CreateNoWindow = true;
-            backupDeleteProcess.StartInfo = processInfo;
-            backupDeleteProcess.Start();
-            while (!backupDeleteProcess.StandardOutput.EndOfStream)
+            stopBackupProcess.StartInfo = processInfo;
+            stopBackupProcess.Start();
+            while (!stopBackupProcess.StandardOutput.EndOfStream)
             {
-                Console.WriteLine(backupDeleteProcess.StandardOutput.ReadLine());
+                Console.WriteLine(stopBackupProcess.StandardOutput.ReadLine());
             }
         }
 
