@@ -1,4 +1,4 @@
-// Blank placeholders (PLAN §6) for the members of the hidden-string table that Zip.cs calls. Their
+// Blank placeholders for the members of the hidden-string table that Zip.cs calls. Their
 // encoded data is not in these files; no text is put in its place, so each returns an empty string.
 namespace Text
 {
