@@ -63,16 +63,16 @@ namespace AlleTia.Commons
             {
                 throw new FileNotFoundException(StringTable.GetDecodedText2() + fileToZip.FullName, fileToZip.FullName);
             }
-            string text = Path.Combine(fileToZip.DirectoryName ?? string.Empty, Path.GetFileNameWithoutExtension(fileToZip.Name) + StringTable.GetDecodedText3());
-            if (string.Equals(fileToZip.FullName, text, StringComparison.OrdinalIgnoreCase))
+            string zipFilePath = Path.Combine(fileToZip.DirectoryName ?? string.Empty, Path.GetFileNameWithoutExtension(fileToZip.Name) + StringTable.GetDecodedText3());
+            if (string.Equals(fileToZip.FullName, zipFilePath, StringComparison.OrdinalIgnoreCase))
             {
-                return text;
+                return zipFilePath;
             }
             try
             {
                 using (FileStream stream = File.Open(fileToZip.FullName, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
-                    using (ZipFile zipFile = new ZipFile(text))
+                    using (ZipFile zipFile = new ZipFile(zipFilePath))
                     {
                         zipFile.AlternateEncoding = Encoding.UTF8;
                         zipFile.AlternateEncodingUsage = ZipOption.AsNecessary;
@@ -82,36 +82,36 @@ namespace AlleTia.Commons
                         zipFile.AddProgress += ZipFileArchive_AddProgress;
                         zipFile.SaveProgress += ZipFileArchive_SaveProgress;
                         zipFile.AddEntry(fileToZip.Name, stream);
-                        zipFile.Save(text);
+                        zipFile.Save(zipFilePath);
                     }
                 }
 
-                if (!File.Exists(text))
+                if (!File.Exists(zipFilePath))
                 {
-                    throw new InvalidOperationException(StringTable.GetDecodedText4() + text);
+                    throw new InvalidOperationException(StringTable.GetDecodedText4() + zipFilePath);
                 }
 
-                return text;
+                return zipFilePath;
             }
             catch (UnauthorizedAccessException ex)
             {
-                TryDeletePartialZip(text);
+                TryDeletePartialZip(zipFilePath);
                 throw new InvalidOperationException(StringTable.GetDecodedText5() + fileToZip.FullName + StringTable.GetDecodedText6() + ex.Message, ex);
             }
-            catch (IOException ex2)
+            catch (IOException ex)
             {
-                TryDeletePartialZip(text);
-                throw new InvalidOperationException(StringTable.GetDecodedText7() + fileToZip.FullName + StringTable.GetDecodedText6() + ex2.Message, ex2);
+                TryDeletePartialZip(zipFilePath);
+                throw new InvalidOperationException(StringTable.GetDecodedText7() + fileToZip.FullName + StringTable.GetDecodedText6() + ex.Message, ex);
             }
             catch (InvalidOperationException)
             {
-                TryDeletePartialZip(text);
+                TryDeletePartialZip(zipFilePath);
                 throw;
             }
-            catch (Exception ex3)
+            catch (Exception ex)
             {
-                TryDeletePartialZip(text);
-                throw new InvalidOperationException(StringTable.GetDecodedText8() + fileToZip.FullName + StringTable.GetDecodedText6() + ex3.Message, ex3);
+                TryDeletePartialZip(zipFilePath);
+                throw new InvalidOperationException(StringTable.GetDecodedText8() + fileToZip.FullName + StringTable.GetDecodedText6() + ex.Message, ex);
             }
         }
 
@@ -131,11 +131,11 @@ namespace AlleTia.Commons
 
         public static void ZipMultipleLargeFiles(string zipFilename, List<string> filesList)
         {
-            foreach (string files in filesList)
+            foreach (string file in filesList)
             {
-                if (System.IO.File.Exists(files))
+                if (System.IO.File.Exists(file))
                 {
-                    ZipUpdate(zipFilename, files, StringTable.GetDecodedText9());
+                    ZipUpdate(zipFilename, file, StringTable.GetDecodedText9());
                 }
             }
         }
@@ -422,15 +422,15 @@ namespace AlleTia.Commons
                     {
                         lastUpdateSent = DateTime.Now;
                     }
-                    int num = e.EntriesSaved;
+                    int entriesSaved = e.EntriesSaved;
                     Zip.totalEntries = e.EntriesTotal;
-                    if (num > 0 || Zip.totalEntries > 0)
+                    if (entriesSaved > 0 || Zip.totalEntries > 0)
                     {
-                        Zip.entriesProcessed = num;
+                        Zip.entriesProcessed = entriesSaved;
                     }
                     // The entry-count message is sent only once, after the last entry is written,
                     // when EntriesSaved reaches EntriesTotal.
-                    if (Zip.totalEntries == num)
+                    if (Zip.totalEntries == entriesSaved)
                     {
                         OnProgressUploadFile(e.BytesTransferred, e.TotalBytesToTransfer, string.Format(StringTable.GetDecodedText21(), Zip.entriesProcessed, Zip.totalEntries, Math.Round((decimal)Zip.entriesProcessed / (decimal)Zip.totalEntries * 100m, 2)), StringTable.GetDecodedText9(), 0m);
                     }
@@ -445,13 +445,13 @@ namespace AlleTia.Commons
                     {
                         // For example, 300 of 1200 bytes gives 25. A zero total raises a divide
                         // error, which the empty catch swallows.
-                        decimal num2 = Math.Round((decimal)e.BytesTransferred / (decimal)e.TotalBytesToTransfer * 100m, 0);
-                        if (num2 > progressPercent)
+                        decimal roundedPercent = Math.Round((decimal)e.BytesTransferred / (decimal)e.TotalBytesToTransfer * 100m, 0);
+                        if (roundedPercent > progressPercent)
                         {
                             Console.WriteLine((int)((decimal)e.BytesTransferred / (decimal)e.TotalBytesToTransfer * 100m) + string.Format(StringTable.GetDecodedText22(), e.BytesTransferred / 1048576, e.TotalBytesToTransfer / 1048576, e.CurrentEntry.FileName, e.EventType));
                             OnProgressUploadFile(e.BytesTransferred, e.TotalBytesToTransfer, string.Format(StringTable.GetDecodedText21(), Zip.entriesProcessed, Zip.totalEntries, Math.Round((decimal)Zip.entriesProcessed / (decimal)Zip.totalEntries * 100m, 2)) + e.CurrentEntry.FileName, StringTable.GetDecodedText9());
                         }
-                        progressPercent = num2;
+                        progressPercent = roundedPercent;
                         lastUpdateSent = DateTime.Now;
                     }
 
