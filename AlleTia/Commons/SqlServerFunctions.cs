@@ -88,7 +88,6 @@ namespace AlleTia.Commons
         {
             // The sync and async paths differ only in how SqlBackup runs and in the null check on
             // the database lookup.
-            var result = new SqlServerBackupResult();
             return await InternalGetBackUpAsync(instance, DataBaseName, user, password, temporalFolderPath, backupName,
            empresaName, producto, VersionBDD);
         }
@@ -381,7 +380,7 @@ namespace AlleTia.Commons
         /// </summary>
         private static bool IsFileInUse(string path)
         {
-            bool blnFIeUse = false;
+            bool fileInUse = false;
             do
             {
                 try
@@ -389,15 +388,15 @@ namespace AlleTia.Commons
                     FileStream filestream = System.IO.File.Open(path,
                         FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
                     filestream.Close();
-                    blnFIeUse = false;
+                    fileInUse = false;
                 }
                 catch (IOException)
                 {
-                    blnFIeUse = true;
+                    fileInUse = true;
                 }
 
-            } while (blnFIeUse);
-            return blnFIeUse;
+            } while (fileInUse);
+            return fileInUse;
         }
 
         /// <summary>
@@ -446,10 +445,9 @@ namespace AlleTia.Commons
 
         private static BackupDevice CreateDevice(Server instanceServer, string pathFolder)
         {
-            var driveLetter = pathFolder;
-            if (!System.IO.Directory.Exists(driveLetter))
+            if (!System.IO.Directory.Exists(pathFolder))
             {
-                System.IO.Directory.CreateDirectory(driveLetter);
+                System.IO.Directory.CreateDirectory(pathFolder);
             }
             // Discover only reads the device's dependencies; nothing in this method creates the
             // device on the server.
@@ -483,15 +481,15 @@ namespace AlleTia.Commons
                         command.Parameters.AddWithValue("@databaseName", (object)databaseName ?? DBNull.Value);
                         myConn.Open();
                         object objResult = command.ExecuteScalar();
-                        int outRowVersion = 0;
+                        int databaseId = 0;
                         if (objResult != null)
                         {
-                            int.TryParse(objResult.ToString(), out outRowVersion);
+                            int.TryParse(objResult.ToString(), out databaseId);
                         }
                         myConn.Close();
                         // database_id is always positive, so any returned row means the database
                         // exists.
-                        result = outRowVersion > 0;
+                        result = databaseId > 0;
                     }
                 }
             }
@@ -539,7 +537,7 @@ namespace AlleTia.Commons
             return dataTable;
         }
 
-        public static DataTable ReaderCommand_(string queryString, SqlConnectionStringBuilder builder)
+        public static DataTable ReaderCommand(string queryString, SqlConnectionStringBuilder builder)
         {
             var dataTable = new DataTable();
 
@@ -653,10 +651,10 @@ namespace AlleTia.Commons
                     }
                     restoreDBJob.Devices.Remove(bdi);
 
-                    Database db1 = svr.Databases[databaseName];
+                    Database restoredDatabase = svr.Databases[databaseName];
                     // The previous recovery model is set on the SMO object only; Alter is not
                     // called here.
-                    db1.RecoveryModel = oldRecoveryModel;
+                    restoredDatabase.RecoveryModel = oldRecoveryModel;
                     ret = BackupRestoreResult.RestoreCompleted;
                 }
                 else
